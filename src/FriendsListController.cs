@@ -3,11 +3,8 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using WXC;
-using SW;
 using MITEVEX.App.UIAdapter;
 using MITEVEX.Common;
-using ChnTextTool;
 using MITEVEX.Kernel;
 using MITEVEX.App.CommonUI;
 
@@ -94,7 +91,7 @@ public class FriendsListController : SWBaseMononBehaviour
         if (Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXEditor ||
            Application.platform == RuntimePlatform.WindowsEditor)
         {
-            WXCCameraManager.PushScene(WXC.SWAppSceneType.Friends);
+            WXCCameraManager.PushScene(SWAppSceneType.Friends);
         }
 
         SWLogUtil.Debug(string.Format("{0} Start timeStamp:{1}", TAG, SWTimeUtil.GetCurrentMillisecond()));
@@ -202,7 +199,7 @@ public class FriendsListController : SWBaseMononBehaviour
     {
         if (null == mEmptyTips)
         {
-            Transform tf = WXCCameraManager.getCanvasRTByType(WXC.SWAppSceneType.Friends).FindChild("EmptyTips");
+            Transform tf = WXCCameraManager.getCanvasRTByType(SWAppSceneType.Friends).FindChild("EmptyTips");
             if (null != tf)
             {
                 mEmptyTips = tf.GetComponent<Text>();
@@ -739,7 +736,7 @@ public class FriendsListController : SWBaseMononBehaviour
         {
             float x = Mathf.Max((-mScrollDelta * azIndex[e.Index]), (1135 - scrollRect.content.sizeDelta.x));
 
-            if (SWAZEventArgs.SWAZEventType.ON_CLICKED == e.Type)
+            if (SWUIEventType.Click == e.Type)
             {
                 isScrolling = false;
                 scrollRect.content.anchoredPosition3D = new Vector3(x, scrollRect.content.anchoredPosition3D.y, scrollRect.content.anchoredPosition3D.z);
@@ -879,13 +876,13 @@ public class FriendsListController : SWBaseMononBehaviour
                     SWDataAdapterUtil.CloseUnity(switchParam);
                 };
 
-                WXCCameraManager.ChangeCamera(WXC.SWAppSceneType.Friends, true);
+                WXCCameraManager.ChangeCamera(SWAppSceneType.Friends, true);
             };
 
             FriendProfileSceneController.GetInstance().isFromFriendsList = true;
             FriendProfileSceneController.GetInstance().ShowTalkMember = hitTM;
             FriendProfileSceneController.GetInstance().UpdateProfileInfoWithTalkMember(hitTM);
-            WXCCameraManager.PushScene(WXC.SWAppSceneType.FriendProfile);
+            WXCCameraManager.PushScene(SWAppSceneType.FriendProfile);
 
             FriendsSceneController.GetInstance().doClear();
             MITEVEX.App.UIAdapter.SWDataAdapterUtil.AddClientClickReport(EldeBex.Em_RPC_WapID.SPECIAL_PAGE, EldeBex.Em_RPC_ActionID.ARListContactXQ, 1);

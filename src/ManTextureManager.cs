@@ -33,7 +33,7 @@ public class ManTextureManager : SWBaseMononBehaviour
 	/// three steps is logged and swallowed, so a failed head load also skips colour and face.
 	/// bNeedAddToCache is not passed on; the texture loads always request caching.
 	/// </summary>
-	public void refreshAvatarShowInfo(string headUrl, string bodyColorParamJson, string faceJsonStr, string modelName, bool isSmallTex, bool bNeedAddToCache = true)
+	public void refreshAvatarShowInfo(string headUrl, string bodyColorParamJson, string faceJsonStr, string modelName, bool isSmallTex = true, bool bNeedAddToCache = true)
 	{
 		try
 		{

@@ -181,7 +181,7 @@ public static class SWFacePlus
         }
     }
     
-    public static void ApplyRealtimeFaceExpression(int uuid, float[] data, int errCode)
+    public static void ApplyRealtimeFaceExpression(int uuid, float[] data, int errCode = 0)
     {
         if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
         {

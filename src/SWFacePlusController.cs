@@ -17,7 +17,7 @@ public class SWFacePlusController : SWBaseMononBehaviour
     private bool isSelfMember = false;
     private ESWFacePlusState facePlusState = ESWFacePlusState.E_Default;
 
-    public void InitFacePlus(GameObject memberObj, int uuid, bool isSelf)
+    public void InitFacePlus(GameObject memberObj, int uuid, bool isSelf = false)
     {
         if (uuid <= 0)
         {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SWTipHelper.Common;
 
 public class SWMacTest : MonoBehaviour
 {

@@ -39,7 +39,7 @@ public class SWTipsHelper : MonoBehaviour
     /// <param name="showTime">显示时间</param>
     /// <param name="callBack">点击响应回调</param>
     /// <param name="showFlickerAnimation">顶部提示文字是否表现跑马灯</param>
-    public static void ShowTips(string text, SWTipViewType tipViewType, float showTime = -1f, OnClickTipCallBack callBack = null, bool showFlickerAnimation = false)
+    public static void ShowTips(string text, SWTipViewType tipViewType = SWTipViewType.Info, float showTime = -1f, OnClickTipCallBack callBack = null, bool showFlickerAnimation = false)
     {
         if (AttachTopTipView())
         {

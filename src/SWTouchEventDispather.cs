@@ -56,7 +56,7 @@ public class SWTouchEventDispather : MonoBehaviour
     void Update()
     {
         //模拟器上直接走单击逻辑
-        if (SWPlatform.isMacOrPC() && Input.GetMouseButtonUp(0))
+        if (SWMacTest.IsMacOrPC() && Input.GetMouseButtonUp(0))
         {
             Vector2 position = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 

@@ -316,7 +316,7 @@ public class SWUtility
         return false;
     }
 
-    public static void ChangeLayer(GameObject go, int layer, bool allChildren)
+    public static void ChangeLayer(GameObject go, int layer, bool allChildren = true)
     {
         go.layer = layer;
 

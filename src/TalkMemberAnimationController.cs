@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using xc_cal;
 
 /// <summary>
 /// 聊天室成员动画控制器

@@ -1056,7 +1056,7 @@ public class TalkSceneController : SWBaseSceneController
     public void OnProfileSendTextClicked()
     {
         // Desktop shows the text panel at its anchor. Mobile moves it down 200 units.
-        if (SWPlatform.isMacOrPC())
+        if (SWMacTest.IsMacOrPC())
         {
             mTextEditPanel.anchoredPosition = new Vector2(0, 0);
         }

@@ -4,7 +4,7 @@ using System.Collections;
 using DG.Tweening;
 using UnityEngine.UI;
 
-public class CYTETECCameraManager : SWBaseMononBehaviour {
+public class WXCCameraManager : SWBaseMononBehaviour {
 
     public const float CANVAS_WIDTH = 1135f;
     public const float CANVAS_HEIGHT = 2035f;
@@ -18,7 +18,7 @@ public class CYTETECCameraManager : SWBaseMononBehaviour {
     public static SWAppSceneType currentType = SWAppSceneType.UnUsed;
     static SWAppSceneType prepreType = SWAppSceneType.UnUsed;
     private static Stack<SWChangeSceneData> navStack ;
-    private static CYTETECCameraManager instance;
+    private static WXCCameraManager instance;
     public RectTransform switchRawImageRT;
     public Image fadeImage;
     public RawImage fadeRawImage;
@@ -29,7 +29,7 @@ public class CYTETECCameraManager : SWBaseMononBehaviour {
     {
         // Must find the object named "SWCameraManager"; every static method dereferences instance
         // and fails if it is missing.
-        instance = GameObject.Find("SWCameraManager").GetComponent<CYTETECCameraManager>();
+        instance = GameObject.Find("SWCameraManager").GetComponent<WXCCameraManager>();
     }
 
     private Camera uiCamera;

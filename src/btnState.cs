@@ -8,7 +8,8 @@ public class BtnState : SWBaseMononBehaviour
 	{
 		ESBtnStateTypeNormal = 0,
 		ESBtnStateTypeFriendAdd = 1,
-		ESBtnStateTypeGroupAdd = 2
+		ESBtnStateTypeGroupAdd = 2,
+		ESBtnStateTypeFriendEdit = 3
 	}
 
 	public Sprite normalTexture;

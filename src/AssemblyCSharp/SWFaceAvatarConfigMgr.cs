@@ -5,7 +5,6 @@ using ProtoBuf;
 using EldeBex;
 using MITEVEX.Common;
 using MITEVEX.App.UIAdapter;
-using ChnCharInfo;
 namespace AssemblyCSharp
 {
     /// <summary>

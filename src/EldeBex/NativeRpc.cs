@@ -1,5 +1,3 @@
-using Global;
-
 namespace EldeBex
 {
 	/// <summary>

@@ -81,7 +81,7 @@ namespace MITEVEX.Common
             }
         }
 
-        public static PRCMessageResult SendMsg(EmRpcCmd cmd, IExtensible param)
+        public static PRCMessageResult SendMsg(EmRpcCmd cmd, IExtensible param = null)
         {
             return _sendMsg(cmd, param, 0, false);
         }

@@ -265,9 +265,9 @@ namespace MITEVEX.Common
                 if (task != null)
                 {
                     //统计单个任务用时
-                    long startTime = SWTimeUtil.GetCurrentMillisecond();
+                    long startTime = (long)SWTimeUtil.GetCurrentMillisecond();
                     task.Excute();
-                    long taskCostTime = (SWTimeUtil.GetCurrentMillisecond() - startTime);
+                    long taskCostTime = ((long)SWTimeUtil.GetCurrentMillisecond() - startTime);
                     ++taskNum_;
                     if (taskMaxCost_ < taskCostTime)
                     {

@@ -6,8 +6,6 @@ using MITEVEX.Common;
 using MITEVEX.Kernel;
 using Assets.Common.Ultilities;
 using AssemblyCSharp;
-using MITEVEX.Common.Utils;
-using MITEVEX.Audio;
 
 namespace MITEVEX.Common
 {

@@ -1,5 +1,4 @@
 using MITEVEX.Common;
-using MITEVEX.Core;
 using MITEVEX.Kernel;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using MITEVEX.Common;
-using MITEVEX.Core;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -10,7 +10,7 @@ namespace Assets.Common.Ultilities
             return str == null || str.Length <= 0;
         }
 
-        public static String NoneNullString(string str)
+        public static String NoneNullString(this string str)
         {
             return str != null ? str : string.Empty;
         }
@@ -19,7 +19,7 @@ namespace Assets.Common.Ultilities
         /// Writes each float's four bytes in platform byte order; for example, two floats become 8
         /// bytes.
         /// </summary>
-        public static byte[] GetByteDatasFromFloatDatas(float[] data)
+        public static byte[] GetByteDatasFromFloatDatas(this float[] data)
         {
             byte[] returnByteArray;
             using (MemoryStream memStream = new MemoryStream())
@@ -35,7 +35,7 @@ namespace Assets.Common.Ultilities
             return returnByteArray;
         }
 
-        public static float[] GetFloatDatasFromByteDatas(byte[] data)
+        public static float[] GetFloatDatasFromByteDatas(this byte[] data)
         {
             if (data == null) return null;
             int count = data.Length;

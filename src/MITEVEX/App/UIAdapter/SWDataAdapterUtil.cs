@@ -39,7 +39,7 @@ namespace MITEVEX.App.UIAdapter
             pmMember.Is3DNewRead = true;
             return pmMember;
         }
-        public static void CloseUnity(PRCMessageUiSwitchParam param)
+        public static void CloseUnity(PRCMessageUiSwitchParam param = null)
         {
             // Reset before closing, so the next entry does not look as if it came from the friends
             // list.
@@ -47,9 +47,9 @@ namespace MITEVEX.App.UIAdapter
             // The close request goes to the native host first; the scene stack, texture cache and
             // camera are then reset to the main scene for the next launch.
             SWNativeCaller.SendMsg(EmRpcCmd.Cmd_CommonCloseUnity, param);
-            CYTETECCameraManager.PopOtherSceneToFirstLevel();
+            WXCCameraManager.PopOtherSceneToFirstLevel();
             ManTextureManager.ClearAllCachedTexture();
-            CYTETECCameraManager.ChangeCamera(SWAppSceneType.MainScene, true);
+            WXCCameraManager.ChangeCamera(SWAppSceneType.MainScene, true);
         }
 
         public static void ReportException(string logStr, string stackTrace)

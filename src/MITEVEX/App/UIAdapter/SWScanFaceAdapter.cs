@@ -1,4 +1,3 @@
-using MITEVEX.UI.GMUI;
 using MITEVEX.Kernel;
 using EldeBex;
 using SimpleJSON;
