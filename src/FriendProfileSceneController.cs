@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using ChnCharInfo;
 using EldeBex;
 using MITEVEX.Common;
 using MITEVEX.App.UIAdapter;
@@ -503,7 +502,7 @@ public class FriendProfileSceneController : SWBaseSceneController
         {
             return;
         }
-        List<string> equipTypeKeyList = SWKeyManager.GetEquipmentTypeKeys();
+        string[] equipTypeKeyList = SWKeyManager.GetEquipmentTypeKeys();
         foreach (string typeKey in equipTypeKeyList)
         {
             string modelName = jsonInfo[typeKey].Value;
