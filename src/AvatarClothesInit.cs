@@ -1,0 +1,112 @@
+using UnityEngine;
+using AssemblyCSharp;
+
+/// <summary>
+/// Holds the boy and girl bodies that every avatar is cloned from, and puts the face shapes held by
+/// SWFaceAvatarConfigMgr on them and on their clones. The body art does not ship here, so each
+/// body is a blank placeholder built in code on first use: an inactive hierarchy, like a prefab,
+/// with the nodes and components the avatar scripts look up and a blank mesh on each mesh node.
+/// </summary>
+public class AvatarClothesInit : MonoBehaviour
+{
+    private static readonly string[] sMeshNodes =
+    {
+        "All_Meshes/Head_Meshes", "All_Meshes/Eyes_Meshes", "All_Meshes/Teeth_Meshes", "All_Meshes/Tongue_Meshes",
+        "hair", "coat", "pants", "shoes",
+    };
+    private static readonly string[] sNodes =
+    {
+        "Bip001/Bip001_Pelvis/Bip001_Spine/Bip001_Spine1/Bip001_Spine2/Bip001_Neck/Bip001_Head",
+        "Bip001/Top", "Bip001/Bottom",
+    };
+    // ProfileManBehaviour hides and shows the body parts by child index under Body_Meshes.
+    private const int bodyPartCount = 15;
+
+    private static GameObject sBoyBody;
+    private static GameObject sGirlBody;
+
+    public static GameObject getBoyBody()
+    {
+        if (sBoyBody == null)
+        {
+            sBoyBody = buildBody("boy0");
+        }
+        return sBoyBody;
+    }
+
+    public static GameObject getGirlBody()
+    {
+        if (sGirlBody == null)
+        {
+            sGirlBody = buildBody("girl0");
+        }
+        return sGirlBody;
+    }
+
+    /// <summary>
+    /// Clones share their body's meshes, so the shapes added here show on every clone too.
+    /// </summary>
+    public static void refreshAvatarFromCurrAvatarConfig()
+    {
+        SWFaceAvatarConfigMgr mgr = SWFaceAvatarConfigMgr.sharedInstance();
+        mgr.refreshCurrConfigToAvatar(getBoyBody());
+        mgr.refreshCurrConfigToAvatar(getGirlBody());
+    }
+
+    /// <summary>
+    /// Copies the body's face shapes to a clone that has meshes of its own. A clone that still
+    /// shares the body's meshes has them already, and copying onto a shared mesh would lock it,
+    /// because the copy ends with UploadMeshData(true).
+    /// </summary>
+    public static void refreshCloneAvatarConfig(GameObject avatarObj, bool isBoy)
+    {
+        GameObject body = isBoy ? getBoyBody() : getGirlBody();
+        if (avatarObj == body || SWAvatarNodeUtil.findAvatarHeadMesh(avatarObj) == SWAvatarNodeUtil.findAvatarHeadMesh(body))
+        {
+            return;
+        }
+        SWFaceAvatarConfigMgr.sharedInstance().copyFaceAvatarBlendshapes(body, avatarObj);
+    }
+
+    private static GameObject buildBody(string name)
+    {
+        GameObject body = new GameObject(name);
+        body.SetActive(false);
+        DontDestroyOnLoad(body);
+        foreach (string path in sMeshNodes)
+        {
+            Mesh mesh = new Mesh();
+            mesh.name = name + "_" + path.Substring(path.LastIndexOf('/') + 1);
+            addNode(body.transform, path).gameObject.AddComponent<SkinnedMeshRenderer>().sharedMesh = mesh;
+        }
+        foreach (string path in sNodes)
+        {
+            addNode(body.transform, path);
+        }
+        for (int i = 0; i < bodyPartCount; ++i)
+        {
+            addNode(body.transform, "All_Meshes/Body_Meshes/part" + i);
+        }
+        // Callers use these three on clones without a null check.
+        body.AddComponent<Animator>();
+        body.AddComponent<AvatarClothes>();
+        body.AddComponent<TalkMember>();
+        return body;
+    }
+
+    private static Transform addNode(Transform root, string path)
+    {
+        Transform node = root;
+        foreach (string nodeName in path.Split('/'))
+        {
+            Transform child = node.FindChild(nodeName);
+            if (child == null)
+            {
+                child = new GameObject(nodeName).transform;
+                child.SetParent(node, false);
+            }
+            node = child;
+        }
+        return node;
+    }
+}
