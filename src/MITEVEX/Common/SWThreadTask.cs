@@ -250,6 +250,7 @@ namespace MITEVEX.Common
 
                 // Blocks until a task is queued or an abort releases the semaphore.
                 semaphore_.WaitOne();
+                if (isAborted_) break;
 
                 lock (this)
                 {
