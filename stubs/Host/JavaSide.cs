@@ -10,12 +10,14 @@ namespace Host
 {
     public class JavaSide
     {
-        readonly string dataDir;
+        public readonly string DataDir;
+        // What the module sent, in order, and the answers set for its requests.
+        public readonly List<RPCMessage> Sent = new List<RPCMessage>();
+        public readonly Dictionary<EmRpcCmd, byte[]> Replies = new Dictionary<EmRpcCmd, byte[]>();
         readonly Dictionary<string, byte[]> queued = new Dictionary<string, byte[]>();
-        readonly Dictionary<EmRpcCmd, byte[]> replies = new Dictionary<EmRpcCmd, byte[]>();
         long nextTaskId = 1;
 
-        public JavaSide(string dataDir) { this.dataDir = dataDir; }
+        public JavaSide(string dataDir) { DataDir = dataDir; }
 
         public static JavaSide getProxy() { return (JavaSide)UnityEngine.UnityPlayer.JavaSide; }
 
@@ -24,9 +26,10 @@ namespace Host
         {
             RPCMessage msg = SWProtoUtil.Deserialize<RPCMessage>(bytes);
             if (msg == null) return null;
+            Sent.Add(msg);
             Console.WriteLine("module -> app: " + msg.cmd + WireText.Fields(msg.param));
             byte[] data;
-            replies.TryGetValue(msg.cmd, out data);
+            Replies.TryGetValue(msg.cmd, out data);
             return SWProtoUtil.Serialize(new PRCMessageResult { data = data ?? new byte[0] });
         }
 
@@ -52,11 +55,11 @@ namespace Host
             return id;
         }
 
-        public void SetReply(EmRpcCmd cmd, IExtensible reply) { replies[cmd] = SWProtoUtil.Serialize<IExtensible>(reply); }
+        public void SetReply(EmRpcCmd cmd, IExtensible reply) { Replies[cmd] = SWProtoUtil.Serialize<IExtensible>(reply); }
 
         string Folder(string name)
         {
-            string path = Path.Combine(dataDir, name);
+            string path = Path.Combine(DataDir, name);
             Directory.CreateDirectory(path);
             return path;
         }

@@ -18,16 +18,8 @@ namespace Host
                 Console.Error.WriteLine("usage: Host.exe <data folder> <script file>");
                 return 2;
             }
-            string dataDir = Path.GetFullPath(args[0]);
-            Directory.CreateDirectory(dataDir);
-            var java = new JavaSide(dataDir);
-
-            Application.platform = RuntimePlatform.Android;
-            Application.persistentDataPath = dataDir;
-            UnityPlayer.JavaSide = java;
-            UnityPlayer.RegisterScene(0, () => new GameObject("SWInitScene").AddComponent<SWInitScene>());
-            UnityPlayer.RegisterScene(1, () => new GameObject("SWInitEntrance").AddComponent<SWInitEntrance>());
-            UnityPlayer.Start(0);
+            var java = new JavaSide(Path.GetFullPath(args[0]));
+            Start(java);
 
             int lineNo = 0;
             foreach (string raw in File.ReadAllLines(args[1]))
@@ -61,6 +53,18 @@ namespace Host
                 }
             }
             return 0;
+        }
+
+        // Starts the player as the Android app does: scene 0 holds SWInitScene, which loads scene 1 with SWInitEntrance.
+        public static void Start(JavaSide java)
+        {
+            Directory.CreateDirectory(java.DataDir);
+            Application.platform = RuntimePlatform.Android;
+            Application.persistentDataPath = java.DataDir;
+            UnityPlayer.JavaSide = java;
+            UnityPlayer.RegisterScene(0, () => new GameObject("SWInitScene").AddComponent<SWInitScene>());
+            UnityPlayer.RegisterScene(1, () => new GameObject("SWInitEntrance").AddComponent<SWInitEntrance>());
+            UnityPlayer.Start(0);
         }
 
         static EmRpcCmd Cmd(string name) { return (EmRpcCmd)Enum.Parse(typeof(EmRpcCmd), name); }
