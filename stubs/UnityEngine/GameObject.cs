@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Runtime.Serialization;
 
 namespace UnityEngine
 {
@@ -108,10 +109,20 @@ namespace UnityEngine
             var prev = building;
             building = this;
             Component c;
-            try { c = (Component)Activator.CreateInstance(type, true); }
+            try { c = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? (Component)Activator.CreateInstance(type, true) : Uninitialized(type); }
             finally { building = prev; }
             c.go = this;
             comps.Add(c);
+            return c;
+        }
+
+        // Like Unity, a script with no parameterless constructor is still created; only the nearest base constructor runs.
+        static Component Uninitialized(Type type)
+        {
+            var c = (Component)FormatterServices.GetUninitializedObject(type);
+            var t = type.BaseType;
+            while (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) t = t.BaseType;
+            t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(c, null);
             return c;
         }
 
