@@ -57,6 +57,22 @@ static class ProfileStage
 
 public class ProfileShareTests
 {
+    static Animator StartLaughing(ProfileSceneController c)
+    {
+        var body = GameObject.Find("boy_stand").GetComponent<Animator>();
+        if (body.transform.Find("ParticleSystems") == null && body.transform.Find("Bip001/Bip001_Pelvis/Bip001_Spine/Bip001_Spine1/Bip001_Spine2/Bip001_Neck/Bip001_Head/ParticleSystems") == null)
+            new GameObject("ParticleSystems").transform.SetParent(body.transform);
+        c.OnClickEmotion((int)ESWMemberEmotionType.E_Laughing);
+        Module.Frames(3);
+        return body;
+    }
+
+    static void AnimationAt(Animator body, float time)
+    {
+        body.Play("emoji_langhing_boy", 0, time);
+        new ShareAnimationBehaviour().OnStateMove(body, body.GetCurrentAnimatorStateInfo(0), 0);
+    }
+
     // Job 9: an emotion is recorded as a series, handed to the app to save and share; the app's ShareFinish restores the screen.
     [Fact]
     public void EmotionIsCapturedSavedSharedAndScreenRestoredOnShareFinish()
@@ -64,12 +80,7 @@ public class ProfileShareTests
         Module.Start();
         var c = ProfileStage.Enter();
 
-        var body = GameObject.Find("boy_stand").GetComponent<Animator>();
-        new GameObject("ParticleSystems").transform.SetParent(body.transform);
-        c.OnClickEmotion((int)ESWMemberEmotionType.E_Laughing);
-        Module.Frames(3);
-        body.Play("emotion", 0, 0.99f);
-        new ShareAnimationBehaviour().OnStateMove(body, body.GetCurrentAnimatorStateInfo(0), 0);
+        AnimationAt(StartLaughing(c), 0.99f);
 
         var files = Module.Last<RPCMessageStringList>(EmRpcCmd.Cmd_Share_U2N_SaveShareImages).paraStrList;
         Assert.NotEmpty(files);
@@ -83,5 +94,34 @@ public class ProfileShareTests
         Assert.True(c.uiNormalProfile.gameObject.activeSelf);
         Assert.False(c.captureCamera.gameObject.activeSelf);
         Assert.True(GameObject.Find("ProfileRoot/Plane").GetComponent<MeshRenderer>().enabled);
+    }
+
+    // Rule: recording stops only in the last frames of the emotion's first loop.
+    [Theory]
+    [InlineData(0.5f)]
+    [InlineData(1.5f)]
+    public void RecordingGoesOnOutsideTheLastFramesOfTheFirstLoop(float time)
+    {
+        Module.Start();
+        var c = ProfileStage.Enter();
+
+        AnimationAt(StartLaughing(c), time);
+
+        Assert.Empty(Module.Sent(EmRpcCmd.Cmd_Share_U2N_SaveShareImages));
+    }
+
+    // Rule: the same emotion again reuses the saved clip: the share sheet reopens without a new recording.
+    [Fact]
+    public void SameEmotionAgainReopensTheShareSheetWithoutRecording()
+    {
+        Module.Start();
+        var c = ProfileStage.Enter();
+        AnimationAt(StartLaughing(c), 0.99f);
+        Module.Send(EmRpcCmd.Cmd_Share_N2U_ShareFinish);
+
+        AnimationAt(StartLaughing(c), 0.99f);
+
+        Assert.Single(Module.Sent(EmRpcCmd.Cmd_Share_U2N_SaveShareImages));
+        Assert.Equal(2, Module.Sent(EmRpcCmd.Cmd_Share_U2N_ShowShareSheet).Count);
     }
 }

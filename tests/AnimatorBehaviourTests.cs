@@ -1,0 +1,115 @@
+using UnityEngine;
+using Xunit;
+
+// The animator state behaviours, called as the Animator calls them on entering, moving through and leaving a state.
+public class AnimatorBehaviourTests
+{
+    static AnimatorStateInfo At(Animator animator, float normalizedTime)
+    {
+        animator.Play("state", 0, normalizedTime);
+        return animator.GetCurrentAnimatorStateInfo(0);
+    }
+
+    static Transform Node(Transform parent, string path)
+    {
+        foreach (var name in path.Split('/'))
+        {
+            var t = parent.Find(name) ?? new GameObject(name).transform;
+            t.SetParent(parent);
+            parent = t;
+        }
+        return parent;
+    }
+
+    // A call member as TalkSceneController reads it, the controller found by its name.
+    static TalkMember Member()
+    {
+        Module.Start();
+        new GameObject("TalkSceneController").AddComponent<TalkSceneController>();
+        var member = (GameObject)Object.Instantiate(AvatarClothesInit.getBoyBody());
+        member.SetActive(true);
+        return member.GetComponent<TalkMember>();
+    }
+
+    // Job 26: walking states keep isWalking set while they play.
+    [Fact]
+    public void WalkStateSetsIsWalkingOnEnterAndClearsItOnExit()
+    {
+        var animator = new GameObject("m").AddComponent<Animator>();
+        var walk = new WalkBehaviour();
+
+        walk.OnStateEnter(animator, At(animator, 0), 0);
+        Assert.True(animator.GetBool("isWalking"));
+        walk.OnStateExit(animator, At(animator, 1), 0);
+        Assert.False(animator.GetBool("isWalking"));
+    }
+
+    // Job 26: a stand idle goes back to IdleIndex 0 only near the end of its clip.
+    [Theory]
+    [InlineData(0.5f, 2)]
+    [InlineData(0.95f, 0)]
+    public void StandStateResetsIdleIndexNearTheEndOfTheClip(float time, int idleIndex)
+    {
+        var animator = new GameObject("m").AddComponent<Animator>();
+        animator.SetInteger("IdleIndex", 2);
+
+        new StandBehaviour().OnStateMove(animator, At(animator, time), 0);
+
+        Assert.Equal(idleIndex, animator.GetInteger("IdleIndex"));
+    }
+
+    // Job 26: StayCount is cleared once the state has played that many loops.
+    [Theory]
+    [InlineData(2.5f, 3)]
+    [InlineData(3f, 0)]
+    public void StayCountIsClearedAfterThatManyLoops(float time, int stayCount)
+    {
+        var animator = new GameObject("m").AddComponent<Animator>();
+        animator.SetInteger("StayCount", 3);
+
+        new StayCountBehaviour().OnStateMove(animator, At(animator, time), 0);
+
+        Assert.Equal(stayCount, animator.GetInteger("StayCount"));
+    }
+
+    // Job 26: the rose prop shows only while the rose state plays.
+    [Fact]
+    public void RoseStateShowsTheRoseOnEnterAndHidesItOnExit()
+    {
+        var animator = new GameObject("m").AddComponent<Animator>();
+        var rose = Node(animator.transform, "All_Meshes/Things/rose").gameObject;
+        rose.SetActive(false);
+        var behaviour = new RoseAnimationBehaviour();
+
+        behaviour.OnStateEnter(animator, At(animator, 0), 0);
+        Assert.True(rose.activeSelf);
+        behaviour.OnStateExit(animator, At(animator, 1), 0);
+        Assert.False(rose.activeSelf);
+    }
+
+    // Job 26: a mutex animation of a member locks the call screen's layout.
+    [Fact]
+    public void MutexStateEnterMarksTheCallScreenPlayingAMutexAnimation()
+    {
+        var member = Member();
+
+        new MutexAnimationBehaviour().OnStateEnter(member.GetComponent<Animator>(), At(member.GetComponent<Animator>(), 0), 0);
+
+        Assert.True(TalkSceneController.GetInstance().IsPlayingMutexAnimation());
+    }
+
+    // Job 26: back in the default state, the emotion props shown are hidden again.
+    [Fact]
+    public void DefaultStateEnterHidesTheEmotionProps()
+    {
+        var member = Member();
+        var rose = Node(member.transform, "All_Meshes/Things/rose").gameObject;
+        var kiss = Node(member.transform, "ParticleSystems/Emoji_Kiss").gameObject;
+
+        new DefaultAnimationBehaviour().OnStateEnter(member.GetComponent<Animator>(), At(member.GetComponent<Animator>(), 0), 0);
+
+        Assert.False(rose.activeSelf);
+        Assert.False(kiss.activeSelf);
+        Assert.Same(member.transform, kiss.transform.parent);
+    }
+}

@@ -1,0 +1,111 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using EldeBex;
+using UnityEngine;
+using Xunit;
+
+public class FaceTests
+{
+    static void ScanResult(string json)
+    {
+        Module.Send(EmRpcCmd.Cmd_ScanFace_N2U_UpdateProfile, new RPCMessageString { paraStr = json });
+        Module.Frames(1);
+    }
+
+    // Job 11: the app's rescan result rebuilds the own figure with the new model and reports the outfit worn.
+    [Fact]
+    public void RescanResultRebuildsTheProfileFigureAndReportsTheOutfit()
+    {
+        Module.Start();
+        ProfileStage.Enter();
+
+        ScanResult("{\"name\":\"New\",\"uuid\":" + ProfileStage.SelfUuid + ",\"faceTex\":\"http://x/face.png\",\"modelName\":\"girl0\",\"equipInfo\":\"{}\"}");
+
+        Assert.NotNull(GameObject.Find("girl_stand"));
+        Assert.Null(GameObject.Find("boy_stand"));
+        Assert.Contains(Module.Sent(EmRpcCmd.Cmd_Common_U2N_ClientValueReport), m => Module.Payload<RPC_ClientValueReport>(m).actionID == Em_RPC_ActionID.ARAccessories);
+    }
+
+    // Error path: a result for another user leaves the own figure as it is.
+    [Fact]
+    public void OtherUsersRescanResultLeavesTheProfile()
+    {
+        Module.Start();
+        ProfileStage.Enter();
+
+        ScanResult("{\"name\":\"Other\",\"uuid\":77,\"modelName\":\"girl0\",\"equipInfo\":\"{}\"}");
+
+        Assert.NotNull(GameObject.Find("boy_stand"));
+        Assert.Null(GameObject.Find("girl_stand"));
+    }
+
+    static bool FramesUntil(System.Func<bool> done)
+    {
+        for (int i = 0; i < 200 && !done(); i++) { Module.Frames(1); Thread.Sleep(5); }
+        return done();
+    }
+
+    // Job 12: on the own profile the front camera is opened for live face expression and the figure gets a face controller;
+    // leaving stops the camera and the face engine's listener.
+    [Fact]
+    public void ProfileStartsLiveFaceExpressionAndLeavingStopsIt()
+    {
+        Module.Start();
+        var c = ProfileStage.Enter();
+
+        var open = Module.Last<RPC_VideoDevice_OpenParam>(EmRpcCmd.Cmd_Talk_U2N_VideoDeviceStart);
+        Assert.Equal(Em_VideoOpenModel.E_OpenModel_ProfileFaceExpression, open.model);
+        Assert.Equal(Em_VideoCameraType.E_Camera_Front, open.type);
+        Assert.NotNull(SWFacePlus.OnLocalFaceExpessionDetected_);
+        Assert.NotNull(GameObject.Find("boy_stand").GetComponent<SWFacePlusController>());
+
+        c.WillExitScene();
+
+        Assert.NotEmpty(Module.Sent(EmRpcCmd.Cmd_Talk_U2N_VideoDeviceStop));
+        Assert.True(FramesUntil(() => SWFacePlus.OnLocalFaceExpessionDetected_ == null));
+    }
+
+    // Rule: face expression starts only while the profile is the current screen.
+    [Fact]
+    public void FaceExpressionDoesNotStartOffTheProfileScreen()
+    {
+        Module.Start();
+        var c = ProfileStage.Build();
+        WXCCameraManager.currentType = SWAppSceneType.MainScene;
+
+        c.WillEnterScene();
+        Module.Frames(2);
+
+        Assert.Empty(Module.Sent(EmRpcCmd.Cmd_Talk_U2N_VideoDeviceStart));
+    }
+
+    // Rule (issue 7): a tracked channel's amount reaches the weight of the blend shape SWFacePlusController bound it to (amount 0..1 → weight 0..100).
+    [Fact]
+    public void ChannelAmountReachesTheBoundBlendShapeWeight()
+    {
+        Module.Start();
+        var figure = (GameObject)Object.Instantiate(AvatarClothesInit.getBoyBody());
+        var face = Mesh(figure, "Head_Meshes", "Mix_MouthSmile_L", "Mix_JawOpen");
+        Mesh(figure, "Teeth_Meshes", "teeth_JawOpen");
+        Mesh(figure, "Tongue_Meshes", "tongue_JawOpen");
+        Mesh(figure, "Eyes_Meshes");
+        var fc = figure.AddComponent<SWFacePlusController>();
+        fc.InitFacePlus(figure, 5);
+        var channels = (Dictionary<string, SWAnimationTarget>)typeof(SWFacePlusController).GetField("channelMapping", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fc);
+
+        channels["Mix::MouthOpen"].Amount = 0.6f;
+
+        Assert.Equal(60f, face.GetBlendShapeWeight(1), 3);
+        Assert.Equal(0f, face.GetBlendShapeWeight(0));
+    }
+
+    static SkinnedMeshRenderer Mesh(GameObject figure, string node, params string[] shapes)
+    {
+        var smr = figure.transform.Find("All_Meshes/" + node).GetComponent<SkinnedMeshRenderer>();
+        smr.sharedMesh = new Mesh();
+        foreach (var s in shapes) smr.sharedMesh.AddBlendShapeFrame(s, 100f, new Vector3[0], null, null);
+        return smr;
+    }
+}
