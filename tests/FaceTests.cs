@@ -6,8 +6,10 @@ using EldeBex;
 using UnityEngine;
 using Xunit;
 
-public class FaceTests
+public class FaceTests : System.IDisposable
 {
+    public void Dispose() { WXCCameraManager.currentType = SWAppSceneType.UnUsed; }
+
     static void ScanResult(string json)
     {
         Module.Send(EmRpcCmd.Cmd_ScanFace_N2U_UpdateProfile, new RPCMessageString { paraStr = json });

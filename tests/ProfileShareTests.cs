@@ -55,8 +55,10 @@ static class ProfileStage
     }
 }
 
-public class ProfileShareTests
+public class ProfileShareTests : System.IDisposable
 {
+    public void Dispose() { WXCCameraManager.currentType = SWAppSceneType.UnUsed; }
+
     static Animator StartLaughing(ProfileSceneController c)
     {
         var body = GameObject.Find("boy_stand").GetComponent<Animator>();

@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using EldeBex;
+using MITEVEX.Kernel;
+using UnityEngine;
+using Xunit;
+
+public class UserDataPushTests : System.IDisposable
+{
+    public void Dispose() { WXCCameraManager.currentType = SWAppSceneType.UnUsed; }
+
+    static IList<TalkMember> Changed(RPCMessageUuidList notice)
+    {
+        Module.Start();
+        IList<TalkMember> got = null;
+        SWServiceManager.getInstance().UserDataService.UserDataChangeHandler += list => got = list;
+        Module.Send(EmRpcCmd.Cmd_User_Data_N2U_User_Data_Changed_Notification, notice);
+        for (int i = 0; i < 20 && got == null; i++) { Module.Frames(1); Thread.Sleep(5); }
+        return got;
+    }
+
+    // Job 13: the app's user-data change reaches the service's subscribers as members.
+    [Fact]
+    public void UserDataChangeReachesSubscribersAsMembers()
+    {
+        var notice = new RPCMessageUuidList();
+        notice.uuids.Add(7);
+        notice.dataList.Add(new SWUserData { uuid = 7, name = "Bob", modelId = "girl0" });
+
+        var got = Changed(notice);
+
+        var bob = Assert.Single(got);
+        Assert.Equal(7, bob.memberUuid);
+        Assert.Equal("Bob", bob.memberName);
+        Assert.Equal("girl0", bob.modelName);
+    }
+
+    // Error path: a notice with uuids but no user data does not reach the subscribers.
+    [Fact]
+    public void ChangeNoticeWithoutUserDataIsNotPassedOn()
+    {
+        var notice = new RPCMessageUuidList();
+        notice.uuids.Add(7);
+
+        Assert.Null(Changed(notice));
+    }
+
+    static void TexturePush(SWAppSceneType screen)
+    {
+        Module.Start();
+        ProfileStage.Enter();
+        WXCCameraManager.currentType = screen;
+        Module.Send(EmRpcCmd.Cmd_User_Data_N2U_User_Texutre_Update_Notification, new RPCMessageString
+        {
+            paraStr = "{\"uuid\":" + ProfileStage.SelfUuid + ",\"faceTex\":\"http://x/f.png\",\"faceSmallTex\":\"http://x/s.png\",\"modelName\":\"girl0\",\"faceJson\":\"{}\"}"
+        });
+        Module.Frames(1);
+    }
+
+    // Job 13: the app's new texture and model for the own user refresh the profile figure.
+    [Fact]
+    public void OwnTextureUpdateRefreshesTheProfileFigure()
+    {
+        TexturePush(SWAppSceneType.ProfileEdit);
+
+        Assert.NotNull(GameObject.Find("girl_stand"));
+        Assert.Null(GameObject.Find("boy_stand"));
+    }
+
+    // Rule: a texture update refreshes only the screen showing; elsewhere the profile figure is left.
+    [Fact]
+    public void TextureUpdateOffTheProfileScreenLeavesTheFigure()
+    {
+        TexturePush(SWAppSceneType.MainScene);
+
+        Assert.NotNull(GameObject.Find("boy_stand"));
+    }
+
+    // Rule (issue 6): friends are grouped by the first letter of the name's pinyin or Latin spelling, '#' for the rest, which sort last.
+    [Fact]
+    public void NamesAreGroupedByPinyinOrLatinInitialWithHashLast()
+    {
+        var users = new[] { "123", "张三", "bob", "阿明", "😀" }
+            .Select((n, i) => new SWUserData { uuid = i + 1, name = n, modelId = "boy0" }).ToList();
+
+        var members = SWUserDataHelper.ConvertUserListToTalkMemberList(users, true);
+
+        Assert.Equal(new[] { "阿明", "bob", "张三" }, members.Take(3).Select(m => m.memberName));
+        Assert.Equal(new[] { "A", "B", "Z", "#", "#" }, members.Select(m => m.firstLetter));
+        Assert.Equal("ZS", members[2].fullLetter);
+    }
+}
