@@ -5,7 +5,7 @@ using AssemblyCSharp;
 /// Holds the boy and girl bodies that every avatar is cloned from, and puts the face shapes held by
 /// SWFaceAvatarConfigMgr on them and on their clones. The body art does not ship here, so each
 /// body is a blank placeholder built in code on first use: an inactive hierarchy, like a prefab,
-/// with the nodes and components the avatar scripts look up and a blank mesh on each mesh node.
+/// with the nodes and components the avatar scripts look up and a blank mesh and material on each mesh node.
 /// </summary>
 public class AvatarClothesInit : MonoBehaviour
 {
@@ -77,7 +77,9 @@ public class AvatarClothesInit : MonoBehaviour
         {
             Mesh mesh = new Mesh();
             mesh.name = name + "_" + path.Substring(path.LastIndexOf('/') + 1);
-            addNode(body.transform, path).gameObject.AddComponent<SkinnedMeshRenderer>().sharedMesh = mesh;
+            SkinnedMeshRenderer smr = addNode(body.transform, path).gameObject.AddComponent<SkinnedMeshRenderer>();
+            smr.sharedMesh = mesh;
+            smr.sharedMaterial = new Material(new Shader());
         }
         foreach (string path in sNodes)
         {
