@@ -1,0 +1,196 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using EldeBex;
+using MITEVEX.Kernel;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Outfit bundles come from a loopback HTTP server the test starts; nothing reaches the network.
+public class DressDownloadTests : IDisposable
+{
+    readonly HttpListener server = new HttpListener();
+    readonly string baseUrl;
+    readonly byte[] bundle = Encoding.UTF8.GetBytes("outfit bundle " + Guid.NewGuid());
+    int requests;
+
+    public DressDownloadTests()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        baseUrl = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+        probe.Stop();
+        server.Prefixes.Add(baseUrl);
+        server.Start();
+        new Thread(Serve) { IsBackground = true }.Start();
+    }
+
+    void Serve()
+    {
+        try
+        {
+            while (true)
+            {
+                HttpListenerContext ctx = server.GetContext();
+                Interlocked.Increment(ref requests);
+                ctx.Response.OutputStream.Write(bundle, 0, bundle.Length);
+                ctx.Response.Close();
+            }
+        }
+        catch (Exception) { }
+    }
+
+    public void Dispose() { server.Close(); }
+
+    static string NewName() { return "boy0_coat-" + Guid.NewGuid().ToString("N").Substring(0, 8); }
+
+    static string BundlePath(string name) { return Path.Combine(SWEquipService.getEquipBundlePath(), SWEquipService.getBundleName(name)); }
+
+    // The app's dress-up list: one Android top of the male coats type.
+    void ReplyDressUpList(string name, string md5, uint bodymask = 0)
+    {
+        var zip = new SWCloud3DDressUpZipInfo { zipname = Encoding.Default.GetBytes(name), ziptype = 2, zipurl = baseUrl + name, zipmd5 = md5 };
+        var info = new SWCloud3DDressUpInfo { bodymask = bodymask };
+        info.idlist.Add("id-" + name);
+        info.zipinfo.Add(zip);
+        var type = new SWCloud3DDressUpType { name = Encoding.Default.GetBytes("coats"), sex = "male" };
+        type.infolist.Add(info);
+        var list = new SWCloud3DDressUpList { version = 1 };
+        list.infolist.Add(type);
+        Module.Reply(EmRpcCmd.Cmd_Equip_U2N_GetDressUpList, new RPCMessageBytes { paraData = MITEVEX.Common.SWProtoUtil.Serialize(list) });
+    }
+
+    static SWEquipService Equip { get { return SWServiceManager.getInstance().EquipService; } }
+
+    static void PreDownload(string name)
+    {
+        Module.Send(EmRpcCmd.Cmd_User_Data_N2U_User_Equip_PreDownload, new RPCMessageString { paraStr = "{\"coats\":\"" + name + "\"}" });
+    }
+
+    // Job 8: the app's pre-download command fetches the outfit, checks its md5, writes the bundle and loads it.
+    [Fact]
+    public void PreDownloadCommandFetchesChecksWritesAndLoadsTheBundle()
+    {
+        Module.Start();
+        AvatarScreens.Cameras();
+        AvatarScreens.Profile();
+        string name = NewName();
+        ReplyDressUpList(name, SWCryptUtil.MD5Bytes(bundle));
+
+        PreDownload(name);
+
+        Assert.True(AvatarScreens.FramesUntil(() => Equip.hasDownloadByCache(name)));
+        Assert.Equal(bundle, File.ReadAllBytes(BundlePath(name)));
+        Assert.Equal(1, requests);
+    }
+
+    // The dress-up screen with the coats tab open and the outfit's tile showing its download button.
+    static Transform OpenCoatsTile(ProfileSceneController profile, string name)
+    {
+        Toggle tab = AvatarScreens.Tab("coats");
+        tab.isOn = true;
+        profile.OnEquipmentTypeChanged(tab);
+        Transform tile = AvatarScreens.Child(profile.detailToggleGroup, name);
+        tile.gameObject.AddComponent<Toggle>();
+        AvatarScreens.Child(tile, "bg");
+        Transform btn = AvatarScreens.Child(tile, "DownloadBtn");
+        AvatarScreens.Child<Image>(btn, "icon");
+        AvatarScreens.Child<Text>(btn, "DownloadingTips");
+        return tile;
+    }
+
+    static void TapDownload(ProfileSceneController profile, string name)
+    {
+        var label = new GameObject("DownloadLabel").AddComponent<RectTransform>();
+        label.gameObject.AddComponent<Text>().text = name;
+        profile.onClickDown(label);
+    }
+
+    // Job 8 from the dress-up screen: tapping download fetches the bundle and the tile's download button goes away.
+    [Fact]
+    public void TappingDownloadOnTheDressUpScreenFetchesTheBundleAndHidesTheButton()
+    {
+        Module.Start();
+        AvatarScreens.Cameras();
+        var profile = AvatarScreens.Profile();
+        string name = NewName();
+        ReplyDressUpList(name, SWCryptUtil.MD5Bytes(bundle));
+        Assert.True(Equip.initDressUpList());
+        Transform tile = OpenCoatsTile(profile, name);
+
+        TapDownload(profile, name);
+
+        Transform btn = tile.Find("DownloadBtn");
+        Assert.True(AvatarScreens.FramesUntil(() => !btn.gameObject.activeSelf));
+        Assert.True(Equip.hasDownloadByCache(name));
+        Assert.True(File.Exists(BundlePath(name)));
+    }
+
+    // A download whose md5 differs from the list's is not used: no bundle is written and the tile offers the download again.
+    [Fact]
+    public void DownloadWithAnotherMd5IsNotUsed()
+    {
+        Module.Start();
+        AvatarScreens.Cameras();
+        var profile = AvatarScreens.Profile();
+        string name = NewName();
+        ReplyDressUpList(name, SWCryptUtil.Md5String("another bundle"));
+        Assert.True(Equip.initDressUpList());
+        Transform tile = OpenCoatsTile(profile, name);
+        Transform icon = tile.Find("DownloadBtn/icon");
+        icon.gameObject.SetActive(false);
+
+        TapDownload(profile, name);
+
+        Assert.True(AvatarScreens.FramesUntil(() => icon.gameObject.activeSelf));
+        Assert.Equal(1, requests);
+        Assert.False(File.Exists(BundlePath(name)));
+        Assert.Equal(SWEquipService.SWDressDownState.NotDownload, Equip.getDressDownStateByCache(name));
+    }
+
+    // A bundle already on disk counts as downloaded only when its md5 matches the list; a stale one is replaced.
+    [Theory]
+    [InlineData(true, 0)]
+    [InlineData(false, 1)]
+    public void BundleOnDiskIsUsedOnlyWhenItsMd5Matches(bool matches, int expectedRequests)
+    {
+        Module.Start();
+        AvatarScreens.Cameras();
+        AvatarScreens.Profile();
+        string name = NewName();
+        File.WriteAllBytes(BundlePath(name), matches ? bundle : Encoding.UTF8.GetBytes("stale bundle"));
+        ReplyDressUpList(name, SWCryptUtil.MD5Bytes(bundle));
+
+        PreDownload(name);
+
+        Assert.True(AvatarScreens.FramesUntil(() => Equip.hasDownloadByCache(name)));
+        Assert.Equal(bundle, File.ReadAllBytes(BundlePath(name)));
+        Assert.Equal(expectedRequests, requests);
+    }
+
+    // Choosing a top not downloaded yet fetches it, then dresses the avatar: the body parts under the top
+    // are hidden by its mask and the others of the top's area shown.
+    [Fact]
+    public void ChoosingATopNotDownloadedYetDressesTheAvatarWhenItArrives()
+    {
+        Module.Start();
+        AvatarScreens.Cameras();
+        AvatarScreens.Profile();
+        string name = NewName();
+        ReplyDressUpList(name, SWCryptUtil.MD5Bytes(bundle), 0x0008);
+        GameObject avatar = UnityEngine.Object.Instantiate(AvatarClothesInit.getBoyBody());
+        avatar.SetActive(true);
+        Transform body = avatar.transform.Find("All_Meshes/Body_Meshes");
+        body.GetChild(4).gameObject.SetActive(false);
+
+        ProfileManBehaviour.SetEquipmentWithTypeAndDetailCheckType(avatar, "coats", name);
+
+        Assert.True(AvatarScreens.FramesUntil(() => !body.GetChild(3).gameObject.activeSelf));
+        Assert.True(body.GetChild(4).gameObject.activeSelf);
+        Assert.True(body.GetChild(0).gameObject.activeSelf);
+    }
+}

@@ -1,0 +1,113 @@
+using EldeBex;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The live face expression needs the native face engine (wxcfaceengine), which has no stand-in here.
+public class ProfileTests : System.IDisposable
+{
+    public ProfileTests() { SWDebugSettings.ProfileFaceExpressionEnable = false; }
+
+    public void Dispose() { SWDebugSettings.ProfileFaceExpressionEnable = true; }
+
+    // Job 6: opening the own profile shows the own avatar (her model) and the red point with the unread likes.
+    [Fact]
+    public void OpeningTheProfileShowsTheOwnAvatarAndTheUnreadLikes()
+    {
+        var profile = AvatarScreens.OpenProfile();
+
+        GameObject avatar = GameObject.Find("girl_stand");
+        Assert.Equal(SWAppSceneType.ProfileEdit, WXCCameraManager.currentType);
+        Assert.NotNull(avatar.GetComponent<ProfileManBehaviour>());
+        Assert.True(profile.uiUpVoteRedPoint.gameObject.activeSelf);
+        Assert.Equal("3", profile.uiUpVoteRedPoint.Find("Text").GetComponent<Text>().text);
+    }
+
+    // The app's red-point push: a count above 0 shows it with the number, 0 or less or no payload hides it.
+    [Theory]
+    [InlineData(5, true)]
+    [InlineData(-1, false)]
+    [InlineData(null, false)]
+    public void RedPointPushShowsOrHidesTheCount(int? count, bool shown)
+    {
+        var profile = AvatarScreens.OpenProfile();
+
+        Module.Send(EmRpcCmd.Cmd_UpVote_N2U_UpdateRedPoint, count == null ? null : new RPCMessageInt { paraInt = count.Value });
+
+        Assert.Equal(shown, profile.uiUpVoteRedPoint.gameObject.activeSelf);
+        if (shown) Assert.Equal("5", profile.uiUpVoteRedPoint.Find("Text").GetComponent<Text>().text);
+    }
+
+    static void ChooseOutfit(ProfileSceneController profile, string type, string detail)
+    {
+        Toggle tab = AvatarScreens.Tab(type);
+        tab.isOn = true;
+        profile.OnEquipmentTypeChanged(tab);
+        Toggle item = AvatarScreens.Item(detail);
+        item.isOn = true;
+        profile.OnEquipmentDetailChanged(item);
+    }
+
+    // Job 7: dress-up, choose a top and finish; the new outfit is sent to the app with the rest kept.
+    [Fact]
+    public void ChoosingATopAndFinishingSendsTheOutfitToTheApp()
+    {
+        var profile = AvatarScreens.OpenProfile();
+
+        profile.OnNormalProfileClickEquipBtn();
+        ChooseOutfit(profile, "coats", "girl0_coat-3");
+        profile.OnClickEquipFinishedBtn();
+
+        SWEquipInfo sent = Module.Last<RPCMessageUpdateProfile>(EmRpcCmd.Cmd_Profile_U2N_Update_Self_Info).equipInfo;
+        Assert.Equal("girl0_coat-3", sent.topsId);
+        Assert.Equal("girl0_hair-1", sent.hairId);
+    }
+
+    // A suit "a_b_c" is worn as top "a_b" and bottoms "a_c", with the suit entry left empty.
+    [Fact]
+    public void ChoosingASuitSavesItsTopAndBottoms()
+    {
+        var profile = AvatarScreens.OpenProfile();
+
+        profile.OnNormalProfileClickEquipBtn();
+        ChooseOutfit(profile, "suit", "girl0_coat-2_pants-4");
+        profile.OnClickEquipFinishedBtn();
+
+        SWEquipInfo sent = Module.Last<RPCMessageUpdateProfile>(EmRpcCmd.Cmd_Profile_U2N_Update_Self_Info).equipInfo;
+        Assert.Equal("girl0_coat-2", sent.topsId);
+        Assert.Equal("girl0_pants-4", sent.bottomsId);
+        Assert.Equal("", sent.suitId ?? "");
+    }
+
+    // Back from dress-up discards the choice: the outfit saved next is the one worn before.
+    [Fact]
+    public void BackFromDressUpRestoresTheOutfitBefore()
+    {
+        var profile = AvatarScreens.OpenProfile();
+
+        profile.OnNormalProfileClickEquipBtn();
+        ChooseOutfit(profile, "coats", "girl0_coat-3");
+        profile.OnClickNormalEquipBackBtn();
+        Module.Frames(40);
+        profile.OnNormalProfileClickEquipBtn();
+        profile.OnClickEquipFinishedBtn();
+
+        Assert.Equal("girl0_coat-1", Module.Last<RPCMessageUpdateProfile>(EmRpcCmd.Cmd_Profile_U2N_Update_Self_Info).equipInfo.topsId);
+    }
+
+    // The outfit goes to the app only when it changed since it was last sent.
+    [Fact]
+    public void FinishingAgainWithoutAChangeSendsNothingMore()
+    {
+        var profile = AvatarScreens.OpenProfile();
+        profile.OnNormalProfileClickEquipBtn();
+        ChooseOutfit(profile, "coats", "girl0_coat-3");
+        profile.OnClickEquipFinishedBtn();
+        Module.Frames(40);
+
+        profile.OnNormalProfileClickEquipBtn();
+        profile.OnClickEquipFinishedBtn();
+
+        Assert.Single(Module.Sent(EmRpcCmd.Cmd_Profile_U2N_Update_Self_Info));
+    }
+}
