@@ -203,7 +203,8 @@ namespace UnityEngine
                 bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     if (engine ? !IsEvent(f.FieldType) : (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsNotSerialized && !f.IsInitOnly && Serialized(f.FieldType))
-                        f.SetValue(dst, Copy(f.GetValue(src), map));
+                        // Unity's serializer has no null string: a script's null string field comes out as "".
+                        f.SetValue(dst, !engine && f.FieldType == typeof(string) ? f.GetValue(src) ?? "" : Copy(f.GetValue(src), map));
             }
         }
 

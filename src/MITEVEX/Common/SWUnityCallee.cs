@@ -138,7 +138,7 @@ namespace MITEVEX.Common
 				case EldeBex.EmRpcCmd.Cmd_Talk_N2U_RoomReady:
 		            {
 						EldeBex.RPCMessageIntAndString info = SWProtoUtil.Deserialize<EldeBex.RPCMessageIntAndString>(paraData);;
-						SWTalkRPCHandler.OnRoomReady(info.paraInt);
+						SWTalkRPCHandler.OnRoomReady(info == null ? 0 : info.paraInt);
 						break;                        
 		            }
 				case EldeBex.EmRpcCmd.Cmd_Talk_N2U_MemberChange:

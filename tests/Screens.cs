@@ -1,0 +1,136 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using EldeBex;
+using UnityEngine;
+using UnityEngine.UI;
+
+// Builds the few GameObjects the friends, friend-profile and call screens read, by the names their code looks up.
+internal static class Screens
+{
+    static readonly string[] cameraNames = { "ProfileCamera", "TalkCamera", "MainCamera", "FriendsSceneCamera", "GuideCamera", "FriendProfileCamera" };
+
+    // A component on a new GameObject, filled before its Awake runs (as a scene's serialized fields are).
+    public static T Add<T>(string name, Transform parent = null, Action<T> fill = null) where T : Component
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        if (parent != null) go.transform.SetParent(parent, false);
+        var c = go.AddComponent<T>();
+        fill?.Invoke(c);
+        go.SetActive(true);
+        return c;
+    }
+
+    public static RectTransform Rect(string name, Transform parent = null)
+    {
+        return Add<RectTransform>(name, parent);
+    }
+
+    public static Button Button(string name, Transform parent = null)
+    {
+        var b = Add<Button>(name, parent);
+        b.gameObject.AddComponent<BtnState>();
+        return b;
+    }
+
+    // The camera manager with one camera and one canvas per screen; its Start (entering the first screen) is left out.
+    public static void CameraManager()
+    {
+        Add<WXCCameraManager>("SWCameraManager", null, m =>
+        {
+            m.camList = cameraNames.Select(n => Add<Camera>(n)).ToArray();
+            m.canvasList = cameraNames.Select(n => Rect(n + "Canvas")).ToArray();
+        }).enabled = false;
+    }
+
+    public static void SelfIs(int uuid, string name = "Me")
+    {
+        Module.Reply(EmRpcCmd.Cmd_User_Data_U2N_Get_Self_User_Data, User(uuid, name));
+    }
+
+    public static SWUserData User(int uuid, string name, string model = "boy0")
+    {
+        return new SWUserData
+        {
+            uuid = uuid, name = name, modelId = model,
+            attrInfo = new SWUserAttrInfo { uuid = uuid, is3DRead = 1 },
+            avatarParam = new SWFaceAvatarParam { uuid = uuid, textureUrl = "http://t/" + uuid, faceJasonStr = "{}" },
+        };
+    }
+
+    public static RPC_Talk_MemberList Members(params int[] uuids)
+    {
+        var list = new RPC_Talk_MemberList();
+        foreach (int u in uuids) list.memberList.Add(new RPC_Talk_Member { uuid = u, userData = User(u, "U" + u) });
+        return list;
+    }
+
+    // The avatar bodies carry ScaleSettings in the art; the code-built placeholders do not.
+    public static void Bodies()
+    {
+        foreach (var body in new[] { AvatarClothesInit.getBoyBody(), AvatarClothesInit.getGirlBody() })
+            if (body.GetComponent<ScaleSettings>() == null)
+            {
+                var s = body.AddComponent<ScaleSettings>();
+                s.originScale = s.selfOriginScale = Vector3.one;
+            }
+    }
+
+    // The call screen: TalkSceneController and TalkMemberManager with the buttons, bars and texts they read.
+    public static TalkSceneController Talk()
+    {
+        Bodies();
+        new GameObject("ARCanvas");
+        Rect("RootCanvas");
+        var root = Rect("TalkScene");
+        var talk = Add<TalkSceneController>("TalkSceneController", root, t =>
+        {
+            t.talkCam = Add<Camera>("TalkCam", root);
+            t.backgroundObj = new GameObject("Background");
+            t.shadowReceivePlanTrans = new GameObject("Shadow").transform;
+            t.voipBtnRT = Rect("VoipBtns", root);
+            foreach (string b in new[] { "AcceptBtn", "DeclineBtn", "HangupBtn" }) Button(b, t.voipBtnRT);
+            t.bottomBar = Rect("BottomBar", root);
+            t.recordBottomBar = Rect("RecordBottomBar", root);
+            t.mTopMask = Rect("TopMask", root);
+            t.speakerBtn = Button("Speaker", root);
+            t.muteBtn = Button("Mute", root);
+            t.muteBtnInMenu = Button("MuteInMenu", root);
+            t.arBtn = Button("AR", root);
+            t.actionBtn = Button("Action", root);
+            t.moreBtn = Button("More", root);
+            t.emotionBtn = Button("Emotion", root);
+            t.moreBtn.gameObject.AddComponent<Animation>();
+            t.actionMenuRT = Rect("ActionMenu", root);
+            t.closeBtn = Rect("Close", root);
+        });
+        Add<TalkMemberManager>("TalkMemberManager", root, m =>
+        {
+            m.duringText = Add<Text>("During", root);
+            m.showName = Add<Text>("Name", root);
+            m.callStatusText = Add<Text>("Status", root);
+        });
+        return talk;
+    }
+
+    // The exceptions the module reported to the app, but for the native face library, which is absent here.
+    public static string Faults()
+    {
+        return string.Join("\n", Module.Sent(EmRpcCmd.Cmd_Common_U2N_ExceptionReport)
+            .Select(m => Module.Payload<PRCMessageException>(m)).Where(e => !e.message.StartsWith("DllNotFoundException: wxcfaceengine"))
+            .Select(e => e.message + "\n" + e.stacktrace));
+    }
+
+    public static void NoFaults()
+    {
+        string f = Faults();
+        if (f.Length > 0) throw new Xunit.Sdk.XunitException("module faults:\n" + f);
+    }
+
+    public static object Call(object target, string method, params object[] args)
+    {
+        return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+    }
+}
