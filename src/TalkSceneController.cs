@@ -1235,8 +1235,8 @@ public class TalkSceneController : SWBaseSceneController
         if (nSceneBtnState != null)
         {
             nSceneBtnState.Clicked();
-            // Pressed means skybox index 0, and released means -1, which is the AR scene id.
-            int sceneSwitchTo = nSceneBtnState.getIsPressed() ? 0 : -1;
+            // Pressed means -1, the AR scene id, and released means skybox index 0.
+            int sceneSwitchTo = nSceneBtnState.getIsPressed() ? -1 : 0;
             // Nothing changes when the index is already there, or while a remote change is being
             // applied.
             if (nowSkyboxIndex != sceneSwitchTo && willChangedByOthers == false)

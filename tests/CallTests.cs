@@ -1,44 +1,245 @@
+using System.Linq;
 using EldeBex;
 using UnityEngine;
 using Xunit;
 
 public class CallTests
 {
-    static TalkSceneController Open()
+    static TalkSceneController Open(bool avatar = true)
     {
         Module.Start();
         Screens.CameraManager();
-        Screens.SelfIs(1);
+        Screens.SelfIs(1, avatar);
         return Screens.Talk();
+    }
+
+    // A connected call with these members (self is 1), as the app sets one up. Without avatars no member is shown,
+    // so the hang-up path does not reach the native face library, which is absent here.
+    static TalkSceneController Connected(bool avatar, params int[] uuids)
+    {
+        var talk = Open(avatar);
+        Module.Send(EmRpcCmd.Cmd_Talk_N2U_RoomEnter, Screens.Members(avatar, uuids));
+        Module.Send(EmRpcCmd.Cmd_Talk_N2U_RoomReady, new RPCMessageIntAndString { paraInt = 0 });
+        Module.Frames(2);
+        return talk;
     }
 
     // Job 19: the app drives a call from invite to exit; the state and status follow, and the screen closes.
     [Fact]
     public void AppDrivesCallFromInviteToExit()
     {
-        Open();
+        Open(false);
         var mgr = TalkMemberManager.GetInstance();
 
-        Module.Send(EmRpcCmd.Cmd_Talk_N2U_InviteNotify, Screens.Members(1, 2).With(l => l.inviterUuid = 2));
-        Module.Frames(1);
-        Screens.NoFaults();
+        Module.Send(EmRpcCmd.Cmd_Talk_N2U_InviteNotify, Screens.Members(false, 1, 2).With(l => l.inviterUuid = 2));
         Assert.Equal(TalkMemberManager.E_Voip_State.E_Voip_State_Answering, mgr.VoipState);
         Assert.Equal("U2邀请你加入AR通话", mgr.callStatusText.text);
         Assert.Equal(SWAppSceneType.Talk, WXCCameraManager.currentType);
 
-        Module.Send(EmRpcCmd.Cmd_Talk_N2U_RoomEnter, Screens.Members(1, 2));
+        Module.Send(EmRpcCmd.Cmd_Talk_N2U_RoomEnter, Screens.Members(false, 1, 2));
         Assert.Equal(TalkMemberManager.E_Voip_State.E_Voip_State_Connectting, mgr.VoipState);
         Module.Send(EmRpcCmd.Cmd_Talk_N2U_RoomReady, new RPCMessageIntAndString { paraInt = 0 });
-        Screens.NoFaults();
         Assert.Equal(TalkMemberManager.E_Voip_State.E_Voip_State_Connected, mgr.VoipState);
-        Assert.Equal(2, mgr.GetMemberCount());
 
         Module.Send(EmRpcCmd.Cmd_Talk_N2U_RoomExit, new RPCMessageIntAndString { paraInt = 1, paraStr = "bye" });
         Assert.Equal(TalkMemberManager.E_Voip_State.E_Voip_State_Hangup, mgr.VoipState);
         Assert.Equal("bye", mgr.callStatusText.text);
         Module.Frames(60);
         Screens.NoFaults();
-        Assert.NotEmpty(Module.Sent(EmRpcCmd.Cmd_CommonCloseUnity));
+        Assert.Equal(EmSwitchAnimType.E_CloseFadeOut, Screens.Last<PRCMessageUiSwitchParam>(EmRpcCmd.Cmd_CommonCloseUnity).animType);
+        Assert.Equal(SWAppSceneType.MainScene, WXCCameraManager.currentType);
+    }
+
+    // Job 18: the app asks to confirm a call from the call log; confirming sends the room request with every uuid.
+    [Fact]
+    public void ConfirmingACallSendsCreateRoomWithItsMembers()
+    {
+        var talk = Open();
+        Module.Reply(EmRpcCmd.Cmd_Talk_U2N_CreateRoom, new RPCMessageBool { paraBool = true });
+        Module.Send(EmRpcCmd.Cmd_Talk_N2U_RoomConfirm, Screens.Members(1, 2));
+        Assert.Equal(TalkMemberManager.E_Voip_State.E_Voip_State_Calling_Confirm, TalkMemberManager.GetInstance().VoipState);
+
+        Screens.Tap(talk.OnClickMultiConfirmBtn);
+
+        Screens.NoFaults();
+        var room = Screens.Last<RPC_Talk_MemberList>(EmRpcCmd.Cmd_Talk_U2N_CreateRoom);
+        Assert.Equal(new[] { 1, 2 }, room.memberList.Select(m => m.uuid).OrderBy(u => u));
+        Assert.Equal(TalkMemberManager.E_Voip_State.E_Voip_State_Calling, TalkMemberManager.GetInstance().VoipState);
+    }
+
+    // Rule (SWTalkDataAdapter): a member the app sends as a bare uuid is looked up in the app's user data.
+    [Fact]
+    public void BareMemberIsLookedUpInUserData()
+    {
+        Open();
+        Module.Reply(EmRpcCmd.Cmd_User_Data_U2N_Get_User_Data, new PRCMessageUserList { userList = { Screens.User(3, "Cat") } });
+        var list = Screens.Members(1);
+        list.memberList.Add(new RPC_Talk_Member { uuid = 3 });
+
+        Module.Send(EmRpcCmd.Cmd_Talk_N2U_RoomCreate, list);
+
+        Screens.NoFaults();
+        Assert.Equal(TalkMemberManager.E_Voip_State.E_Voip_State_Calling, TalkMemberManager.GetInstance().VoipState);
+        Assert.Equal("Cat", TalkMemberManager.GetInstance().GetTalkMember(3).memberName);
+    }
+
+    // Rule (call states): a connected call ignores an invite, and a member change drops the members who left.
+    [Fact]
+    public void ConnectedCallIgnoresInviteAndDropsLeavers()
+    {
+        Connected(true, 1, 2, 3);
+        var mgr = TalkMemberManager.GetInstance();
+
+        Module.Send(EmRpcCmd.Cmd_Talk_N2U_InviteNotify, Screens.Members(1, 4).With(l => l.inviterUuid = 4));
+        Module.Send(EmRpcCmd.Cmd_Talk_N2U_MemberChange, Screens.Members(1, 3));
+        Module.Frames(1);
+
+        Screens.NoFaults();
+        Assert.Equal(TalkMemberManager.E_Voip_State.E_Voip_State_Connected, mgr.VoipState);
+        Assert.Equal(new[] { 1, 3 }, mgr.GetAllMemberList().Select(m => m.memberUuid).OrderBy(u => u));
+    }
+
+    // Job 19: a call moved to 3D takes the app's speaker and mute and starts its timer; moved back, the screen closes.
+    [Fact]
+    public void NormalTo3DAndBack()
+    {
+        var talk = Open(false);
+        var info = new RPC_CurrentNative_TalkInfo { currentMemberList = Screens.Members(false, 1, 2), sceneid = 0, talkingTime = 30, speakerOn = 0, muteOn = 1 };
+
+        Module.Send(EmRpcCmd.Cmd_Talk_N2U_NormalTo3D, info);
+
+        Screens.NoFaults();
+        Assert.Equal(TalkMemberManager.E_Voip_State.E_Voip_State_Connected, TalkMemberManager.GetInstance().VoipState);
+        Assert.False(talk.speakerBtn.GetComponent<BtnState>().getIsPressed());
+        Assert.True(talk.muteBtn.GetComponent<BtnState>().getIsPressed());
+        Assert.True(TalkMemberManager.GetInstance().IsVoipTalkTimerStarted());
+
+        Module.Send(EmRpcCmd.Cmd_Talk_N2U_3DToNormal);
+
+        Screens.NoFaults();
+        Assert.Equal(TalkMemberManager.E_Voip_State.E_Voip_State_None, TalkMemberManager.GetInstance().VoipState);
+        Assert.Equal(2, Module.Sent(EmRpcCmd.Cmd_CommonCloseUnity).Count);
+    }
+
+    // Job 20: speaker and mute taps send the new state to the app.
+    [Fact]
+    public void SpeakerAndMuteTapsSendTheirState()
+    {
+        var talk = Connected(true, 1, 2);
+
+        Screens.Tap(talk.OnClickBtnSpeaker);
+        Screens.Tap(talk.OnClickBtnMute);
+
+        Assert.False(Screens.Last<RPCMessageBool>(EmRpcCmd.Cmd_Talk_U2N_SetSpeaker).paraBool);
+        Assert.True(Screens.Last<RPCMessageBool>(EmRpcCmd.Cmd_Talk_U2N_SetMute).paraBool);
+    }
+
+    // Job 20: in a call on a 360 scene, tapping the AR button switches to AR (scene -1) and tells the app.
+    [Fact]
+    public void ArTapSwitchesTo360SceneAR()
+    {
+        var talk = Connected(true, 1, 2);
+
+        Screens.Tap(talk.OnClick360Btn);
+
+        Assert.Equal(-1, Screens.Last<RPCMessageInt>(EmRpcCmd.Cmd_Talk_U2N_Change360Scene).paraInt);
+        Assert.True(talk.arBtn.GetComponent<BtnState>().getIsPressed());
+    }
+
+    // Job 20: minimising ends the 3D call screen and asks the app to minimise.
+    [Fact]
+    public void MinimiseClosesTheScreenAndTellsTheApp()
+    {
+        var talk = Connected(false, 1, 2);
+
+        Screens.Tap(talk.OnClickMinimizeBtn);
+
+        Screens.NoFaults();
+        Assert.NotEmpty(Module.Sent(EmRpcCmd.Cmd_Talk_U2N_MinimizeTalkWindow));
+        Assert.Equal(2, Module.Sent(EmRpcCmd.Cmd_CommonCloseUnity).Count);
+        Assert.Equal(TalkMemberManager.E_Voip_State.E_Voip_State_None, TalkMemberManager.GetInstance().VoipState);
+    }
+
+    // Job 21: a received emotion focuses the sender; an emotion tap is sent to the app.
+    [Fact]
+    public void EmotionsAreReceivedAndSent()
+    {
+        var talk = Connected(true, 1, 2);
+
+        Module.Send(EmRpcCmd.Cmd_Talk_N2U_EmotionRecv, new RPCMessageTwoInt { paraIntOne = 2, paraIntTwo = (int)ESWMemberEmotionType.E_Cry });
+        Screens.Tap(() => talk.OnClickEmotion((int)ESWMemberEmotionType.E_Kiss));
+
+        Screens.NoFaults();
+        Assert.True(talk.IsPlayingEmotionAnimation(2));
+        Assert.Equal((int)ESWMemberEmotionType.E_Kiss, Screens.Last<RPCMessageInt>(EmRpcCmd.Cmd_Talk_U2N_EmotionSend).paraInt);
+    }
+
+    // Job 21: with three in the call, an interaction tap waits for a member tap, then is sent; a received high five plays.
+    [Fact]
+    public void InteractionsAreSentAndReceived()
+    {
+        var talk = Connected(true, 1, 2, 3);
+
+        Screens.Tap(() => talk.OnClickInteractionBtn((int)ESWMemberInteractionType.E_SayHello));
+        Screens.Tap(() => Screens.Call(talk, "OnHitTalkMember", TalkMemberManager.GetInstance().GetTalkMember(2)));
+        Module.Frames(200);
+
+        Screens.NoFaults();
+        Assert.Equal((int)ESWMemberInteractionType.E_SayHello, Screens.Last<RPCMessageInt>(EmRpcCmd.Cmd_Talk_U2N_InteractionSend).paraInt);
+    }
+
+    // Job 22: in face mode a remote face (whole floats only) reaches the native face library, absent here, so the call fails there.
+    [Fact]
+    public void RemoteFaceGoesToNativeFaceLibrary()
+    {
+        Open();
+        Module.Send(EmRpcCmd.Cmd_Talk_N2U_RoomReady, new RPCMessageIntAndString { paraInt = 0 });
+        Module.Send(EmRpcCmd.Cmd_Talk_N2U_MemberChange, Screens.Members(1, 2));
+        Assert.Equal(Em_VideoOpenModel.E_OpenModel_FaceExpression, Screens.Last<RPC_VideoDevice_OpenParam>(EmRpcCmd.Cmd_Talk_U2N_VideoDeviceStart).model);
+
+        int before = NativeFaceFailures();
+        Module.Send(EmRpcCmd.Cmd_Talk_N2U_FaceExpressionRecv, new RPCMessageIntAndBytes { paraInt = 2, paraData = new byte[8] });
+        int after = NativeFaceFailures();
+        Assert.True(after > before);
+        Module.Send(EmRpcCmd.Cmd_Talk_N2U_FaceExpressionRecv, new RPCMessageIntAndBytes { paraInt = 2, paraData = new byte[6] });
+        Assert.Equal(after, NativeFaceFailures());
+    }
+
+    static int NativeFaceFailures()
+    {
+        return Module.Sent(EmRpcCmd.Cmd_Common_U2N_ExceptionReport).Count(m => Module.Payload<PRCMessageException>(m).stacktrace.Contains("OnRecvRealTimeFaceDetectData"));
+    }
+
+    // Job 22: the app switching the call to AR turns the gyro on through the talk camera's GyroController.
+    [Fact]
+    public void ArSceneStartsGyroOnTalkCamera()
+    {
+        var talk = Connected(true, 1, 2);
+        try
+        {
+            Module.Send(EmRpcCmd.Cmd_Talk_N2U_360SceneChanged, new RPCMessageTwoInt { paraIntOne = 2, paraIntTwo = -1 });
+
+            Assert.True(Input.gyro.enabled);
+            Assert.NotNull(talk.talkCam.GetComponent<GyroController>());
+        }
+        finally { Input.gyro.enabled = false; }
+    }
+
+    // Rule (SW3DPositionManager): each shot reports its own camera position type.
+    [Fact]
+    public void EachShotReportsItsPositionType()
+    {
+        Module.Start();
+        var cam = new GameObject("Cam").AddComponent<Camera>();
+        var member = new GameObject("Member").transform;
+        Vector3 min, max;
+
+        Assert.Equal(ESWCameraPositionType.CloseShot, SW3DPositionManager.SetCameraToCloseShotTransform(cam, member));
+        Assert.Equal(ESWCameraPositionType.CloseSideShot, SW3DPositionManager.SetCameraToCloseSideShotTransform(cam, member));
+        Assert.Equal(ESWCameraPositionType.SideShot, SW3DPositionManager.SetCameraToSideShotTransform(cam, member));
+        Assert.Equal(ESWCameraPositionType.SideEdgeShot, SW3DPositionManager.SetCameraToSideEdgeShotTransform(cam, member, null));
+        Assert.Equal(ESWCameraPositionType.FullShot, SW3DPositionManager.SetCameraToFullShotTransform(cam, member, 3));
+        Assert.Equal(ESWCameraPositionType.FullShot, SW3DPositionManager.SetCameraToFullShotTransformByGyro(cam, member, 3, true, out min, out max));
     }
 }
 

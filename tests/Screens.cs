@@ -45,29 +45,47 @@ internal static class Screens
         }).enabled = false;
     }
 
-    public static void SelfIs(int uuid, string name = "Me")
+    public static void SelfIs(int uuid, bool avatar = true)
     {
-        Module.Reply(EmRpcCmd.Cmd_User_Data_U2N_Get_Self_User_Data, User(uuid, name));
+        Module.Reply(EmRpcCmd.Cmd_User_Data_U2N_Get_Self_User_Data, User(uuid, "Me", avatar));
     }
 
-    public static SWUserData User(int uuid, string name, string model = "boy0")
+    // A user as the app sends one; with avatar, the 3D setting (face data and texture) the call shows.
+    public static SWUserData User(int uuid, string name, bool avatar = true)
     {
         return new SWUserData
         {
-            uuid = uuid, name = name, modelId = model,
+            uuid = uuid, name = name, modelId = "boy0",
             attrInfo = new SWUserAttrInfo { uuid = uuid, is3DRead = 1 },
-            avatarParam = new SWFaceAvatarParam { uuid = uuid, textureUrl = "http://t/" + uuid, faceJasonStr = "{}" },
+            avatarParam = avatar ? new SWFaceAvatarParam { uuid = uuid, textureUrl = "http://t/" + uuid, faceJasonStr = "{}" } : null,
         };
     }
 
-    public static RPC_Talk_MemberList Members(params int[] uuids)
+    public static RPC_Talk_MemberList Members(params int[] uuids) { return Members(true, uuids); }
+
+    public static RPC_Talk_MemberList Members(bool avatar, params int[] uuids)
     {
         var list = new RPC_Talk_MemberList();
-        foreach (int u in uuids) list.memberList.Add(new RPC_Talk_Member { uuid = u, userData = User(u, "U" + u) });
+        foreach (int u in uuids) list.memberList.Add(new RPC_Talk_Member { uuid = u, userData = User(u, "U" + u, avatar) });
         return list;
     }
 
-    // The avatar bodies carry ScaleSettings in the art; the code-built placeholders do not.
+    // A tap runs as Unity's event system runs a handler: what it throws is logged, not passed on.
+    public static void Tap(Action handler)
+    {
+        try { handler(); }
+        catch (Exception e) { Debug.LogException(e is TargetInvocationException ? e.InnerException : e); }
+    }
+
+    // The payload of the last such message, an empty one read as the default values.
+    public static T Last<T>(EmRpcCmd cmd) where T : class, new()
+    {
+        var sent = Module.Sent(cmd);
+        Xunit.Assert.NotEmpty(sent);
+        return Module.Payload<T>(sent[sent.Count - 1]) ?? new T();
+    }
+
+    // The avatar bodies carry ScaleSettings and the emoji container in the art; the code-built placeholders do not.
     public static void Bodies()
     {
         foreach (var body in new[] { AvatarClothesInit.getBoyBody(), AvatarClothesInit.getGirlBody() })
@@ -75,6 +93,7 @@ internal static class Screens
             {
                 var s = body.AddComponent<ScaleSettings>();
                 s.originScale = s.selfOriginScale = Vector3.one;
+                new GameObject("ParticleSystems").transform.SetParent(body.transform, false);
             }
     }
 
@@ -105,7 +124,9 @@ internal static class Screens
             t.moreBtn.gameObject.AddComponent<Animation>();
             t.actionMenuRT = Rect("ActionMenu", root);
             t.closeBtn = Rect("Close", root);
+            t.multiSelectBarRT = Rect("MultiSelectBar", root);
         });
+        Add<FriendProfileSceneController>("FriendProfileSceneController");
         Add<TalkMemberManager>("TalkMemberManager", root, m =>
         {
             m.duringText = Add<Text>("During", root);

@@ -397,7 +397,7 @@ namespace MITEVEX.App.UIAdapter
 			// A null list throws here even though the log line below allows for null.
 			foreach (RPC_Talk_Member rpcTalkMember in rpcMemberList)
 		    {
-		        if(rpcTalkMember.userData.uuid <= 0)
+		        if(rpcTalkMember.userData == null || rpcTalkMember.userData.uuid <= 0)
 		        {
 					//uuid没数据，缓存中取一下
 					uuidListToGetFromLocal.Add(rpcTalkMember.uuid);
