@@ -126,7 +126,7 @@ internal static class Screens
             t.closeBtn = Rect("Close", root);
             t.multiSelectBarRT = Rect("MultiSelectBar", root);
         });
-        Add<FriendProfileSceneController>("FriendProfileSceneController");
+        if (GameObject.Find("FriendProfileSceneController") == null) FriendProfile();
         Add<TalkMemberManager>("TalkMemberManager", root, m =>
         {
             m.duringText = Add<Text>("During", root);
@@ -134,6 +134,49 @@ internal static class Screens
             m.callStatusText = Add<Text>("Status", root);
         });
         return talk;
+    }
+
+    // The friends screen (carousel and list controller) and the A–Z bar art it loads from Resources.
+    public static FriendsListController Friends()
+    {
+        var bar = Add<SWAZBar>("AZBar", null, b => { b.gameObject.AddComponent<RectTransform>(); b.gameObject.AddComponent<ToggleGroup>(); });
+        var item = Add<SWAZBarItem>("AZBarItem", null, i => { i.gameObject.AddComponent<RectTransform>(); i.toggle = i.gameObject.AddComponent<Toggle>(); });
+        var loaded = (Dictionary<string, UnityEngine.Object>)typeof(Resources).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        loaded["GameObject:UIPrefab/AZBar/AZBar"] = bar.gameObject;
+        loaded["GameObject:UIPrefab/AZBar/AZBarItem"] = item.gameObject;
+
+        var root = Rect("FriendsScene");
+        Add<FriendsSceneController>("FriendsSceneController", root);
+        return Add<FriendsListController>("FriendsListController", root, f =>
+        {
+            f.modelListRoot = f.hallRoot = Rect("Hall", root);
+            f.canvas = Rect("Canvas", root);
+            f.scrollRect = Add<ScrollRect>("Scroll", root);
+            f.scrollRect.content = Rect("Content", f.scrollRect.transform);
+        });
+    }
+
+    public static FriendProfileSceneController FriendProfile()
+    {
+        return Add<FriendProfileSceneController>("FriendProfileSceneController", null, p =>
+        {
+            p.uiShowNameText = Add<Text>("Name");
+            p.uiUpCntText = Add<Text>("UpCount");
+            p.uiRedHeartRect = Rect("Heart");
+            p.uiUpBtnObj = new GameObject("UpBtn");
+        });
+    }
+
+    public static void FriendsAre(params SWUserData[] users)
+    {
+        var list = new PRCMessageUserList();
+        list.userList.AddRange(users);
+        Module.Reply(EmRpcCmd.Cmd_User_Data_U2N_Get_Friends_List, list);
+    }
+
+    public static void OpenUnity(EmUiSwitchType type, byte[] param = null)
+    {
+        Module.Send(EmRpcCmd.Cmd_CommonOpenUnity, new PRCMessageUiSwitchParam { switchType = type, switchParam = param });
     }
 
     // The exceptions the module reported to the app, but for the native face library, which is absent here.

@@ -1,0 +1,96 @@
+using System.Linq;
+using EldeBex;
+using MITEVEX.Common;
+using UnityEngine;
+using Xunit;
+
+public class FriendsTests
+{
+    static FriendsListController Open()
+    {
+        Module.Start();
+        Screens.CameraManager();
+        Screens.SelfIs(1);
+        Screens.FriendsAre(Screens.User(2, "Amy"), Screens.User(3, "Bob"));
+        Screens.FriendProfile();
+        Screens.Talk();
+        return Screens.Friends();
+    }
+
+    static TalkMember Model(FriendsListController list, int uuid)
+    {
+        return list.modelListRoot.GetComponentsInChildren<TalkMember>(true).First(t => t.memberUuid == uuid);
+    }
+
+    // Job 14: the app opens the friends list; friends and the guide character stand in the carousel under an A–Z bar; invite shares.
+    [Fact]
+    public void FriendsCarouselShowsFriendsAndInviteShares()
+    {
+        var list = Open();
+        Module.Reply(EmRpcCmd.Cmd_Profile_U2N_Check_Self_Set_3D, new RPCMessageBool { paraBool = true });
+
+        Screens.OpenUnity(EmUiSwitchType.Em_UiSwitchTypeFriend);
+        Module.Frames(2);
+        Screens.Tap(FriendsSceneController.GetInstance().onClickInvite);
+
+        Screens.NoFaults();
+        Assert.Equal(SWAppSceneType.Friends, WXCCameraManager.currentType);
+        Assert.Equal(new[] { 2, 3, 16113 }, list.modelListRoot.GetComponentsInChildren<TalkMember>(false).Select(t => t.memberUuid).OrderBy(u => u));
+        Assert.Equal("AB#", new string(WXCCameraManager.getCanvasRTByType(SWAppSceneType.Friends).GetComponentInChildren<SWAZBar>().letters));
+        Assert.Equal("1", Screens.Last<RPCMessageThreeString>(EmRpcCmd.Cmd_Share_U2N_ShowShareSheet).paraStrOne);
+    }
+
+    // Job 15: the app opens the picker for a group call (the guide character left out); the picked friend goes to the app as the new room.
+    [Fact]
+    public void PickingFriendsStartsAGroupCall()
+    {
+        var list = Open();
+
+        Screens.OpenUnity(EmUiSwitchType.Em_UiSwitchTypeFriendSelectForMultiTalk);
+        Module.Frames(2);
+        Screens.Tap(() => Screens.Call(list, "OnHitTalkMember", Model(list, 3)));
+        Screens.Tap(FriendsSceneController.GetInstance().OnClickConfirmBtn);
+
+        Screens.NoFaults();
+        Assert.DoesNotContain(list.modelListRoot.GetComponentsInChildren<TalkMember>(false), t => t.memberUuid == 16113);
+        Assert.Equal(new[] { 3 }, Screens.Last<RPC_Talk_MemberList>(EmRpcCmd.Cmd_Talk_U2N_CreateRoom).memberList.Select(m => m.uuid));
+        Assert.Equal(SWAppSceneType.Talk, WXCCameraManager.currentType);
+    }
+
+    // Job 16: a friend's profile shows their name and like count; the app's count updates it; a like tap goes to the app.
+    [Fact]
+    public void FriendProfileShowsAndTakesLikes()
+    {
+        Open();
+        var profile = FriendProfileSceneController.GetInstance();
+        Module.Reply(EmRpcCmd.Cmd_UpVote_U2N_GetOtherNum, new RPCMessageInt { paraInt = 5 });
+        Module.Reply(EmRpcCmd.Cmd_UpVote_U2N_JudgeOther, new RPCMessageBool { paraBool = true });
+
+        Screens.OpenUnity(EmUiSwitchType.Em_UiSwitchTypeFriendProfile, SWProtoUtil.Serialize(Screens.User(2, "Amy")));
+        Assert.Equal("5", profile.uiUpCntText.text);
+        Module.Send(EmRpcCmd.Cmd_UpVote_N2U_UpdateOtherNum, new RPCMessageTwoInt { paraIntOne = 2, paraIntTwo = 1200 });
+        Assert.Equal("999+", profile.uiUpCntText.text);
+        Module.Send(EmRpcCmd.Cmd_UpVote_N2U_UpdateOtherNum, new RPCMessageTwoInt { paraIntOne = 3, paraIntTwo = 7 });
+        Assert.Equal("999+", profile.uiUpCntText.text);
+        Module.Frames(30);
+        Screens.Tap(profile.onThumbUpsBtnClick);
+
+        Assert.Equal("Amy", profile.uiShowNameText.text);
+        Assert.Equal(2, Screens.Last<RPCMessageInt>(EmRpcCmd.Cmd_UpVote_U2N_UpVoteOther).paraInt);
+    }
+
+    // Job 17: the app asks to talk to the guide character; its profile opens, and closing it goes back.
+    [Fact]
+    public void GuideCharacterCallOpensItsProfile()
+    {
+        Open();
+        var profile = FriendProfileSceneController.GetInstance();
+
+        Module.Send(EmRpcCmd.Cmd_Profile_N2U_Guide_PMTALK);
+
+        Screens.NoFaults();
+        Assert.Equal(SWAppSceneType.FriendProfile, WXCCameraManager.currentType);
+        Assert.Equal(16113, profile.ShowTalkMember.memberUuid);
+        Assert.Equal("小微", profile.uiShowNameText.text);
+    }
+}
