@@ -19,6 +19,8 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
         public static event LogCallback logMessageReceivedThreaded;
 
+        internal static void ClearLogHandlers() { logMessageReceived = null; logMessageReceivedThreaded = null; }
+
         [ThreadStatic] static bool raising;
         static string dataPath;
 

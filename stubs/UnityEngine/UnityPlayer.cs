@@ -67,6 +67,7 @@ namespace UnityEngine
             scenes.Clear();
             pendingLevel = -1;
             PlayerPrefs.Clear();
+            Application.ClearLogHandlers();
             Resources.Clear();
             Time.frameCount = 0;
         }
