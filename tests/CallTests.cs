@@ -160,6 +160,29 @@ public class CallTests
         Assert.Equal(TalkMemberManager.E_Voip_State.E_Voip_State_None, TalkMemberManager.GetInstance().VoipState);
     }
 
+    // Job 20: the add-members tap opens the picker with the call's members; the picked friend goes to the app and waits in the call.
+    [Fact]
+    public void AddingAMemberSendsItToTheAppAndBackToTheCall()
+    {
+        var talk = Open();
+        Screens.FriendsAre(Screens.User(2, "U2"), Screens.User(3, "Bob"));
+        var list = Screens.Friends();
+        Module.Send(EmRpcCmd.Cmd_Talk_N2U_RoomEnter, Screens.Members(1, 2));
+        Module.Send(EmRpcCmd.Cmd_Talk_N2U_RoomReady, new RPCMessageIntAndString { paraInt = 0 });
+
+        Screens.Tap(talk.OnClickAddMemberBtn);
+        Module.Frames(2);
+        Assert.Equal(SWAppSceneType.Friends, WXCCameraManager.currentType);
+        Screens.Tap(() => Screens.Call(list, "OnHitTalkMember", FriendsTests.Model(list, 3)));
+        Screens.Tap(FriendsSceneController.GetInstance().OnClickConfirmBtn);
+        Module.Frames(2);
+
+        Screens.NoFaults();
+        Assert.Equal(new[] { 3 }, Screens.Last<RPC_Talk_MemberList>(EmRpcCmd.Cmd_Talk_U2N_AddMember).memberList.Select(m => m.uuid));
+        Assert.Equal(SWAppSceneType.Talk, WXCCameraManager.currentType);
+        Assert.Equal(ESWMemberStatus.Waiting, TalkMemberManager.GetInstance().GetTalkMember(3).memberStatus);
+    }
+
     // Job 21: a received emotion focuses the sender; an emotion tap is sent to the app.
     [Fact]
     public void EmotionsAreReceivedAndSent()

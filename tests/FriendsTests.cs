@@ -6,7 +6,7 @@ using Xunit;
 
 public class FriendsTests
 {
-    static FriendsListController Open()
+    internal static FriendsListController Open()
     {
         Module.Start();
         Screens.CameraManager();
@@ -17,7 +17,7 @@ public class FriendsTests
         return Screens.Friends();
     }
 
-    static TalkMember Model(FriendsListController list, int uuid)
+    internal static TalkMember Model(FriendsListController list, int uuid)
     {
         return list.modelListRoot.GetComponentsInChildren<TalkMember>(true).First(t => t.memberUuid == uuid);
     }
