@@ -50,7 +50,7 @@ public class AvatarConfigTests
     public void ConfigUpdateLoadsTheExportedShapesOntoTheBodies()
     {
         Module.Start();
-        AvatarScreens.Cameras();
+        Screens.CameraManager();
         AvatarScreens.Profile();
         Mesh head = BoyHead();
 
@@ -67,7 +67,7 @@ public class AvatarConfigTests
     public void ConfigOfTheSameVersionIsNotLoadedAgain()
     {
         Module.Start();
-        AvatarScreens.Cameras();
+        Screens.CameraManager();
         AvatarScreens.Profile();
         Mesh head = BoyHead();
         int ver = ++version;

@@ -7,22 +7,6 @@ using UnityEngine.UI;
 // Test helper for the screens of issue 9 (t2): the scene objects a screen's controller looks up, and no more.
 internal static class AvatarScreens
 {
-    // The camera manager with one camera and canvas per screen, in camList order; its Start, which shows
-    // the first screen at launch, is past.
-    public static WXCCameraManager Cameras()
-    {
-        var mgr = new GameObject("SWCameraManager").AddComponent<WXCCameraManager>();
-        mgr.enabled = false;
-        mgr.camList = new Camera[6];
-        mgr.canvasList = new RectTransform[6];
-        for (int i = 0; i < 6; i++)
-        {
-            mgr.camList[i] = new GameObject("Camera" + i).AddComponent<Camera>();
-            mgr.canvasList[i] = new GameObject("Canvas" + i).AddComponent<RectTransform>();
-        }
-        return mgr;
-    }
-
     // A bare controller object, found by its type name as the controllers find themselves.
     public static T Controller<T>() where T : Component
     {
@@ -43,12 +27,25 @@ internal static class AvatarScreens
 
     public const int SelfUuid = 1001;
 
-    // The own profile screen: the panels and texts ProfileSceneController shows and hides.
+    // The app's side for the own user: her data (model and outfit) and her likes, in total and unread.
+    public static void SelfIs(string modelId, int likes, int unreadLikes, SWEquipInfo equip = null)
+    {
+        Module.Reply(EmRpcCmd.Cmd_User_Data_U2N_Get_Self_User_Data, new SWUserData { uuid = SelfUuid, modelId = modelId, name = "Me", equipInfo = equip });
+        Module.Reply(EmRpcCmd.Cmd_UpVote_U2N_GetSelfTotalNum, new RPCMessageTwoInt { paraIntOne = likes, paraIntTwo = unreadLikes });
+    }
+
+    // The own profile screen: the controller under a root (where it puts the figure) holding "Plane", which it hides while
+    // capturing; the panels and texts it shows and hides, its capture camera, and a main camera for when no screen's
+    // camera is current.
     public static ProfileSceneController Profile()
     {
-        var p = Controller<ProfileSceneController>();
+        Transform root = new GameObject("ProfileRoot").transform;
+        Child<MeshRenderer>(root, "Plane");
+        new GameObject("ProfileCamera").AddComponent<Camera>().tag = "MainCamera";
+        var p = Child<ProfileSceneController>(root, typeof(ProfileSceneController).Name);
         Transform t = p.transform;
         p.uiShowNameText = Child<Text>(t, "ShowName");
+        p.uiShareSelectText = Child<Text>(t, "ShareSelect");
         p.uiFirstTimeScan = Child(t, "FirstTimeScan");
         p.uiEquip = Child(t, "Equip");
         p.uiFirstTimeEquipFinished = Child(t, "FirstTimeEquipFinished");
@@ -57,10 +54,30 @@ internal static class AvatarScreens
         p.uiNameEditRoot = Child(t, "NameEdit");
         p.uiUpVoteRedPoint = Child(t, "UpVoteRedPoint");
         Child<Text>(p.uiUpVoteRedPoint, "Text");
+        p.actionMenuRT = Child<RectTransform>(t, "ActionMenu");
         p.equipmentPanel = Child<RectTransform>(t, "EquipmentPanel");
         p.detailToggleGroup = Child<RectTransform>(p.equipmentPanel, "DetailToggleGroup");
         p.colorSelectRT = Child<RectTransform>(p.equipmentPanel, "ColorSelect");
+        p.captureCamera = Child<Camera>(t, "CaptureCamera");
         return p;
+    }
+
+    // The own profile screen without the app's open request; the app's side: the self user (a boy) with 4 likes, none unread.
+    public static ProfileSceneController BoyProfile()
+    {
+        SelfIs("boy0", likes: 4, unreadLikes: 0);
+        return Profile();
+    }
+
+    // BoyProfile entered with the camera manager's part when the profile is pushed, without the manager: the current
+    // type, then WillEnterScene.
+    public static ProfileSceneController EnterProfile()
+    {
+        var profile = BoyProfile();
+        WXCCameraManager.currentType = SWAppSceneType.ProfileEdit;
+        profile.WillEnterScene();
+        Module.Frames(2);
+        return profile;
     }
 
     // The app's side and the screens for opening the own profile: the self user (a girl) with her outfit,
@@ -68,16 +85,15 @@ internal static class AvatarScreens
     public static ProfileSceneController OpenProfile(SWEquipInfo equip = null)
     {
         Module.Start();
-        Cameras();
+        Screens.CameraManager();
         var profile = Profile();
         Controller<TalkSceneController>();
         Controller<TalkMemberManager>();
         Module.Reply(EmRpcCmd.Cmd_Equip_U2N_GetDressUpList, new RPCMessageBytes { paraData = SWProtoUtil.Serialize(new SWCloud3DDressUpList { version = 1 }) });
-        Module.Reply(EmRpcCmd.Cmd_User_Data_U2N_Get_Self_User_Data, new SWUserData { uuid = SelfUuid, modelId = "girl0", name = "Me", equipInfo = equip ?? new SWEquipInfo { hairId = "girl0_hair-1", topsId = "girl0_coat-1" } });
-        Module.Reply(EmRpcCmd.Cmd_UpVote_U2N_GetSelfTotalNum, new RPCMessageTwoInt { paraIntOne = 12, paraIntTwo = 3 });
+        SelfIs("girl0", likes: 12, unreadLikes: 3, equip: equip ?? new SWEquipInfo { hairId = "girl0_hair-1", topsId = "girl0_coat-1" });
         File.WriteAllBytes(SWFilePathUtil.PathForSelfProfileImage(SelfUuid.ToString()), new byte[] { 1 });
         Module.Frames(1);
-        Module.Send(EmRpcCmd.Cmd_CommonOpenUnity, new PRCMessageUiSwitchParam { switchType = EmUiSwitchType.Em_UiSwitchTypeProfile });
+        Screens.OpenUnity(EmUiSwitchType.Em_UiSwitchTypeProfile);
         Module.Frames(3);
         return profile;
     }

@@ -76,7 +76,7 @@ public class DressDownloadTests : IDisposable
     public void PreDownloadCommandFetchesChecksWritesAndLoadsTheBundle()
     {
         Module.Start();
-        AvatarScreens.Cameras();
+        Screens.CameraManager();
         AvatarScreens.Profile();
         string name = NewName();
         ReplyDressUpList(name, SWCryptUtil.MD5Bytes(bundle));
@@ -115,7 +115,7 @@ public class DressDownloadTests : IDisposable
     public void TappingDownloadOnTheDressUpScreenFetchesTheBundleAndHidesTheButton()
     {
         Module.Start();
-        AvatarScreens.Cameras();
+        Screens.CameraManager();
         var profile = AvatarScreens.Profile();
         string name = NewName();
         ReplyDressUpList(name, SWCryptUtil.MD5Bytes(bundle));
@@ -135,7 +135,7 @@ public class DressDownloadTests : IDisposable
     public void DownloadWithAnotherMd5IsNotUsed()
     {
         Module.Start();
-        AvatarScreens.Cameras();
+        Screens.CameraManager();
         var profile = AvatarScreens.Profile();
         string name = NewName();
         ReplyDressUpList(name, SWCryptUtil.Md5String("another bundle"));
@@ -159,7 +159,7 @@ public class DressDownloadTests : IDisposable
     public void BundleOnDiskIsUsedOnlyWhenItsMd5Matches(bool matches, int expectedRequests)
     {
         Module.Start();
-        AvatarScreens.Cameras();
+        Screens.CameraManager();
         AvatarScreens.Profile();
         string name = NewName();
         File.WriteAllBytes(BundlePath(name), matches ? bundle : Encoding.UTF8.GetBytes("stale bundle"));
@@ -178,7 +178,7 @@ public class DressDownloadTests : IDisposable
     public void ChoosingATopNotDownloadedYetDressesTheAvatarWhenItArrives()
     {
         Module.Start();
-        AvatarScreens.Cameras();
+        Screens.CameraManager();
         AvatarScreens.Profile();
         string name = NewName();
         ReplyDressUpList(name, SWCryptUtil.MD5Bytes(bundle), 0x0008);

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using EldeBex;
 using UnityEngine;
 using Xunit;
@@ -21,9 +20,9 @@ public class FaceTests : System.IDisposable
     public void RescanResultRebuildsTheProfileFigureAndReportsTheOutfit()
     {
         Module.Start();
-        ProfileStage.Enter();
+        AvatarScreens.EnterProfile();
 
-        ScanResult("{\"name\":\"New\",\"uuid\":" + ProfileStage.SelfUuid + ",\"faceTex\":\"http://x/face.png\",\"modelName\":\"girl0\",\"equipInfo\":\"{}\"}");
+        ScanResult("{\"name\":\"New\",\"uuid\":" + AvatarScreens.SelfUuid + ",\"faceTex\":\"http://x/face.png\",\"modelName\":\"girl0\",\"equipInfo\":\"{}\"}");
 
         Assert.NotNull(GameObject.Find("girl_stand"));
         Assert.Null(GameObject.Find("boy_stand"));
@@ -35,18 +34,12 @@ public class FaceTests : System.IDisposable
     public void OtherUsersRescanResultLeavesTheProfile()
     {
         Module.Start();
-        ProfileStage.Enter();
+        AvatarScreens.EnterProfile();
 
         ScanResult("{\"name\":\"Other\",\"uuid\":77,\"modelName\":\"girl0\",\"equipInfo\":\"{}\"}");
 
         Assert.NotNull(GameObject.Find("boy_stand"));
         Assert.Null(GameObject.Find("girl_stand"));
-    }
-
-    static bool FramesUntil(System.Func<bool> done)
-    {
-        for (int i = 0; i < 200 && !done(); i++) { Module.Frames(1); Thread.Sleep(5); }
-        return done();
     }
 
     // Job 12: on the own profile the front camera is opened for live face expression and the figure gets a face controller;
@@ -55,7 +48,7 @@ public class FaceTests : System.IDisposable
     public void ProfileStartsLiveFaceExpressionAndLeavingStopsIt()
     {
         Module.Start();
-        var c = ProfileStage.Enter();
+        var c = AvatarScreens.EnterProfile();
 
         var open = Module.Last<RPC_VideoDevice_OpenParam>(EmRpcCmd.Cmd_Talk_U2N_VideoDeviceStart);
         Assert.Equal(Em_VideoOpenModel.E_OpenModel_ProfileFaceExpression, open.model);
@@ -66,7 +59,7 @@ public class FaceTests : System.IDisposable
         c.WillExitScene();
 
         Assert.NotEmpty(Module.Sent(EmRpcCmd.Cmd_Talk_U2N_VideoDeviceStop));
-        Assert.True(FramesUntil(() => SWFacePlus.OnLocalFaceExpessionDetected_ == null));
+        Assert.True(AvatarScreens.FramesUntil(() => SWFacePlus.OnLocalFaceExpessionDetected_ == null));
     }
 
     // Rule: face expression starts only while the profile is the current screen.
@@ -74,7 +67,7 @@ public class FaceTests : System.IDisposable
     public void FaceExpressionDoesNotStartOffTheProfileScreen()
     {
         Module.Start();
-        var c = ProfileStage.Build();
+        var c = AvatarScreens.BoyProfile();
         WXCCameraManager.currentType = SWAppSceneType.MainScene;
 
         c.WillEnterScene();

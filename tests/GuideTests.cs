@@ -8,13 +8,13 @@ public class GuideTests
     static GuideSceneController OpenGuide()
     {
         Module.Start();
-        AvatarScreens.Cameras();
+        Screens.CameraManager();
         AvatarScreens.Controller<MainSceneController>();
         AvatarScreens.Controller<FriendProfileSceneController>();
         var guide = AvatarScreens.Controller<GuideSceneController>();
         guide.mActionBtn = AvatarScreens.Child<Button>(guide.transform, "ActionBtn");
         guide.mActionBtn.gameObject.SetActive(false);
-        Module.Send(EmRpcCmd.Cmd_CommonOpenUnity, new PRCMessageUiSwitchParam { switchType = EmUiSwitchType.Em_UiSwitchTypeIntruction });
+        Screens.OpenUnity(EmUiSwitchType.Em_UiSwitchTypeIntruction);
         Module.Frames(2);
         return guide;
     }
@@ -48,7 +48,7 @@ public class GuideTests
         guide.OnClickSkip();
         Module.Frames(2);
 
-        Module.Send(EmRpcCmd.Cmd_CommonOpenUnity, new PRCMessageUiSwitchParam { switchType = EmUiSwitchType.Em_UiSwitchTypeIntruction });
+        Screens.OpenUnity(EmUiSwitchType.Em_UiSwitchTypeIntruction);
 
         GameObject pm = GameObject.Find("girl0(Clone)");
         Assert.Equal(new Vector3(0f, 0.22f, 9.5f), pm.transform.localPosition);

@@ -25,7 +25,7 @@ public class OpenUnityTests : System.IDisposable
         var profile = AvatarScreens.OpenProfile();
         profile.isFirstTimeSetProfile = !firstTime;
 
-        Module.Send(EmRpcCmd.Cmd_CommonOpenUnity, new PRCMessageUiSwitchParam { switchType = EmUiSwitchType.Em_UiSwitchTypeProfile, switchParam = flag });
+        Screens.OpenUnity(EmUiSwitchType.Em_UiSwitchTypeProfile, flag);
 
         Assert.Equal(SWAppSceneType.ProfileEdit, WXCCameraManager.currentType);
         Assert.Equal(1, WXCCameraManager.GetSceneStackCount());

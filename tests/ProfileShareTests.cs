@@ -3,57 +3,7 @@ using System.IO;
 using EldeBex;
 using MITEVEX.Common;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
-
-// The profile screen as its controller reads it: the controller under a root holding "Plane", its UI fields, a main camera.
-static class ProfileStage
-{
-    public const int SelfUuid = 1001;
-
-    public static ProfileSceneController Build()
-    {
-        Module.Reply(EmRpcCmd.Cmd_User_Data_U2N_Get_Self_User_Data, new SWUserData { uuid = SelfUuid, name = "Me", modelId = "boy0" });
-        Module.Reply(EmRpcCmd.Cmd_UpVote_U2N_GetSelfTotalNum, new RPCMessageTwoInt { paraIntOne = 4, paraIntTwo = 0 });
-        var root = new GameObject("ProfileRoot");
-        new GameObject("Plane").AddComponent<MeshRenderer>().transform.SetParent(root.transform);
-        var cam = new GameObject("ProfileCamera").AddComponent<Camera>();
-        cam.tag = "MainCamera";
-        var go = new GameObject("ProfileSceneController");
-        go.transform.SetParent(root.transform);
-        var c = go.AddComponent<ProfileSceneController>();
-        c.uiNormalProfile = Node(root, "NormalProfile");
-        c.uiFirstTimeScan = Node(root, "FirstTimeScan");
-        c.uiEquip = Node(root, "Equip");
-        c.uiFirstTimeEquip = Node(root, "FirstTimeEquip");
-        c.uiFirstTimeEquipFinished = Node(root, "FirstTimeEquipFinished");
-        c.uiNameEditRoot = Node(root, "NameEdit");
-        c.uiUpVoteRedPoint = Node(root, "RedPoint");
-        c.uiShowNameText = Node(root, "ShowName").gameObject.AddComponent<Text>();
-        c.uiShareSelectText = Node(root, "ShareSelect").gameObject.AddComponent<Text>();
-        c.actionMenuRT = Node(root, "ActionMenu").gameObject.AddComponent<RectTransform>();
-        c.equipmentPanel = Node(root, "EquipPanel").gameObject.AddComponent<RectTransform>();
-        c.captureCamera = Node(root, "CaptureCamera").gameObject.AddComponent<Camera>();
-        return c;
-    }
-
-    static Transform Node(GameObject root, string name)
-    {
-        var t = new GameObject(name).transform;
-        t.SetParent(root.transform);
-        return t;
-    }
-
-    // The camera manager's part when the profile is pushed: the current type, then WillEnterScene.
-    public static ProfileSceneController Enter()
-    {
-        var c = Build();
-        WXCCameraManager.currentType = SWAppSceneType.ProfileEdit;
-        c.WillEnterScene();
-        Module.Frames(2);
-        return c;
-    }
-}
 
 public class ProfileShareTests : System.IDisposable
 {
@@ -80,7 +30,7 @@ public class ProfileShareTests : System.IDisposable
     public void EmotionIsCapturedSavedSharedAndScreenRestoredOnShareFinish()
     {
         Module.Start();
-        var c = ProfileStage.Enter();
+        var c = AvatarScreens.EnterProfile();
 
         AnimationAt(StartLaughing(c), 0.99f);
 
@@ -105,7 +55,7 @@ public class ProfileShareTests : System.IDisposable
     public void RecordingGoesOnOutsideTheLastFramesOfTheFirstLoop(float time)
     {
         Module.Start();
-        var c = ProfileStage.Enter();
+        var c = AvatarScreens.EnterProfile();
 
         AnimationAt(StartLaughing(c), time);
 
@@ -117,7 +67,7 @@ public class ProfileShareTests : System.IDisposable
     public void SameEmotionAgainReopensTheShareSheetWithoutRecording()
     {
         Module.Start();
-        var c = ProfileStage.Enter();
+        var c = AvatarScreens.EnterProfile();
         AnimationAt(StartLaughing(c), 0.99f);
         Module.Send(EmRpcCmd.Cmd_Share_N2U_ShareFinish);
 

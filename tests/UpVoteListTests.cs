@@ -11,7 +11,7 @@ public class UpVoteListTests
     static WXCUpVoteListController Build()
     {
         Module.Start();
-        ProfileStage.Build();
+        AvatarScreens.BoyProfile();
         var go = new GameObject("WXCUpVoteListController");
         var list = go.AddComponent<WXCUpVoteListController>();
         list.m_tableView = new GameObject("Table").AddComponent<TableView>();

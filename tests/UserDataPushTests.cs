@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using EldeBex;
 using MITEVEX.Kernel;
 using UnityEngine;
@@ -16,7 +15,7 @@ public class UserDataPushTests : System.IDisposable
         IList<TalkMember> got = null;
         SWServiceManager.getInstance().UserDataService.UserDataChangeHandler += list => got = list;
         Module.Send(EmRpcCmd.Cmd_User_Data_N2U_User_Data_Changed_Notification, notice);
-        for (int i = 0; i < 20 && got == null; i++) { Module.Frames(1); Thread.Sleep(5); }
+        AvatarScreens.FramesUntil(() => got != null, 20);
         return got;
     }
 
@@ -49,11 +48,11 @@ public class UserDataPushTests : System.IDisposable
     static void TexturePush(SWAppSceneType screen)
     {
         Module.Start();
-        ProfileStage.Enter();
+        AvatarScreens.EnterProfile();
         WXCCameraManager.currentType = screen;
         Module.Send(EmRpcCmd.Cmd_User_Data_N2U_User_Texutre_Update_Notification, new RPCMessageString
         {
-            paraStr = "{\"uuid\":" + ProfileStage.SelfUuid + ",\"faceTex\":\"http://x/f.png\",\"faceSmallTex\":\"http://x/s.png\",\"modelName\":\"girl0\",\"faceJson\":\"{}\"}"
+            paraStr = "{\"uuid\":" + AvatarScreens.SelfUuid + ",\"faceTex\":\"http://x/f.png\",\"faceSmallTex\":\"http://x/s.png\",\"modelName\":\"girl0\",\"faceJson\":\"{}\"}"
         });
         Module.Frames(1);
     }
