@@ -19,6 +19,18 @@ public class AvatarClothesInit : MonoBehaviour
         "Bip001/Bip001_Pelvis/Bip001_Spine/Bip001_Spine1/Bip001_Spine2/Bip001_Neck/Bip001_Head",
         "Bip001/Top", "Bip001/Bottom",
     };
+    // The face-tracking shapes of the mesh nodes above, named so that SWFacePlusController binds each one.
+    private static readonly string[][] sMeshShapes =
+    {
+        new[] { "JawOpen", "MouthUp", "MouthDown", "MouthSmile_L", "MouthSmile_R", "BrowsD_L", "BrowsD_R",
+            "LipsUpperUp_L", "LipsUpperUp_R", "LipsPucker_L", "LipsPucker_R", "MouthFrown_L", "MouthFrown_R",
+            "BrowsU_L", "BrowsU_R", "BrowsU_C_L", "BrowsU_C_R", "LipsowerClose", "LipsLowerOpen", "MouthLeft", "MouthRight",
+            "LipsUpperClose", "LipsUpperOpen", "JawLeft", "JawRight", "EyeOpen_L", "EyeOpen_R", "EyeBlink_L", "EyeBlink_R",
+            "MouthDimple_L", "MouthDimple_R", "tu_shetou" },
+        new[] { "EyeIn_L", "EyeOut_L", "EyeIn_R", "EyeOut_R", "EyeUp_L", "EyeDown_L", "EyeUp_R", "EyeDown_R" },
+        new[] { "JawOpen", "tu_shetou" },
+        new[] { "JawOpen", "tu_shetou" },
+    };
     // ProfileManBehaviour hides and shows the body parts by child index under Body_Meshes.
     private const int bodyPartCount = 15;
 
@@ -73,10 +85,15 @@ public class AvatarClothesInit : MonoBehaviour
         GameObject body = new GameObject(name);
         body.SetActive(false);
         DontDestroyOnLoad(body);
-        foreach (string path in sMeshNodes)
+        for (int i = 0; i < sMeshNodes.Length; ++i)
         {
+            string path = sMeshNodes[i];
             Mesh mesh = new Mesh();
             mesh.name = name + "_" + path.Substring(path.LastIndexOf('/') + 1);
+            foreach (string shape in i < sMeshShapes.Length ? sMeshShapes[i] : new string[0])
+            {
+                mesh.AddBlendShapeFrame(shape, 100f, new Vector3[0], null, null);
+            }
             SkinnedMeshRenderer smr = addNode(body.transform, path).gameObject.AddComponent<SkinnedMeshRenderer>();
             smr.sharedMesh = mesh;
             smr.sharedMaterial = new Material(new Shader());

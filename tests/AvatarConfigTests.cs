@@ -53,13 +53,14 @@ public class AvatarConfigTests
         Screens.CameraManager();
         AvatarScreens.Profile();
         Mesh head = BoyHead();
+        int shapes = head.blendShapeCount;
 
         OfferConfig(Export(7), ++version);
 
         Assert.True(AvatarScreens.FramesUntil(() => head.GetBlendShapeIndex("faceblendshape_7") >= 0));
         Assert.Equal(delta, DeltaAt(head, "faceblendshape_7", 1));
         Assert.Equal(-delta, DeltaAt(head, "faceblendshape_7_R", 1));
-        Assert.Equal(2, head.blendShapeCount);
+        Assert.Equal(shapes + 2, head.blendShapeCount);
     }
 
     // A config whose version is not newer than the one loaded is not loaded.

@@ -87,8 +87,7 @@ internal static class AvatarScreens
         Module.Start();
         Screens.CameraManager();
         var profile = Profile();
-        Controller<TalkSceneController>();
-        Controller<TalkMemberManager>();
+        Screens.Talk();
         Module.Reply(EmRpcCmd.Cmd_Equip_U2N_GetDressUpList, new RPCMessageBytes { paraData = SWProtoUtil.Serialize(new SWCloud3DDressUpList { version = 1 }) });
         SelfIs("girl0", likes: 12, unreadLikes: 3, equip: equip ?? new SWEquipInfo { hairId = "girl0_hair-1", topsId = "girl0_coat-1" });
         File.WriteAllBytes(SWFilePathUtil.PathForSelfProfileImage(SelfUuid.ToString()), new byte[] { 1 });

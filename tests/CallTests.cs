@@ -13,8 +13,7 @@ public class CallTests
         return Screens.Talk();
     }
 
-    // A connected call with these members (self is 1), as the app sets one up. Without avatars no member is shown,
-    // so the hang-up path does not reach the native face library, which is absent here.
+    // A connected call with these members (self is 1), as the app sets one up; without avatars no member is shown.
     static TalkSceneController Connected(bool avatar, params int[] uuids)
     {
         var talk = Open(avatar);
@@ -150,7 +149,7 @@ public class CallTests
     [Fact]
     public void MinimiseClosesTheScreenAndTellsTheApp()
     {
-        var talk = Connected(false, 1, 2);
+        var talk = Connected(true, 1, 2);
 
         Screens.Tap(talk.OnClickMinimizeBtn);
 
@@ -158,6 +157,21 @@ public class CallTests
         Assert.NotEmpty(Module.Sent(EmRpcCmd.Cmd_Talk_U2N_MinimizeTalkWindow));
         Assert.Equal(2, Module.Sent(EmRpcCmd.Cmd_CommonCloseUnity).Count);
         Assert.Equal(TalkMemberManager.E_Voip_State.E_Voip_State_None, TalkMemberManager.GetInstance().VoipState);
+    }
+
+    // Job 20: the hang-up tap leaves the room and closes the call screen.
+    [Fact]
+    public void HangupTapExitsTheRoomAndClosesTheScreen()
+    {
+        var talk = Connected(true, 1, 2);
+
+        Screens.Tap(talk.voipBtnRT.Find("HangupBtn").GetComponent<UnityEngine.UI.Button>().onClick.Invoke);
+        Module.Frames(60);
+
+        Screens.NoFaults();
+        Assert.NotEmpty(Module.Sent(EmRpcCmd.Cmd_Talk_U2N_ExitRoom));
+        Assert.Equal(2, Module.Sent(EmRpcCmd.Cmd_CommonCloseUnity).Count);
+        Assert.Equal(SWAppSceneType.MainScene, WXCCameraManager.currentType);
     }
 
     // Job 20: the add-members tap opens the picker with the call's members; the picked friend goes to the app and waits in the call.
@@ -211,39 +225,48 @@ public class CallTests
         Assert.Equal((int)ESWMemberInteractionType.E_SayHello, Screens.Last<RPCMessageInt>(EmRpcCmd.Cmd_Talk_U2N_InteractionSend).paraInt);
     }
 
-    // Job 22: in face mode a remote face (whole floats only) reaches the native face library, absent here, so the call fails there.
+    // Job 22: in face mode the own face the camera sees shows on the own figure and goes to the app; a remote face
+    // (whole floats only) shows on that member.
     [Fact]
-    public void RemoteFaceGoesToNativeFaceLibrary()
+    public void FacesGoBothWaysInFaceMode()
     {
-        Open();
-        Module.Send(EmRpcCmd.Cmd_Talk_N2U_RoomReady, new RPCMessageIntAndString { paraInt = 0 });
-        Module.Send(EmRpcCmd.Cmd_Talk_N2U_MemberChange, Screens.Members(1, 2));
+        Connected(true, 1, 2);
+        var mgr = TalkMemberManager.GetInstance();
         Assert.Equal(Em_VideoOpenModel.E_OpenModel_FaceExpression, Screens.Last<RPC_VideoDevice_OpenParam>(EmRpcCmd.Cmd_Talk_U2N_VideoDeviceStart).model);
 
-        int before = NativeFaceFailures();
-        Module.Send(EmRpcCmd.Cmd_Talk_N2U_FaceExpressionRecv, new RPCMessageIntAndBytes { paraInt = 2, paraData = new byte[8] });
-        int after = NativeFaceFailures();
-        Assert.True(after > before);
+        Screens.CameraSees(Screens.Face(0.5f));
+        Module.Send(EmRpcCmd.Cmd_Talk_N2U_FaceExpressionRecv, new RPCMessageIntAndBytes { paraInt = 2, paraData = Screens.Face(0.4f) });
+        Module.Frames(3);
+
+        Assert.Equal(Screens.Face(0.5f), Screens.Last<RPCMessageBytes>(EmRpcCmd.Cmd_Talk_U2N_FaceExpressionSend).paraData);
+        Assert.Equal(50f, Screens.MouthOpen(mgr.GetTalkMember(1).gameObject), 3);
+        Assert.Equal(40f, Screens.MouthOpen(mgr.GetTalkMember(2).gameObject), 3);
         Module.Send(EmRpcCmd.Cmd_Talk_N2U_FaceExpressionRecv, new RPCMessageIntAndBytes { paraInt = 2, paraData = new byte[6] });
-        Assert.Equal(after, NativeFaceFailures());
+        Module.Frames(3);
+        Assert.Equal(40f, Screens.MouthOpen(mgr.GetTalkMember(2).gameObject), 3);
+        Screens.NoFaults();
     }
 
-    static int NativeFaceFailures()
-    {
-        return Module.Sent(EmRpcCmd.Cmd_Common_U2N_ExceptionReport).Count(m => Module.Payload<PRCMessageException>(m).stacktrace.Contains("OnRecvRealTimeFaceDetectData"));
-    }
-
-    // Job 22: the app switching the call to AR turns the gyro on through the talk camera's GyroController.
+    // Job 22: the app switching the call to AR turns the gyro on through the talk camera's GyroController and ends the
+    // face mode: the members' faces are cleared and a remote face no longer shows.
     [Fact]
     public void ArSceneStartsGyroOnTalkCamera()
     {
         var talk = Connected(true, 1, 2);
+        var member = TalkMemberManager.GetInstance().GetTalkMember(2).gameObject;
+        var face = new RPCMessageIntAndBytes { paraInt = 2, paraData = Screens.Face(0.4f) };
+        Module.Send(EmRpcCmd.Cmd_Talk_N2U_FaceExpressionRecv, face);
+        Module.Frames(3);
+        Assert.Equal(40f, Screens.MouthOpen(member), 3);
         try
         {
             Module.Send(EmRpcCmd.Cmd_Talk_N2U_360SceneChanged, new RPCMessageTwoInt { paraIntOne = 2, paraIntTwo = -1 });
+            Module.Send(EmRpcCmd.Cmd_Talk_N2U_FaceExpressionRecv, face);
+            Module.Frames(3);
 
             Assert.True(Input.gyro.enabled);
             Assert.NotNull(talk.talkCam.GetComponent<GyroController>());
+            Assert.Equal(0f, Screens.MouthOpen(member));
         }
         finally { Input.gyro.enabled = false; }
     }

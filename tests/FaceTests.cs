@@ -42,24 +42,44 @@ public class FaceTests : System.IDisposable
         Assert.Null(GameObject.Find("girl_stand"));
     }
 
-    // Job 12: on the own profile the front camera is opened for live face expression and the figure gets a face controller;
-    // leaving stops the camera and the face engine's listener.
+    // Job 12: on the own profile the front camera is opened for live face expression; the face the camera sees moves the
+    // figure's face, and leaving stops the camera and the face engine's listener.
     [Fact]
     public void ProfileStartsLiveFaceExpressionAndLeavingStopsIt()
     {
-        Module.Start();
-        var c = AvatarScreens.EnterProfile();
+        var c = AvatarScreens.OpenProfile();
 
         var open = Module.Last<RPC_VideoDevice_OpenParam>(EmRpcCmd.Cmd_Talk_U2N_VideoDeviceStart);
         Assert.Equal(Em_VideoOpenModel.E_OpenModel_ProfileFaceExpression, open.model);
         Assert.Equal(Em_VideoCameraType.E_Camera_Front, open.type);
-        Assert.NotNull(SWFacePlus.OnLocalFaceExpessionDetected_);
-        Assert.NotNull(GameObject.Find("boy_stand").GetComponent<SWFacePlusController>());
+        var figure = GameObject.Find("girl_stand");
+        Screens.CameraSees(Screens.Face(0.5f));
+        Module.Frames(3);
+        Assert.Equal(50f, Screens.MouthOpen(figure), 3);
 
         c.WillExitScene();
 
         Assert.NotEmpty(Module.Sent(EmRpcCmd.Cmd_Talk_U2N_VideoDeviceStop));
         Assert.True(AvatarScreens.FramesUntil(() => SWFacePlus.OnLocalFaceExpessionDetected_ == null));
+        Screens.NoFaults();
+    }
+
+    // Job 12: the Share tap opens the action menu and pauses the live face: the camera's faces no longer move the figure.
+    [Fact]
+    public void ShareTapOpensTheActionMenuAndPausesTheLiveFace()
+    {
+        var c = AvatarScreens.OpenProfile();
+        var figure = GameObject.Find("girl_stand");
+        Screens.CameraSees(Screens.Face(0.5f));
+        Module.Frames(3);
+
+        Screens.Tap(c.OnClickShareBtn);
+        Screens.CameraSees(Screens.Face(0.9f));
+        Module.Frames(3);
+
+        Screens.NoFaults();
+        Assert.True(c.uiShareSelectText.gameObject.activeSelf);
+        Assert.Equal(50f, Screens.MouthOpen(figure), 3);
     }
 
     // Rule: face expression starts only while the profile is the current screen.

@@ -4,12 +4,8 @@ using MITEVEX.Common;
 using Xunit;
 
 // Job 4: Cmd_CommonOpenUnity by switch type (SWCommonHandler.HandleOpenUnity), the branches the other screens' tests do not take.
-public class OpenUnityTests : System.IDisposable
+public class OpenUnityTests
 {
-    public OpenUnityTests() { SWDebugSettings.ProfileFaceExpressionEnable = false; }
-
-    public void Dispose() { SWDebugSettings.ProfileFaceExpressionEnable = true; }
-
     static bool Reported(Em_RPC_ActionID action)
     {
         return Module.Sent(EmRpcCmd.Cmd_Common_U2N_ClientClickReport).Any(m => Module.Payload<RPC_ClientClickReport>(m).actionID == action);

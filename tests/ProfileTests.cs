@@ -3,13 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The live face expression needs the native face engine (wxcfaceengine), which has no stand-in here.
-public class ProfileTests : System.IDisposable
+public class ProfileTests
 {
-    public ProfileTests() { SWDebugSettings.ProfileFaceExpressionEnable = false; }
-
-    public void Dispose() { SWDebugSettings.ProfileFaceExpressionEnable = true; }
-
     // Job 6: opening the own profile shows the own avatar (her model) and the red point with the unread likes.
     [Fact]
     public void OpeningTheProfileShowsTheOwnAvatarAndTheUnreadLikes()

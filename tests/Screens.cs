@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
+using Assets.Common.Ultilities;
 using EldeBex;
 using UnityEngine;
 using UnityEngine.UI;
@@ -179,11 +181,31 @@ internal static class Screens
         Module.Send(EmRpcCmd.Cmd_CommonOpenUnity, new PRCMessageUiSwitchParam { switchType = type, switchParam = param });
     }
 
-    // The exceptions the module reported to the app, but for the native face library, which is absent here.
+    [DllImport("wxcfaceengine")]
+    static extern void wxcface_stub_camera_frame(byte[] data, int len);
+
+    // A face as the face engine gives it: every channel 0 but the mouth opening (channel 0), as bytes of floats.
+    public static byte[] Face(float mouthOpen)
+    {
+        var channels = new float[SWFacePlus.ChannelCount];
+        channels[0] = mouthOpen;
+        return channels.GetByteDatasFromFloatDatas();
+    }
+
+    // The front camera sees the user's own face: the face engine's stand-in hands it to the module's face callback.
+    public static void CameraSees(byte[] face) { wxcface_stub_camera_frame(face, face.Length); }
+
+    // A figure's face-mesh weight for the mouth opening (the placeholder head's first shape, JawOpen).
+    public static float MouthOpen(GameObject figure)
+    {
+        return figure.transform.Find("All_Meshes/Head_Meshes").GetComponent<SkinnedMeshRenderer>().GetBlendShapeWeight(0);
+    }
+
+    // The exceptions the module reported to the app.
     public static string Faults()
     {
         return string.Join("\n", Module.Sent(EmRpcCmd.Cmd_Common_U2N_ExceptionReport)
-            .Select(m => Module.Payload<PRCMessageException>(m)).Where(e => !e.message.StartsWith("DllNotFoundException: wxcfaceengine"))
+            .Select(m => Module.Payload<PRCMessageException>(m))
             .Select(e => e.message + "\n" + e.stacktrace));
     }
 
