@@ -17,7 +17,7 @@ public class AvatarClothesInit : MonoBehaviour
     private static readonly string[] sNodes =
     {
         "Bip001/Bip001_Pelvis/Bip001_Spine/Bip001_Spine1/Bip001_Spine2/Bip001_Neck/Bip001_Head",
-        "Bip001/Top", "Bip001/Bottom",
+        "Bip001/Top", "Bip001/Bottom", "ParticleSystems",
     };
     // The face-tracking shapes of the mesh nodes above, named so that SWFacePlusController binds each one.
     private static readonly string[][] sMeshShapes =
@@ -88,29 +88,42 @@ public class AvatarClothesInit : MonoBehaviour
         for (int i = 0; i < sMeshNodes.Length; ++i)
         {
             string path = sMeshNodes[i];
-            Mesh mesh = new Mesh();
-            mesh.name = name + "_" + path.Substring(path.LastIndexOf('/') + 1);
+            Mesh mesh = addMesh(body.transform, path, new Material(new Shader()));
             foreach (string shape in i < sMeshShapes.Length ? sMeshShapes[i] : new string[0])
             {
                 mesh.AddBlendShapeFrame(shape, 100f, new Vector3[0], null, null);
             }
-            SkinnedMeshRenderer smr = addNode(body.transform, path).gameObject.AddComponent<SkinnedMeshRenderer>();
-            smr.sharedMesh = mesh;
-            smr.sharedMaterial = new Material(new Shader());
         }
         foreach (string path in sNodes)
         {
             addNode(body.transform, path);
         }
+        Material skin = new Material(new Shader { name = "Unlit/PersonSkinBodyShader" });
         for (int i = 0; i < bodyPartCount; ++i)
         {
-            addNode(body.transform, "All_Meshes/Body_Meshes/part" + i);
+            addMesh(body.transform, "All_Meshes/Body_Meshes/part" + i, skin);
         }
         // Callers use these three on clones without a null check.
         body.AddComponent<Animator>();
         body.AddComponent<AvatarClothes>();
         body.AddComponent<TalkMember>();
+        // Textures, body colour and face shape reach a figure through its ManTextureManager.
+        ManTextureManager textures = body.AddComponent<ManTextureManager>();
+        textures.meshHead = body.transform.FindChild("All_Meshes/Head_Meshes").gameObject;
+        textures.meshBody = body.transform.FindChild("All_Meshes/Body_Meshes").gameObject;
+        ScaleSettings scales = body.AddComponent<ScaleSettings>();
+        scales.originScale = scales.selfOriginScale = Vector3.one;
         return body;
+    }
+
+    private static Mesh addMesh(Transform root, string path, Material material)
+    {
+        Mesh mesh = new Mesh();
+        mesh.name = root.name + "_" + path.Substring(path.LastIndexOf('/') + 1);
+        SkinnedMeshRenderer smr = addNode(root, path).gameObject.AddComponent<SkinnedMeshRenderer>();
+        smr.sharedMesh = mesh;
+        smr.sharedMaterial = material;
+        return mesh;
     }
 
     private static Transform addNode(Transform root, string path)

@@ -3,16 +3,17 @@ using System.Collections.Generic;
 using System.IO;
 using MITEVEX.Common;
 using MITEVEX.Kernel;
+using UnityEngine;
 
 /// <summary>
 /// Loads downloaded outfit bundles from the folder SWDressDownTask writes them into
-/// (SWEquipService.getEquipBundlePath) and holds each one's bytes by bundle name.
+/// (SWEquipService.getEquipBundlePath), with their assets, and holds each one by bundle name.
 /// </summary>
 public class SWLoadAssetBundle
 {
     private static SWLoadAssetBundle instance;
 
-    private Dictionary<string, byte[]> loadedBundles = new Dictionary<string, byte[]>();
+    private Dictionary<string, AssetBundle> loadedBundles = new Dictionary<string, AssetBundle>();
 
     public static SWLoadAssetBundle GetInstance()
     {
@@ -32,32 +33,36 @@ public class SWLoadAssetBundle
     }
 
     /// <summary>
-    /// Reads the file on the IO thread; onDone runs later on the main thread, with false when the
-    /// file is missing or empty. A reload replaces what was held.
+    /// Loads the bundle and all its assets on the main thread, where AvatarClothes finds them; onDone
+    /// runs later on the main thread, with false when the file is missing or no bundle. A reload
+    /// replaces what was held; the assets loaded before stay in memory.
     /// </summary>
     public void LoadAssetBundle(string bundleName, Action<bool> onDone)
     {
         string path = Path.Combine(SWEquipService.getEquipBundlePath(), bundleName);
-        SWThreadMgr threadMgr = SWServiceManager.getInstance().ThreadMgr;
-        threadMgr.IOThread.Post(() =>
+        SWServiceManager.getInstance().ThreadMgr.MainThread.Post(() =>
         {
-            byte[] data = File.Exists(path) ? File.ReadAllBytes(path) : null;
-            threadMgr.MainThread.Post(() =>
+            AssetBundle held;
+            if (loadedBundles.TryGetValue(bundleName, out held))
             {
-                bool suc = data != null && data.Length > 0;
-                if (suc)
-                {
-                    loadedBundles[bundleName] = data;
-                }
-                else
-                {
-                    SWLogUtil.Error("LoadAssetBundle fail " + path);
-                }
-                if (onDone != null)
-                {
-                    onDone(suc);
-                }
-            });
+                held.Unload(false);
+                loadedBundles.Remove(bundleName);
+            }
+            AssetBundle bundle = File.Exists(path) ? AssetBundle.LoadFromFile(path) : null;
+            bool suc = bundle != null;
+            if (suc)
+            {
+                bundle.LoadAllAssets();
+                loadedBundles[bundleName] = bundle;
+            }
+            else
+            {
+                SWLogUtil.Error("LoadAssetBundle fail " + path);
+            }
+            if (onDone != null)
+            {
+                onDone(suc);
+            }
         });
     }
 }

@@ -5,18 +5,12 @@ using Xunit;
 
 public class AvatarAppearanceTests
 {
-    const string BodyShader = "Unlit/PersonSkinBodyShader";
-
-    // An avatar as the model prefabs carry it: a texture manager whose head and body meshes have materials,
-    // and a head mesh with the face-shape blend shapes.
+    // An avatar of the boy's body, its head mesh with the face-shape blend shapes.
     static ManTextureManager Avatar()
     {
         GameObject avatar = UnityEngine.Object.Instantiate(AvatarClothesInit.getBoyBody());
         avatar.SetActive(true);
-        var mtm = avatar.AddComponent<ManTextureManager>();
-        mtm.meshHead = avatar.transform.Find("All_Meshes/Head_Meshes").gameObject;
-        mtm.meshBody = AvatarScreens.Child(avatar.transform, "Body").gameObject;
-        mtm.meshBody.AddComponent<SkinnedMeshRenderer>().sharedMaterial = new Material(new Shader { name = BodyShader });
+        var mtm = avatar.GetComponent<ManTextureManager>();
         var head = new Mesh { name = "head" };
         foreach (string shape in new[] { "chin_bones_decr", "chin_bones_decr_R", "nose_trans_out", "nose_trans_out_R", "faceblendshape_7", "faceblendshape_7_R" })
             head.AddBlendShapeFrame(shape, 100, new Vector3[0], null, null);
@@ -24,12 +18,14 @@ public class AvatarAppearanceTests
         return mtm;
     }
 
-    static string PngFile()
+    internal static string PngFile()
     {
         string path = Path.Combine(Path.GetTempPath(), "t2-face-" + Guid.NewGuid().ToString("N") + ".png");
         File.WriteAllBytes(path, new Texture2D(4, 2).EncodeToPNG());
         return path;
     }
+
+    static SkinnedMeshRenderer BodyPart(ManTextureManager mtm) { return mtm.meshBody.transform.GetChild(0).GetComponent<SkinnedMeshRenderer>(); }
 
     static float Weight(SkinnedMeshRenderer smr, string shape) { return smr.GetBlendShapeWeight(smr.sharedMesh.GetBlendShapeIndex(shape)); }
 
@@ -47,7 +43,7 @@ public class AvatarAppearanceTests
             "boy0", false);
 
         var headSmr = mtm.meshHead.GetComponent<SkinnedMeshRenderer>();
-        Material bodyMat = mtm.meshBody.GetComponent<SkinnedMeshRenderer>().material;
+        Material bodyMat = BodyPart(mtm).sharedMaterial;
         Assert.Equal(4, headSmr.material.mainTexture.width);
         Assert.NotNull(bodyMat.mainTexture);
         Assert.Equal(0.5f, bodyMat.GetFloat("_ColorTransferParamSrcR"));
@@ -84,7 +80,7 @@ public class AvatarAppearanceTests
 
         mtm.refreshAvatarShowInfo(null, "", null, "boy0");
 
-        Assert.Equal(0f, mtm.meshBody.GetComponent<SkinnedMeshRenderer>().material.GetFloat("_ColorTransferParamSrcR"));
+        Assert.Equal(0f, BodyPart(mtm).sharedMaterial.GetFloat("_ColorTransferParamSrcR"));
     }
 
     // Only the boy and girl models get face shapes.

@@ -247,8 +247,9 @@ public class CallTests
         Screens.NoFaults();
     }
 
-    // Job 22: the app switching the call to AR turns the gyro on through the talk camera's GyroController and ends the
-    // face mode: the members' faces are cleared and a remote face no longer shows.
+    // Job 22: the app switching the call to AR starts the camera behind the scene (whose frames show it is allowed), turns
+    // the gyro on through the talk camera's GyroController and ends the face mode: the members' faces are cleared and a
+    // remote face no longer shows.
     [Fact]
     public void ArSceneStartsGyroOnTalkCamera()
     {
@@ -262,8 +263,11 @@ public class CallTests
         {
             Module.Send(EmRpcCmd.Cmd_Talk_N2U_360SceneChanged, new RPCMessageTwoInt { paraIntOne = 2, paraIntTwo = -1 });
             Module.Send(EmRpcCmd.Cmd_Talk_N2U_FaceExpressionRecv, face);
-            Module.Frames(3);
+            Module.Frames(15);
 
+            Screens.NoFaults();
+            Assert.True(((WebCamTexture)GameObject.Find("ARCanvas").GetComponentInChildren<UnityEngine.UI.RawImage>().texture).isPlaying);
+            Assert.Empty(Module.Sent(EmRpcCmd.Cmd_Talk_U2N_VideoDeviceNoAuth));
             Assert.True(Input.gyro.enabled);
             Assert.NotNull(talk.talkCam.GetComponent<GyroController>());
             Assert.Equal(0f, Screens.MouthOpen(member));

@@ -15,11 +15,14 @@ public class DressDownloadTests : IDisposable
 {
     readonly HttpListener server = new HttpListener();
     readonly string baseUrl;
-    readonly byte[] bundle = Encoding.UTF8.GetBytes("outfit bundle " + Guid.NewGuid());
+    // A top of the male coats, and its bundle: a placeholder bundle holding the top's own assets.
+    readonly string name = "boy0_coat-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+    readonly byte[] bundle;
     int requests;
 
     public DressDownloadTests()
     {
+        bundle = Encoding.UTF8.GetBytes(name + "\n");
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         baseUrl = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
@@ -45,8 +48,6 @@ public class DressDownloadTests : IDisposable
     }
 
     public void Dispose() { server.Close(); }
-
-    static string NewName() { return "boy0_coat-" + Guid.NewGuid().ToString("N").Substring(0, 8); }
 
     static string BundlePath(string name) { return Path.Combine(SWEquipService.getEquipBundlePath(), SWEquipService.getBundleName(name)); }
 
@@ -78,7 +79,6 @@ public class DressDownloadTests : IDisposable
         Module.Start();
         Screens.CameraManager();
         AvatarScreens.Profile();
-        string name = NewName();
         ReplyDressUpList(name, SWCryptUtil.MD5Bytes(bundle));
 
         PreDownload(name);
@@ -117,7 +117,6 @@ public class DressDownloadTests : IDisposable
         Module.Start();
         Screens.CameraManager();
         var profile = AvatarScreens.Profile();
-        string name = NewName();
         ReplyDressUpList(name, SWCryptUtil.MD5Bytes(bundle));
         Assert.True(Equip.initDressUpList());
         Transform tile = OpenCoatsTile(profile, name);
@@ -137,7 +136,6 @@ public class DressDownloadTests : IDisposable
         Module.Start();
         Screens.CameraManager();
         var profile = AvatarScreens.Profile();
-        string name = NewName();
         ReplyDressUpList(name, SWCryptUtil.Md5String("another bundle"));
         Assert.True(Equip.initDressUpList());
         Transform tile = OpenCoatsTile(profile, name);
@@ -161,7 +159,6 @@ public class DressDownloadTests : IDisposable
         Module.Start();
         Screens.CameraManager();
         AvatarScreens.Profile();
-        string name = NewName();
         File.WriteAllBytes(BundlePath(name), matches ? bundle : Encoding.UTF8.GetBytes("stale bundle"));
         ReplyDressUpList(name, SWCryptUtil.MD5Bytes(bundle));
 
@@ -172,15 +169,14 @@ public class DressDownloadTests : IDisposable
         Assert.Equal(expectedRequests, requests);
     }
 
-    // Choosing a top not downloaded yet fetches it, then dresses the avatar: the body parts under the top
-    // are hidden by its mask and the others of the top's area shown.
+    // Choosing a top not downloaded yet fetches it, then dresses the avatar: the top's mesh is worn, the body parts
+    // under the top are hidden by its mask and the others of the top's area shown.
     [Fact]
     public void ChoosingATopNotDownloadedYetDressesTheAvatarWhenItArrives()
     {
         Module.Start();
         Screens.CameraManager();
         AvatarScreens.Profile();
-        string name = NewName();
         ReplyDressUpList(name, SWCryptUtil.MD5Bytes(bundle), 0x0008);
         GameObject avatar = UnityEngine.Object.Instantiate(AvatarClothesInit.getBoyBody());
         avatar.SetActive(true);
@@ -190,6 +186,7 @@ public class DressDownloadTests : IDisposable
         ProfileManBehaviour.SetEquipmentWithTypeAndDetailCheckType(avatar, "coats", name);
 
         Assert.True(AvatarScreens.FramesUntil(() => !body.GetChild(3).gameObject.activeSelf));
+        Assert.Equal(name, avatar.transform.Find("coat").GetComponent<SkinnedMeshRenderer>().sharedMesh.name);
         Assert.True(body.GetChild(4).gameObject.activeSelf);
         Assert.True(body.GetChild(0).gameObject.activeSelf);
     }

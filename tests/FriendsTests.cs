@@ -69,6 +69,7 @@ public class FriendsTests
         Screens.OpenUnity(EmUiSwitchType.Em_UiSwitchTypeFriendProfile, SWProtoUtil.Serialize(Screens.User(2, "Amy")));
         Assert.Equal("5", profile.uiUpCntText.text);
         Module.Send(EmRpcCmd.Cmd_UpVote_N2U_UpdateOtherNum, new RPCMessageTwoInt { paraIntOne = 2, paraIntTwo = 1200 });
+        Screens.NoFaults();
         Assert.Equal("999+", profile.uiUpCntText.text);
         Module.Send(EmRpcCmd.Cmd_UpVote_N2U_UpdateOtherNum, new RPCMessageTwoInt { paraIntOne = 3, paraIntTwo = 7 });
         Assert.Equal("999+", profile.uiUpCntText.text);

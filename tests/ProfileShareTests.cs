@@ -12,8 +12,6 @@ public class ProfileShareTests : System.IDisposable
     static Animator StartLaughing(ProfileSceneController c)
     {
         var body = GameObject.Find("boy_stand").GetComponent<Animator>();
-        if (body.transform.Find("ParticleSystems") == null && body.transform.Find("Bip001/Bip001_Pelvis/Bip001_Spine/Bip001_Spine1/Bip001_Spine2/Bip001_Neck/Bip001_Head/ParticleSystems") == null)
-            new GameObject("ParticleSystems").transform.SetParent(body.transform);
         c.OnClickEmotion((int)ESWMemberEmotionType.E_Laughing);
         Module.Frames(3);
         return body;

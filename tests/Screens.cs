@@ -87,23 +87,14 @@ internal static class Screens
         return Module.Payload<T>(sent[sent.Count - 1]) ?? new T();
     }
 
-    // The avatar bodies carry ScaleSettings and the emoji container in the art; the code-built placeholders do not.
-    public static void Bodies()
-    {
-        foreach (var body in new[] { AvatarClothesInit.getBoyBody(), AvatarClothesInit.getGirlBody() })
-            if (body.GetComponent<ScaleSettings>() == null)
-            {
-                var s = body.AddComponent<ScaleSettings>();
-                s.originScale = s.selfOriginScale = Vector3.one;
-                new GameObject("ParticleSystems").transform.SetParent(body.transform, false);
-            }
-    }
-
-    // The call screen: TalkSceneController and TalkMemberManager with the buttons, bars and texts they read.
+    // The call screen: TalkSceneController and TalkMemberManager with the buttons, bars and texts they read, and the AR
+    // canvas with the camera's image.
     public static TalkSceneController Talk()
     {
-        Bodies();
-        new GameObject("ARCanvas");
+        var ar = new GameObject("ARCanvas");
+        ar.AddComponent<CanvasScaler>();
+        Add<RawImage>("CameraImage", ar.transform);
+        Add<Camera>("ARCamera");
         Rect("RootCanvas");
         var root = Rect("TalkScene");
         var talk = Add<TalkSceneController>("TalkSceneController", root, t =>

@@ -45,26 +45,29 @@ public class UserDataPushTests : System.IDisposable
         Assert.Null(Changed(notice));
     }
 
+    // The app's new texture (a head picture on disk) and model for the own user.
     static void TexturePush(SWAppSceneType screen)
     {
         Module.Start();
         AvatarScreens.EnterProfile();
         WXCCameraManager.currentType = screen;
+        string faceTex = "{\\\"head\\\":\\\"" + AvatarAppearanceTests.PngFile() + "\\\"}";
         Module.Send(EmRpcCmd.Cmd_User_Data_N2U_User_Texutre_Update_Notification, new RPCMessageString
         {
-            paraStr = "{\"uuid\":" + AvatarScreens.SelfUuid + ",\"faceTex\":\"http://x/f.png\",\"faceSmallTex\":\"http://x/s.png\",\"modelName\":\"girl0\",\"faceJson\":\"{}\"}"
+            paraStr = "{\"uuid\":" + AvatarScreens.SelfUuid + ",\"faceTex\":\"" + faceTex + "\",\"faceSmallTex\":\"http://x/s.png\",\"modelName\":\"girl0\",\"faceJson\":\"{}\"}"
         });
         Module.Frames(1);
     }
 
-    // Job 13: the app's new texture and model for the own user refresh the profile figure.
+    // Job 13: the app's new texture and model for the own user refresh the profile figure: her model with the new head texture.
     [Fact]
     public void OwnTextureUpdateRefreshesTheProfileFigure()
     {
         TexturePush(SWAppSceneType.ProfileEdit);
 
-        Assert.NotNull(GameObject.Find("girl_stand"));
         Assert.Null(GameObject.Find("boy_stand"));
+        var head = GameObject.Find("girl_stand").transform.Find("All_Meshes/Head_Meshes").GetComponent<SkinnedMeshRenderer>();
+        Assert.Equal(4, head.sharedMaterial.mainTexture.width);
     }
 
     // Rule: a texture update refreshes only the screen showing; elsewhere the profile figure is left.

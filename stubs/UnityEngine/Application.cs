@@ -69,7 +69,8 @@ namespace UnityEngine
                 threaded?.Invoke(condition, stackTrace, type);
                 main?.Invoke(condition, stackTrace, type);
             }
-            catch (Exception e) { Console.Error.WriteLine(e); }
+            // A thread aborted while it logs (the module's own threads at quit) is not a fault; Unity prints nothing for it.
+            catch (Exception e) when (!(e is System.Threading.ThreadAbortException)) { Console.Error.WriteLine(e); }
             finally { raising = false; }
         }
     }

@@ -1,4 +1,5 @@
-// Stand-in for Unity's SerializeField, HideInInspector and AOT.MonoPInvokeCallbackAttribute (markers only).
+// Stand-in for Unity's SerializeField, HideInInspector and AOT.MonoPInvokeCallbackAttribute (markers only), and
+// RequireComponent (AddComponent adds the required component first, where the GameObject lacks it).
 using System;
 
 namespace UnityEngine
@@ -6,6 +7,14 @@ namespace UnityEngine
     public sealed class SerializeField : Attribute { }
 
     public sealed class HideInInspector : Attribute { }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public Type m_Type0;
+
+        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+    }
 }
 
 namespace AOT

@@ -99,6 +99,8 @@ namespace UnityEngine
         internal Component AddComponent(Type type)
         {
             if (type == typeof(RectTransform)) return tf as RectTransform ?? RectTransform.Replace(tf);
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (!comps.Exists(r.m_Type0.IsInstanceOfType)) AddComponent(r.m_Type0);
             var c = Create(type);
             if (activeInHierarchy) (c as MonoBehaviour)?.Activate();
             return c;

@@ -28,6 +28,7 @@ namespace UnityEngine
         {
             var l = new List<T>();
             foreach (var o in loaded.Values) if (o is T t && !t.dead) l.Add(t);
+            foreach (var o in AssetBundle.inMemory) if (o is T t) l.Add(t);
             foreach (var g in GameObject.all)
             {
                 if (g is T t) l.Add(t);
@@ -38,6 +39,6 @@ namespace UnityEngine
 
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 
-        internal static void Clear() { loaded.Clear(); }
+        internal static void Clear() { loaded.Clear(); AssetBundle.inMemory.Clear(); }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for Unity's UnityEngine.WebCamTexture and WebCamDevice: there is no camera here, so no device is listed and nothing plays.
+// Stand-in for Unity's UnityEngine.WebCamTexture and WebCamDevice: the phone's front camera is listed, and while it plays
+// its frames are plain grey (no picture is taken here).
 namespace UnityEngine
 {
     public struct WebCamDevice
@@ -17,7 +18,7 @@ namespace UnityEngine
             width = height = 16;
         }
 
-        public static WebCamDevice[] devices => new WebCamDevice[0];
+        public static WebCamDevice[] devices => new[] { new WebCamDevice { name = "Front Camera" } };
 
         public string deviceName { get; set; }
         public float requestedWidth { get; set; }
@@ -33,6 +34,11 @@ namespace UnityEngine
 
         public void Stop() { isPlaying = false; }
 
-        public Color[] GetPixels() => new Color[width * height];
+        public Color[] GetPixels()
+        {
+            var pixels = new Color[width * height];
+            if (isPlaying) for (int i = 0; i < pixels.Length; i++) pixels[i] = new Color(0.5f, 0.5f, 0.5f, 1f);
+            return pixels;
+        }
     }
 }

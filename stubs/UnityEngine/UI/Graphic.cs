@@ -3,12 +3,12 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : UIBehaviour
     {
         public Color color { get; set; } = Color.white;
 
-        // A UI element always has a RectTransform: a plain Transform is swapped for one on first use.
-        public RectTransform rectTransform => transform as RectTransform ?? gameObject.AddComponent<RectTransform>();
+        public RectTransform rectTransform => (RectTransform)transform;
     }
 
     public abstract class MaskableGraphic : Graphic { }
