@@ -745,7 +745,7 @@ public class FriendProfileSceneController : SWBaseSceneController
         {
             RPCMessageBool rst = SWProtoUtil.Deserialize<RPCMessageBool>(result.data);
             // When there is no native result, the like is allowed.
-            b = rst.paraBool;
+            b = rst == null ? false : rst.paraBool;
         }
         return b;
     }

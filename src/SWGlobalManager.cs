@@ -135,7 +135,6 @@ public class SWGlobalManager : MonoBehaviour
         SWServiceManager.getInstance().EquipService.initDressUpList();
         m.DOTest();
 
-        Application.logMessageReceived += logCallBack;
         Application.logMessageReceivedThreaded += logCallBack;
     }
     /// <summary>

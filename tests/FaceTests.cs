@@ -29,17 +29,19 @@ public class FaceTests : System.IDisposable
         Assert.Contains(Module.Sent(EmRpcCmd.Cmd_Common_U2N_ClientValueReport), m => Module.Payload<RPC_ClientValueReport>(m).actionID == Em_RPC_ActionID.ARAccessories);
     }
 
-    // Error path: a result for another user leaves the own figure as it is.
+    // Error path: a result for another user, or an empty one, leaves the own figure as it is.
     [Fact]
     public void OtherUsersRescanResultLeavesTheProfile()
     {
-        Module.Start();
-        AvatarScreens.EnterProfile();
+        AvatarScreens.OpenProfile();
 
-        ScanResult("{\"name\":\"Other\",\"uuid\":77,\"modelName\":\"girl0\",\"equipInfo\":\"{}\"}");
+        ScanResult("{\"name\":\"Other\",\"uuid\":77,\"modelName\":\"boy0\",\"equipInfo\":\"{}\"}");
+        Module.Send(EmRpcCmd.Cmd_ScanFace_N2U_UpdateProfile);
+        Module.Frames(1);
 
-        Assert.NotNull(GameObject.Find("boy_stand"));
-        Assert.Null(GameObject.Find("girl_stand"));
+        Screens.NoFaults();
+        Assert.NotNull(GameObject.Find("girl_stand"));
+        Assert.Null(GameObject.Find("boy_stand"));
     }
 
     // Job 12: on the own profile the front camera is opened for live face expression; the face the camera sees moves the

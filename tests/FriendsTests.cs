@@ -57,7 +57,8 @@ public class FriendsTests
         Assert.Equal(SWAppSceneType.Talk, WXCCameraManager.currentType);
     }
 
-    // Job 16: a friend's profile shows their name and like count; the app's count updates it; a like tap goes to the app.
+    // Job 16: a friend's profile shows their name and like count; the app's count updates it; a like tap goes to the app,
+    // and one the app does not allow (an empty answer) asks it to say so instead.
     [Fact]
     public void FriendProfileShowsAndTakesLikes()
     {
@@ -78,6 +79,13 @@ public class FriendsTests
 
         Assert.Equal("Amy", profile.uiShowNameText.text);
         Assert.Equal(2, Screens.Last<RPCMessageInt>(EmRpcCmd.Cmd_UpVote_U2N_UpVoteOther).paraInt);
+
+        Module.Reply(EmRpcCmd.Cmd_UpVote_U2N_JudgeOther, new RPCMessageBool { paraBool = false });
+        Module.Frames(40);
+        Screens.Tap(profile.onThumbUpsBtnClick);
+
+        Assert.Single(Module.Sent(EmRpcCmd.Cmd_UpVote_U2N_ShowCannotUp));
+        Assert.Single(Module.Sent(EmRpcCmd.Cmd_UpVote_U2N_UpVoteOther));
     }
 
     // Job 17: the app asks to talk to the guide character; its profile opens, and closing it goes back.

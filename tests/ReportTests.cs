@@ -37,7 +37,7 @@ public class ReportTests
         Assert.Equal("fail", value.strValue);
     }
 
-    // Job 3: the log hook SWGlobalManager sets up reports a logged exception with its stack to the app.
+    // Job 3: the log hook SWGlobalManager sets up reports a logged exception, once, with its stack to the app.
     [Fact]
     public void LoggedExceptionIsReportedToTheApp()
     {
@@ -45,7 +45,7 @@ public class ReportTests
         try { throw new InvalidOperationException("boom"); }
         catch (Exception e) { Debug.LogException(e); }
 
-        var report = Module.Last<PRCMessageException>(EmRpcCmd.Cmd_Common_U2N_ExceptionReport);
+        var report = Module.Payload<PRCMessageException>(Assert.Single(Module.Sent(EmRpcCmd.Cmd_Common_U2N_ExceptionReport)));
         Assert.Contains("boom", report.message);
         Assert.Contains(nameof(LoggedExceptionIsReportedToTheApp), report.stacktrace);
     }

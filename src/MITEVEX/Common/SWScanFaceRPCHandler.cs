@@ -10,11 +10,11 @@ namespace MITEVEX.Common
 
 
 		/// <summary>
-		/// Passes the string payload to the scan-face adapter.
+		/// Passes the string payload to the scan-face adapter; an empty message passes no string.
 		/// </summary>
 		public static void onScanFaceUpdateProfile (RPCMessageString paraMsg)
 		{
-			SWScanFaceAdapter.onScanFaceUpdateProfile (paraMsg.paraStr);
+			SWScanFaceAdapter.onScanFaceUpdateProfile (paraMsg == null ? null : paraMsg.paraStr);
 		}
 	}
 }
