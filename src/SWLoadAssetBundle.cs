@@ -48,7 +48,7 @@ public class SWLoadAssetBundle
                 held.Unload(false);
                 loadedBundles.Remove(bundleName);
             }
-            AssetBundle bundle = File.Exists(path) ? AssetBundle.LoadFromFile(path) : null;
+            AssetBundle bundle = AssetBundle.LoadFromFile(path);
             bool suc = bundle != null;
             if (suc)
             {
