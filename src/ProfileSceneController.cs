@@ -1618,9 +1618,9 @@ public class ProfileSceneController : SWBaseSceneController
             }
         }
 
-        // Opening the hair type through this path also rebuilds the colour swatches; this reads
-        // extra_info with no null check.
-        if (nowSelectedType == SWKeyManager.kEquipmentTypeHairKey)
+        // Opening the hair type through this path also rebuilds the colour swatches, when the type
+        // has extra info; otherwise the swatch panel is left as it was.
+        if (nowSelectedType == SWKeyManager.kEquipmentTypeHairKey && dressUpType.extra_info != null)
         {
             UpdateEquipmentHaircolorPanel(dressUpType.extra_info.haircolor, dressUpType.extra_info.tabcolorList);
         }
@@ -1896,7 +1896,7 @@ public class ProfileSceneController : SWBaseSceneController
 		if(panel != null)
 		{
 			int childCount = panel.transform.childCount;
-			for (int i = childCount - 1; i > 0; i--)
+			for (int i = childCount - 1; i >= 0; i--)
 			{
 				Transform t = panel.transform.GetChild(i);
 				GameObject.Destroy(t.gameObject);

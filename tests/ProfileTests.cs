@@ -1,4 +1,9 @@
+using System.Collections.Generic;
+using System.Reflection;
+using System.Text;
 using EldeBex;
+using MITEVEX.Common;
+using MITEVEX.Kernel;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -104,5 +109,44 @@ public class ProfileTests
         profile.OnClickEquipFinishedBtn();
 
         Assert.Single(Module.Sent(EmRpcCmd.Cmd_Profile_U2N_Update_Self_Info));
+    }
+
+    // The app's dress-up list of this version, newer than the one fetched on opening (fetched again as entering the friends screen does):
+    // a hair type, with its colours when given; and the art of a colour swatch.
+    static void HairTypeIs(int version, params string[] colours)
+    {
+        var hairs = new SWCloud3DDressUpType { name = Encoding.Default.GetBytes("hairs"), sex = "male" };
+        if (colours.Length > 0) hairs.extra_info = new Cloud3DDressUpExtraInfo();
+        if (colours.Length > 0) { hairs.extra_info.haircolor.AddRange(colours); hairs.extra_info.tabcolorList.AddRange(colours); }
+        var list = new SWCloud3DDressUpList { version = version };
+        list.infolist.Add(hairs);
+        Module.Reply(EmRpcCmd.Cmd_Equip_U2N_GetDressUpList, new RPCMessageBytes { paraData = SWProtoUtil.Serialize(list) });
+        SWServiceManager.getInstance().EquipService.GetDressUpList();
+        var swatch = AvatarScreens.Controller<Toggle>();
+        swatch.gameObject.AddComponent<RectTransform>();
+        AvatarScreens.Child<Image>(swatch.transform, "bg");
+        var loaded = (Dictionary<string, Object>)typeof(Resources).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        loaded["GameObject:UIPrefab/Profile/Toggle_Color"] = swatch.gameObject;
+    }
+
+    // The hair tab shows the type's colour swatches, built anew each time it opens; a type without colours opens and keeps
+    // the swatches there are.
+    [Fact]
+    public void HairTabShowsItsColoursOnceAndOpensWithoutThem()
+    {
+        var profile = AvatarScreens.OpenProfile();
+        profile.colorsToggleGroup = AvatarScreens.Child<RectTransform>(profile.equipmentPanel, "Colors");
+        HairTypeIs(2, "ff0000", "00ff00");
+        profile.OnNormalProfileClickEquipBtn();
+        Module.Frames(40);
+
+        ChooseOutfit(profile, "hairs", "girl0_hair-2");
+        Module.Frames(1);
+        Assert.Equal(2, profile.colorsToggleGroup.childCount);
+
+        HairTypeIs(3);
+        ChooseOutfit(profile, "hairs", "girl0_hair-3");
+        Module.Frames(1);
+        Assert.Equal(2, profile.colorsToggleGroup.childCount);
     }
 }
