@@ -2128,7 +2128,8 @@ public class ProfileSceneController : SWBaseSceneController
     }
 
     /// <summary>
-    /// Sends the saved image path to native, then turns eye blinking and hair physics back on.
+    /// Sends the saved image path to native, then turns eye blinking, hair physics, the floor plane
+    /// and the skybox back on.
     /// </summary>
     private void CaptureScreen_OnCaptureProfileFinished(object sender, SWCaptureHeadEventArgs args)
     {
@@ -2137,6 +2138,8 @@ public class ProfileSceneController : SWBaseSceneController
         SWNativeCaller.SendMsg(EmRpcCmd.Cmd_Profile_U2N_Update_Self_ProfileImg, curSelfProfileHeadImgPath);
         profileObject.GetComponent<TalkMember>().StartControlEyeBlink(true);
         SWUtility.EnableHairDynamic(profileObject, true);
+        transform.parent.FindChild("Plane").GetComponent<MeshRenderer>().enabled = true;
+        WXCCameraManager.getCurrentCamera().clearFlags = CameraClearFlags.Skybox;
     }
 
     private void HeadCaptureScreen_OnCaptureHeadFinished(object sender, SWCaptureHeadEventArgs args)

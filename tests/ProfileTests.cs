@@ -48,7 +48,8 @@ public class ProfileTests
         profile.OnEquipmentDetailChanged(item);
     }
 
-    // Job 7: dress-up, choose a top and finish; the new outfit is sent to the app with the rest kept.
+    // Job 7: dress-up, choose a top and finish; the new outfit is sent to the app with the rest kept, and a new profile
+    // picture, taken without the floor and background, which then come back.
     [Fact]
     public void ChoosingATopAndFinishingSendsTheOutfitToTheApp()
     {
@@ -57,10 +58,14 @@ public class ProfileTests
         profile.OnNormalProfileClickEquipBtn();
         ChooseOutfit(profile, "coats", "girl0_coat-3");
         profile.OnClickEquipFinishedBtn();
+        Module.Frames(40);
 
         SWEquipInfo sent = Module.Last<RPCMessageUpdateProfile>(EmRpcCmd.Cmd_Profile_U2N_Update_Self_Info).equipInfo;
         Assert.Equal("girl0_coat-3", sent.topsId);
         Assert.Equal("girl0_hair-1", sent.hairId);
+        Assert.NotEmpty(Module.Sent(EmRpcCmd.Cmd_Profile_U2N_Update_Self_ProfileImg));
+        Assert.True(GameObject.Find("ProfileRoot/Plane").GetComponent<MeshRenderer>().enabled);
+        Assert.Equal(CameraClearFlags.Skybox, WXCCameraManager.getCurrentCamera().clearFlags);
     }
 
     // A suit "a_b_c" is worn as top "a_b" and bottoms "a_c", with the suit entry left empty.
