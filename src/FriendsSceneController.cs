@@ -327,7 +327,7 @@ public class FriendsSceneController : SWBaseSceneController
         GetInstance().listType = ESWFriendListType.E_Select;
         GetInstance().SelectTargetType = selectTargetType;
         GetInstance().SelectResult = handler;
-        FriendsListController.GetInstance().InitSelectionParam(null, initSelected,groupId);
+        FriendsListController.GetInstance().InitSelectionParam(selectSource, initSelected,groupId);
         if (initSelected != null)
             WXCCameraManager.PushScene(SWAppSceneType.Friends);
         else

@@ -1,6 +1,7 @@
 using System.Linq;
 using EldeBex;
 using MITEVEX.Common;
+using MITEVEX.Kernel;
 using UnityEngine;
 using Xunit;
 
@@ -55,6 +56,19 @@ public class FriendsTests
         Assert.DoesNotContain(list.modelListRoot.GetComponentsInChildren<TalkMember>(false), t => t.memberUuid == 16113);
         Assert.Equal(new[] { 3 }, Screens.Last<RPC_Talk_MemberList>(EmRpcCmd.Cmd_Talk_U2N_CreateRoom).memberList.Select(m => m.uuid));
         Assert.Equal(SWAppSceneType.Talk, WXCCameraManager.currentType);
+    }
+
+    // Job 15: a picker started with a list of candidates shows those alone.
+    [Fact]
+    public void PickerStartedWithCandidatesShowsOnlyThem()
+    {
+        var list = Open();
+        var bob = SWServiceManager.getInstance().UserDataService.GetFriendList().Where(t => t.memberUuid == 3).ToList();
+
+        FriendsSceneController.StartSelectFriend(ESFriendListSelectTargetType.E_SelectForMultiTalk, bob, null, null, delegate { });
+        Module.Frames(2);
+
+        Assert.Equal(new[] { 3 }, list.modelListRoot.GetComponentsInChildren<TalkMember>(false).Select(t => t.memberUuid));
     }
 
     // Job 16: a friend's profile shows their name and like count; the app's count updates it; a like tap goes to the app,
