@@ -1088,8 +1088,11 @@ public class ProfileSceneController : SWBaseSceneController
             }
 
             // The width is recalculated from the filtered count, which replaces the minimum
-            // computed above.
-            typeItemWidth = equipmentTypeScrollView.rect.width * 1f / curList.Count;
+            // computed above; with no filtered type it stays as it is.
+            if (curList.Count > 0)
+            {
+                typeItemWidth = equipmentTypeScrollView.rect.width * 1f / curList.Count;
+            }
             for (int i = 0; i < curList.Count; i++)
             {
                 SWCloud3DDressUpType dressType = curList[i];
@@ -1182,7 +1185,7 @@ public class ProfileSceneController : SWBaseSceneController
             }
             var cs =
                 equipmentTypeScrollView.GetComponent<ScrollRect>();
-            cs.content.sizeDelta = new Vector2(typeItemWidth * equipmentTypeList.Count, 0);
+            cs.content.sizeDelta = new Vector2(typeItemWidth * curList.Count, 0);
 
 
         }
@@ -2214,7 +2217,7 @@ public class ProfileSceneController : SWBaseSceneController
         captureCamera.gameObject.SetActive(false);
         for (int i = captureCamera.transform.childCount - 1; i >= 0; i--)
         {
-            UnityEngine.Object.DestroyObject(captureCamera.transform.GetChild(i));
+            UnityEngine.Object.DestroyObject(captureCamera.transform.GetChild(i).gameObject);
         }
         currentCamera.clearFlags = CameraClearFlags.Skybox;
         transform.parent.FindChild("Plane").GetComponent<MeshRenderer>().enabled = true;
@@ -2298,8 +2301,8 @@ public class ProfileSceneController : SWBaseSceneController
     }
 
     /// <summary>
-    /// Each call adds another listener to the same toggles, so a toggle that is opened several
-    /// times runs its handler several times.
+    /// Each call replaces the listener on the same toggles, so a toggle runs its handler once
+    /// however often the panel is opened.
     /// </summary>
     void UpdateActionTypePanel()
     {
@@ -2321,6 +2324,7 @@ public class ProfileSceneController : SWBaseSceneController
             {
                 tg.isOn = (i == 0);
                 tg.group = ActionTypeToggleGroup.GetComponent<ToggleGroup>();
+                tg.onValueChanged.RemoveAllListeners();
                 tg.onValueChanged.AddListener((isOn) =>
                 {
                     Text typeText = tg.transform.FindChild("Label").GetComponent<Text>();
