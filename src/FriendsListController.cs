@@ -390,7 +390,7 @@ public class FriendsListController : SWBaseMononBehaviour
                 SWLogUtil.Info(string.Format("{0} getTalkMemberFromPool member:{1} modelName changed, org:{2}, now:{3}, modelPool count:{4}", TAG,
                                                           tm.memberName, tm.modelName, mmData.modelName, modelListPool.Count));
 
-                Object.Destroy(tm);
+                Object.Destroy(tm.gameObject);
                 tm = null;
             }
             else
