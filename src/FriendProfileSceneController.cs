@@ -69,6 +69,7 @@ public class FriendProfileSceneController : SWBaseSceneController
     private Camera profileCam;
 
     private float lastUpBtnClickTime;
+    private float upCntTextX = float.NaN;
 
     private static FriendProfileSceneController instance;
     private static string TAG = "[FriendProfileSceneController]";
@@ -526,7 +527,7 @@ public class FriendProfileSceneController : SWBaseSceneController
 
     /// <summary>
     /// A count of 0 hides the number and lowers the heart. Counts above 999 are shown as "999+" and
-    /// the text is moved to x = 2.
+    /// the text is moved to x = 2; a smaller count puts it back where it was.
     /// </summary>
     private void p_updateUpCnt(int cnt)
     {
@@ -547,12 +548,19 @@ public class FriendProfileSceneController : SWBaseSceneController
             this.uiUpCntText.text = "999+";
             RectTransform rect = this.uiUpCntText.gameObject.GetComponent<RectTransform>();
             Vector2 pos = rect.anchoredPosition;
+            if (float.IsNaN(upCntTextX))
+                upCntTextX = pos.x;
             pos.x = 2;
             rect.anchoredPosition = pos;
         }
         else
         {
             this.uiUpCntText.text = cnt.ToString();
+            if (!float.IsNaN(upCntTextX))
+            {
+                RectTransform rect = this.uiUpCntText.gameObject.GetComponent<RectTransform>();
+                rect.anchoredPosition = new Vector2(upCntTextX, rect.anchoredPosition.y);
+            }
         }
 
     }
