@@ -24,7 +24,7 @@ namespace MITEVEX.Common
 				var uuid = Application.systemLanguage + "-"
 					+ SWDeviceInfoUtil.DeviceType () + "-"
 					+ string.Format ("{0:X}", Convert.ToInt32 (secondsToNow)) + "-"
-					+ string.Format ("{0:X}", Convert.ToInt32 (Time.time * 1000000)) + "-"
+					+ string.Format ("{0:X}", Convert.ToInt64 (Time.time * 1000000)) + "-"
 					+ string.Format ("{0:X}", random.Next (1000000000));
 				SWLogUtil.Debug ("Generated Unique ID: " + uuid);
 				return uuid;
@@ -32,8 +32,7 @@ namespace MITEVEX.Common
 				SWLogUtil.Error("Generated Unique ID: "+e);
 			}
 
-			// Fallback when building the id throws. Convert.ToInt32 overflows once Time.time *
-			// 1000000 passes the int range, after about 2147 seconds of play.
+			// Fallback when building the id throws.
 			return secondsToNow.ToString();
         }
     }
