@@ -148,11 +148,13 @@ public class SWTouchEventDispather : MonoBehaviour
                     // counts.
                     if (directionUp && dis > mMinSwipeDis)
                     {//抹动操作（向上）
-                        OnSwipedToDelete(mTouchStartPosition);
+                        if (OnSwipedToDelete != null)
+                            OnSwipedToDelete(mTouchStartPosition);
                     }
                     else
                     {//其余情况
-                        OnLongClickedCancel(mTouchStartPosition);
+                        if (OnLongClickedCancel != null)
+                            OnLongClickedCancel(mTouchStartPosition);
                     }
                 }
 
