@@ -1,4 +1,6 @@
+using System.Threading;
 using EldeBex;
+using MITEVEX.Kernel;
 using UnityEngine;
 using Xunit;
 
@@ -15,5 +17,22 @@ public class StartupTests
         Assert.NotNull(GameObject.Find("NativeCallProxy").GetComponent<NativeCallMgr>());
         Assert.NotNull(GameObject.Find("GlobalObj").GetComponent<AvatarClothesInit>());
         Assert.NotEmpty(Module.Sent(EmRpcCmd.Cmd_Equip_U2N_GetDressUpList));
+    }
+
+    // Job 1: the IO worker runs a burst of more than 1000 tasks posted while it is busy.
+    [Fact]
+    public void IoWorkerRunsABurstPostedWhileItIsBusy()
+    {
+        Module.Start();
+        var io = SWServiceManager.getInstance().ThreadMgr.IOThread;
+        var started = new ManualResetEvent(false);
+        var busy = new ManualResetEvent(false);
+        int ran = 0;
+        io.Post(() => { started.Set(); busy.WaitOne(); });
+        started.WaitOne();
+        try { for (int i = 0; i < 1001; i++) io.Post(() => Interlocked.Increment(ref ran)); }
+        finally { busy.Set(); }
+
+        Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref ran) == 1001, 5000));
     }
 }

@@ -167,9 +167,9 @@ namespace MITEVEX.Common
                     return;
 
                 tasks_ = new Queue<SWThreadTask>();
-                // The semaphore allows at most 1000 pending releases; Release throws once that
-                // count is reached.
-                semaphore_ = new Semaphore(0, 1000);
+                // The semaphore counts pending tasks with no cap below int.MaxValue, so a burst of
+                // posts cannot make Release throw.
+                semaphore_ = new Semaphore(0, int.MaxValue);
 
                 thread_ = Loom.StartSingleThread(ExecuteThreadedWork, ThreadPriority.Normal, true);
                 thread_.Name = name_;
