@@ -252,6 +252,10 @@ public class WXCCameraManager : SWBaseMononBehaviour {
             // 同一个场景不负责
             if (currentType != cameraType)
             {
+                // A fade still running from the previous switch is completed first, so its exit
+                // and after-enter hooks run for the scenes that switch was between.
+                if (fadeRawImage != null)
+                    fadeRawImage.DOComplete();
                 cameraToDisplay.gameObject.SetActive(true);
                 // animationType is reset here, but nothing in this class reads it;
                 // UpdateSceneSwitchRule is the only other writer.
@@ -327,8 +331,8 @@ public class WXCCameraManager : SWBaseMononBehaviour {
                                 .OnComplete(() =>
                                 {
                                     // Reads the static prepreType and currentType at completion
-                                    // time, so a second switch during the fade makes these calls
-                                    // target the newer scenes.
+                                    // time; a second switch completes the fade before it changes
+                                    // them.
                                     clearJobBeforeExitScene(prepreType);
                                     setupJobAfterEnterScene(currentType);
                                     fadeRawImage.gameObject.SetActive(false);

@@ -15,7 +15,7 @@ public class ScreenTests
     // The screens' manager as the main scene holds it: an object "SWCameraManager" with the six cameras and
     // canvases in the order getCameraByType reads them, and the main screen pushed first as its Start does.
     // A manager loaded and unloaded first clears what earlier tests left in its statics (its OnDestroy).
-    static void Screens()
+    static WXCCameraManager Screens()
     {
         Object.Destroy(new GameObject("SWCameraManager").AddComponent<WXCCameraManager>().gameObject);
         var manager = new GameObject("SWCameraManager").AddComponent<WXCCameraManager>();
@@ -25,6 +25,7 @@ public class ScreenTests
         new GameObject("GuideSceneController").AddComponent<GuideSceneController>();
         new GameObject("FriendProfileSceneController").AddComponent<FriendProfileSceneController>();
         WXCCameraManager.PushScene(SWGlobalManager.GetInstance().FirstLoadSceneType);
+        return manager;
     }
 
     static PRCMessageUiSwitchParam Open(EmUiSwitchType type, byte[] param = null)
@@ -96,6 +97,23 @@ public class ScreenTests
         Assert.Equal(0f, cameras[2].depth);
         Assert.Equal(new[] { false, false, true, false, false, false }, canvases.Select(c => c.gameObject.activeSelf));
         Assert.False(GuideSceneController.GetInstance().gameObject.activeSelf);
+    }
+
+    // Job 4: a switch during the previous switch's fade first ends that fade, so the screen it left is exited.
+    [Fact]
+    public void SwitchDuringTheFadeExitsTheScreenLeftBefore()
+    {
+        Module.Start();
+        Screens().fadeRawImage = new GameObject("Fade").AddComponent<UnityEngine.UI.RawImage>();
+        FriendProfileSceneController.GetInstance().uiShowNameText = new GameObject("Name").AddComponent<UnityEngine.UI.Text>();
+
+        WXCCameraManager.PushScene(SWAppSceneType.Guide);
+        WXCCameraManager.PushScene(SWAppSceneType.FriendProfile);
+        Module.Frames(15);
+
+        Assert.False(MainSceneController.GetInstance().gameObject.activeSelf);
+        Assert.False(GuideSceneController.GetInstance().gameObject.activeSelf);
+        Assert.True(FriendProfileSceneController.GetInstance().gameObject.activeSelf);
     }
 
     // WXCCameraManager.PopScene: popping the last screen leaves the main screen current and the stack empty.
