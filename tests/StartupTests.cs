@@ -35,4 +35,23 @@ public class StartupTests
 
         Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref ran) == 1001, 5000));
     }
+
+    // Job 1: a second thread asking for the services while the first one is still setting them up gets them all.
+    [Fact]
+    public void ServicesAskedForFromTwoThreadsAtFirstUseAreAllThere()
+    {
+        Module.Start();
+        var field = typeof(SWServiceManager).GetField("mServiceMgr", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        SWServiceManager.getInstance().UnitServices();
+        field.SetValue(null, null);
+
+        var first = new Thread(() => SWServiceManager.getInstance());
+        first.Start();
+        SpinWait.SpinUntil(() => field.GetValue(null) != null, 5000);
+        var services = SWServiceManager.getInstance();
+        bool complete = services.UserDataService != null;
+        first.Join();
+
+        Assert.True(complete);
+    }
 }

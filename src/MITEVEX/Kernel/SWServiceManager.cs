@@ -24,7 +24,7 @@ namespace MITEVEX.Kernel
 
         }
 
-        private static SWServiceManager mServiceMgr = null;
+        private static volatile SWServiceManager mServiceMgr = null;
         private static object mLock = new object();
 
         private bool mIsAppInBackGround = false;
@@ -76,7 +76,7 @@ namespace MITEVEX.Kernel
 
         /// <summary>
         /// Double-checked lock, so only one instance is built. initService runs inside the lock
-        /// before the instance is returned.
+        /// before the instance is published, so no thread gets it half set up.
         /// </summary>
         public static SWServiceManager getInstance()
         {
@@ -86,8 +86,9 @@ namespace MITEVEX.Kernel
                 {
                     if (mServiceMgr == null)
                     {
-                        mServiceMgr = new SWServiceManager();
-                        mServiceMgr.initService();
+                        SWServiceManager serviceMgr = new SWServiceManager();
+                        serviceMgr.initService();
+                        mServiceMgr = serviceMgr;
                     }
                 }
             }
