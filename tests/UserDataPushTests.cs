@@ -45,6 +45,28 @@ public class UserDataPushTests : System.IDisposable
         Assert.Null(Changed(notice));
     }
 
+    // Job 13: a notice queued before the last subscriber leaves is dropped on the main thread without an error.
+    [Fact]
+    public void NoticeQueuedBeforeTheLastSubscriberLeavesIsDropped()
+    {
+        Module.Start();
+        var service = SWServiceManager.getInstance().UserDataService;
+        SWUserDataService.OnUserDataChangedNotify handler = list => { };
+        service.UserDataChangeHandler += handler;
+        var notice = new RPCMessageUuidList();
+        notice.dataList.Add(new SWUserData { uuid = 7, name = "Bob" });
+        var errors = new List<string>();
+        Application.LogCallback log = (text, stack, type) => { if (type == LogType.Error) errors.Add(text); };
+        Application.logMessageReceived += log;
+
+        Module.Send(EmRpcCmd.Cmd_User_Data_N2U_User_Data_Changed_Notification, notice);
+        service.UserDataChangeHandler -= handler;
+        Module.Frames(2);
+        Application.logMessageReceived -= log;
+
+        Assert.DoesNotContain(errors, e => e.Contains("NullReferenceException"));
+    }
+
     // The app's new texture (a head picture on disk) and model for the own user.
     static void TexturePush(SWAppSceneType screen)
     {

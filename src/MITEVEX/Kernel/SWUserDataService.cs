@@ -404,12 +404,14 @@ namespace MITEVEX.Kernel
         {
             
             // Handlers run on the main thread and only when the notice carries a non-empty data
-            // list.
+            // list; those still subscribed when the task runs get it.
             if (ea != null && null != uuidList && null != uuidList.dataList && uuidList.dataList.Count > 0)
             {
                 SWThreadTaskhelper.DispatchThreadTask(SWThreadTaskhelper.ThreadType.MainThread, () =>
                 {
-                    ea(SWUserDataHelper.ConvertUserListToTalkMemberList(uuidList.dataList, false, false));
+                    OnUserDataChangedNotify handlers = ea;
+                    if (handlers != null)
+                        handlers(SWUserDataHelper.ConvertUserListToTalkMemberList(uuidList.dataList, false, false));
                 });
             }
             // The logged count comes from uuids, not dataList, so it can differ from what the
