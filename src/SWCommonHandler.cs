@@ -34,10 +34,11 @@ public static class SWCommonHandler
 				if (param.switchParam != null)
 				{
 					// Non-Android platforms send the flag as a raw boolean in the first byte;
-					// Android sends a serialized bool message.
+					// Android sends a serialized bool message. On both an empty parameter counts
+					// as coming from the profile.
 					if (Application.platform != RuntimePlatform.Android)
 					{
-						bool isFromProfile = BitConverter.ToBoolean(param.switchParam, 0);
+						bool isFromProfile = param.switchParam.Length == 0 || BitConverter.ToBoolean(param.switchParam, 0);
 						// Not coming from the profile marks first-time setup and opens the
 						// equipment editor straight away.
 						if (!isFromProfile)
