@@ -246,13 +246,13 @@ public class SWUtility
     }
 
     /// <summary>
-    /// Each scale value is the length of a matrix row.
+    /// Each scale value is the length of a matrix column, the scaled axis that column holds.
     /// </summary>
     public static Vector3 GetScale(Matrix4x4 m)
     {
-        float scaleX = Mathf.Sqrt(m.m00 * m.m00 + m.m01 * m.m01 + m.m02 * m.m02);
-        float scaleY = Mathf.Sqrt(m.m10 * m.m10 + m.m11 * m.m11 + m.m12 * m.m12);
-        float scaleZ = Mathf.Sqrt(m.m20 * m.m20 + m.m21 * m.m21 + m.m22 * m.m22);
+        float scaleX = Mathf.Sqrt(m.m00 * m.m00 + m.m10 * m.m10 + m.m20 * m.m20);
+        float scaleY = Mathf.Sqrt(m.m01 * m.m01 + m.m11 * m.m11 + m.m21 * m.m21);
+        float scaleZ = Mathf.Sqrt(m.m02 * m.m02 + m.m12 * m.m12 + m.m22 * m.m22);
 
         return new Vector3(scaleX, scaleY, scaleZ);
     }
