@@ -95,8 +95,9 @@ namespace MITEVEX.Common
         private unsafe static PRCMessageResult _sendMsg(EmRpcCmd cmd, IExtensible param, long taskId, bool hasCallback)
         {
             // Editor and desktop get an empty result and nothing is sent, so no callback is ever
-            // invoked there.
+            // invoked there; the one registered for this task is dropped.
             if (Application.platform != RuntimePlatform.IPhonePlayer && Application.platform != RuntimePlatform.Android) {
+                kvCallback.Remove(taskId);
                 return SendMsgOnMac(cmd, param);
             }
             byte[] buffer = SWProtoUtil.Serialize<IExtensible>(param);
