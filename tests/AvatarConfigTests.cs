@@ -63,6 +63,22 @@ public class AvatarConfigTests
         Assert.Equal(shapes + 2, head.blendShapeCount);
     }
 
+    // A newer config that arrives while no screen listens for it is loaded without a fault.
+    [Fact]
+    public void ConfigUpdateWithNoScreenListeningLoadsWithoutFault()
+    {
+        Module.Start();
+        Mesh head = BoyHead();
+        string errors = "";
+        Application.logMessageReceived += (message, trace, type) => errors += type == LogType.Error ? message : "";
+
+        OfferConfig(Export(7), ++version);
+
+        Assert.True(AvatarScreens.FramesUntil(() => head.GetBlendShapeIndex("faceblendshape_7") >= 0));
+        Module.Frames(3);
+        Assert.DoesNotContain("NullReferenceException", errors);
+    }
+
     // A config whose version is not newer than the one loaded is not loaded.
     [Fact]
     public void ConfigOfTheSameVersionIsNotLoadedAgain()

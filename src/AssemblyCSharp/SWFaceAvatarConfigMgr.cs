@@ -105,9 +105,10 @@ namespace AssemblyCSharp
                     mCurrUpdateVer = configVer;
                     mCurrAvatarConfig = avatarConfig;
                     AvatarClothesInit.refreshAvatarFromCurrAvatarConfig();
-                    // Raised with no null check, so at least one handler must be subscribed before
-                    // a newer version arrives, or this throws on the main thread.
-                    mOnRefreshAvatarConfigEvent();
+                    if (null != mOnRefreshAvatarConfigEvent)
+                    {
+                        mOnRefreshAvatarConfigEvent();
+                    }
                     SWLogUtil.Warn(string.Format("checkAndUpdateAvatarConfig to ver:{0}", mCurrUpdateVer));
                 });
             });
