@@ -32,17 +32,16 @@ namespace AssemblyCSharp
         private static SWFaceAvatarConfigMgr sInstance = null;
 
         private static object sLock = new object();
-        /// <summary>
-        /// The null check outside the lock is not repeated inside it, so two threads arriving
-        /// together can each build an instance; the last assignment wins.
-        /// </summary>
         public static SWFaceAvatarConfigMgr sharedInstance()
         {
             if (sInstance == null)
             {
                 lock (sLock)
                 {
-                    sInstance = new SWFaceAvatarConfigMgr();
+                    if (sInstance == null)
+                    {
+                        sInstance = new SWFaceAvatarConfigMgr();
+                    }
                 }
             }
             return sInstance;
