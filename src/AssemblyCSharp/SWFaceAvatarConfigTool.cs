@@ -226,7 +226,6 @@ namespace AssemblyCSharp
                 // The type is the number after the prefix; uint.Parse throws on any other suffix
                 // and stops the whole export.
                 sWBlendshape.type = uint.Parse(bsName.Substring(SWFaceAvatarConfigMgr.sFaceBlendshapeExtraNamePrefix.Length));
-                sWBlendshape.type = (uint)i;
                 for (int d = 0; d < deltaVertices.Length; d++)
                 {
                     UnityEngine.Vector3 val = deltaVertices[d];
