@@ -97,6 +97,21 @@ public class AvatarConfigTests
         Assert.True(head.GetBlendShapeIndex("faceblendshape_8") < 0);
     }
 
+    // The custom model text writes its numbers with a decimal point on a machine whose locale uses a comma.
+    [Fact]
+    public void CustomModelTextKeepsTheDecimalPointUnderACommaLocale()
+    {
+        var model = new WXCCustomModel { _mVertex = new[] { new Vector3(0.5f, 1.5f, 2.5f) }, _mUVs = new[] { new Vector2(0.25f, 0.75f) } };
+        model._mFaceBlendshapes["s"] = new[] { new WXCCustomModel.BlendshapeUnit(0, new Vector3(0.1f, 0, 0)) };
+        string path = Path.GetTempFileName();
+        var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try { Assert.True(model.OutputCustomModelFile(path)); }
+        finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+
+        Assert.Equal("v 0.5 2.5 -1.5\nvt 0.25 0.75\nshape_bs_begin s\n0 0.1 0 0\nshape_bs_end\n", File.ReadAllText(path));
+    }
+
     // The export keeps only the positive face shapes, packed; the loader unpacks them, compressed or not.
     [Theory]
     [InlineData(false)]

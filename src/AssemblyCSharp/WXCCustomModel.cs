@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using UnityEngine;
 using MITEVEX.Common;
 using EldeBex;
@@ -65,11 +66,11 @@ namespace AssemblyCSharp
                     // Axes are swapped: Unity (x, y, z) is written as (x, z, -y), so (1, 2, 3)
                     // becomes "v 1 3 -2". Blendshape offsets below are written as stored, without
                     // this swap.
-                    sb.Append(string.Format("v {0} {1} {2}\n", v.x, v.z, -v.y));
+                    sb.Append(string.Format(CultureInfo.InvariantCulture, "v {0} {1} {2}\n", v.x, v.z, -v.y));
                 }
                 foreach (Vector2 uv in this._mUVs)
                 {
-                    sb.Append(string.Format("vt {0} {1}\n", uv.x, uv.y));
+                    sb.Append(string.Format(CultureInfo.InvariantCulture, "vt {0} {1}\n", uv.x, uv.y));
                 }
                 foreach (int[] triangles in this._mTriangles)
                 {
@@ -92,7 +93,7 @@ namespace AssemblyCSharp
                     foreach (WXCCustomModel.BlendshapeUnit unit in kv.Value)
                     {
                         WXCCustomModel.BlendshapeUnit t1 = unit;
-                        sb.AppendFormat("{0} {1} {2} {3}\n", t1.index, t1.offset.x, t1.offset.y, t1.offset.z);
+                        sb.AppendFormat(CultureInfo.InvariantCulture, "{0} {1} {2} {3}\n", t1.index, t1.offset.x, t1.offset.y, t1.offset.z);
                     }
                     sb.AppendFormat("{0}\n", CUSTOM_MODEL_TAG_SHAPE_BLENDSHAPE_END, kv.Key);
                 }
@@ -103,7 +104,7 @@ namespace AssemblyCSharp
                     foreach (WXCCustomModel.BlendshapeUnit unit in kv.Value)
                     {
                         WXCCustomModel.BlendshapeUnit t1 = unit;
-                        sb.AppendFormat("{0} {1} {2} {3}\n", t1.index, t1.offset.x, t1.offset.y, t1.offset.z);
+                        sb.AppendFormat(CultureInfo.InvariantCulture, "{0} {1} {2} {3}\n", t1.index, t1.offset.x, t1.offset.y, t1.offset.z);
                     }
                     sb.AppendFormat("{0}\n", CUSTOM_MODEL_TAG_ANIM_BLENDSHAPE_END, kv.Key);
                 }
