@@ -24,7 +24,7 @@ public class AvatarClothesInit : MonoBehaviour
     {
         new[] { "JawOpen", "MouthUp", "MouthDown", "MouthSmile_L", "MouthSmile_R", "BrowsD_L", "BrowsD_R",
             "LipsUpperUp_L", "LipsUpperUp_R", "LipsPucker_L", "LipsPucker_R", "MouthFrown_L", "MouthFrown_R",
-            "BrowsU_L", "BrowsU_R", "BrowsU_C_L", "BrowsU_C_R", "LipsowerClose", "LipsLowerOpen", "MouthLeft", "MouthRight",
+            "BrowsU_L", "BrowsU_R", "BrowsU_C_L", "BrowsU_C_R", "LipsLowerClose", "LipsLowerOpen", "MouthLeft", "MouthRight",
             "LipsUpperClose", "LipsUpperOpen", "JawLeft", "JawRight", "EyeOpen_L", "EyeOpen_R", "EyeBlink_L", "EyeBlink_R",
             "MouthDimple_L", "MouthDimple_R", "tu_shetou" },
         new[] { "EyeIn_L", "EyeOut_L", "EyeIn_R", "EyeOut_R", "EyeUp_L", "EyeDown_L", "EyeUp_R", "EyeDown_R" },

@@ -312,7 +312,7 @@ public class SWFacePlusController : SWBaseMononBehaviour
             {
                 channelMapping.Add("Mix::InnerBrowsUp_Right", new SWBlendShapeTarget(blendName, i, faceMesh));
             }
-            else if (blendName.Contains("LipsowerClose"))
+            else if (blendName.Contains("LipsLowerClose"))
             {
                 channelMapping.Add("Mix::LowerLipIn", new SWBlendShapeTarget(blendName, i, faceMesh));
             }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Assets.Common.Ultilities;
 using EldeBex;
 using UnityEngine;
 using Xunit;
@@ -82,6 +83,28 @@ public class FaceTests : System.IDisposable
         Screens.NoFaults();
         Assert.True(c.uiShareSelectText.gameObject.activeSelf);
         Assert.Equal(50f, Screens.MouthOpen(figure), 3);
+    }
+
+    // Job 12: the tracked lower lip drawn in reaches the face's lower-lip-close shape.
+    [Fact]
+    public void TrackedLowerLipInMovesTheLowerLipCloseShape()
+    {
+        AvatarScreens.OpenProfile();
+        var head = GameObject.Find("girl_stand").transform.Find("All_Meshes/Head_Meshes").GetComponent<SkinnedMeshRenderer>();
+
+        Screens.CameraSees(FaceWith(17, 0.5f));
+        Module.Frames(3);
+
+        Assert.Equal(50f, head.GetBlendShapeWeight(head.sharedMesh.GetBlendShapeIndex("LipsLowerClose")), 3);
+    }
+
+    // A face as the face engine gives it, with up to two channels set.
+    static byte[] FaceWith(int channel, float amount, int channel2 = 0, float amount2 = 0)
+    {
+        var channels = new float[SWFacePlus.ChannelCount];
+        channels[channel2] = amount2;
+        channels[channel] = amount;
+        return channels.GetByteDatasFromFloatDatas();
     }
 
     // Rule: face expression starts only while the profile is the current screen.
