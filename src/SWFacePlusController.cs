@@ -202,33 +202,41 @@ public class SWFacePlusController : SWBaseMononBehaviour
             //眼睛上下左右
             if (name.Contains("Left_Eye_Joint::Rotation_X"))
             {
-                // Only one side of each pair is written per frame. Going from -0.4 to 0.3 sets
-                // EyeOut_R and EyeIn_L to 0.3 but leaves EyeOut_L and EyeIn_R at 0.4.
+                // One side of each pair is driven and the opposite pair is set to 0. Going from
+                // -0.4 to 0.3 sets EyeOut_R and EyeIn_L to 0.3 and EyeOut_L and EyeIn_R to 0.
                 if (amounts[i] < 0)
                 {
                     channelMapping["Mix::EyeOut_L"].Amount = -amounts[i];
                     channelMapping["Mix::EyeIn_R"].Amount = -amounts[i];
+                    channelMapping["Mix::EyeOut_R"].Amount = 0;
+                    channelMapping["Mix::EyeIn_L"].Amount = 0;
                 }
                 else
                 {
                     channelMapping["Mix::EyeOut_R"].Amount = amounts[i];
                     channelMapping["Mix::EyeIn_L"].Amount = amounts[i];
+                    channelMapping["Mix::EyeOut_L"].Amount = 0;
+                    channelMapping["Mix::EyeIn_R"].Amount = 0;
                 }
             }
             else if (name.Contains("Left_Eye_Joint::Rotation_Y"))
             {
                 // The vertical axis follows the same sign split. A negative value drives both
                 // EyeDown targets, a positive value drives both EyeUp targets, and the opposite
-                // pair keeps its last value.
+                // pair is set to 0.
                 if (amounts[i] < 0)
                 {
                     channelMapping["Mix::EyeDown_L"].Amount = -amounts[i];
                     channelMapping["Mix::EyeDown_R"].Amount = -amounts[i];
+                    channelMapping["Mix::EyeUp_L"].Amount = 0;
+                    channelMapping["Mix::EyeUp_R"].Amount = 0;
                 }
                 else
                 {
                     channelMapping["Mix::EyeUp_L"].Amount = amounts[i];
                     channelMapping["Mix::EyeUp_R"].Amount = amounts[i];
+                    channelMapping["Mix::EyeDown_L"].Amount = 0;
+                    channelMapping["Mix::EyeDown_R"].Amount = 0;
                 }
             }
         }

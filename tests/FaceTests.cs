@@ -98,6 +98,21 @@ public class FaceTests : System.IDisposable
         Assert.Equal(50f, head.GetBlendShapeWeight(head.sharedMesh.GetBlendShapeIndex("LipsLowerClose")), 3);
     }
 
+    // Job 12: gaze that crosses the middle, left to right and down to up, lets go of the shapes of the side it left.
+    [Fact]
+    public void GazeCrossingTheMiddleReleasesTheShapesOfTheSideItLeft()
+    {
+        AvatarScreens.OpenProfile();
+        var eyes = GameObject.Find("girl_stand").transform.Find("All_Meshes/Eyes_Meshes").GetComponent<SkinnedMeshRenderer>();
+        Screens.CameraSees(FaceWith(35, -0.4f, 36, -0.4f));
+        Module.Frames(3);
+
+        Screens.CameraSees(FaceWith(35, 0.3f, 36, 0.3f));
+        Module.Frames(3);
+
+        Assert.Equal(new[] { 30f, 0f, 0f, 30f, 30f, 0f, 30f, 0f }, Enumerable.Range(0, 8).Select(i => (float)System.Math.Round(eyes.GetBlendShapeWeight(i), 3)));
+    }
+
     // A face as the face engine gives it, with up to two channels set.
     static byte[] FaceWith(int channel, float amount, int channel2 = 0, float amount2 = 0)
     {
