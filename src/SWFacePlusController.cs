@@ -145,8 +145,7 @@ public class SWFacePlusController : SWBaseMononBehaviour
         {
             got = SWFacePlus.GetRealtimeCurrentVector(memberUuid, amounts);
             // A failed real-time read drops back to E_Default, so the next frame polls readiness
-            // again. This frame still applies whatever the array holds, which is zeros from the
-            // fresh allocation.
+            // again. This frame applies nothing, so the avatar keeps its last pose.
             if (!got)
             {
                 facePlusState = ESWFacePlusState.E_Default;
@@ -154,6 +153,10 @@ public class SWFacePlusController : SWBaseMononBehaviour
             if (isSelfMember)
             {
                 TalkMemberManager.GetInstance().CheckRealTimeFaceDetectResult(!SWFacePlus.GetLocalHasDetectFace());
+            }
+            if (!got)
+            {
+                return;
             }
         }
 
