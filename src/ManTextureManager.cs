@@ -18,8 +18,9 @@ public class ManTextureManager : SWBaseMononBehaviour
 	public GameObject meshBody;
 
 	/// <summary>
-	/// Shared by every instance and keyed by file path; only textures loaded at 256 or smaller are
-	/// stored, so full-size textures are reloaded from disk each time.
+	/// Shared by every instance and keyed by the path as given, with any file:// prefix; only
+	/// textures loaded at 256 or smaller are stored, so full-size textures are reloaded from disk
+	/// each time.
 	/// </summary>
 	static IDictionary<string,Texture2D> dicManTextureCache =  new Dictionary<string,Texture2D>();
 
@@ -179,7 +180,7 @@ public class ManTextureManager : SWBaseMononBehaviour
 				{
 					if(bNeedAddToCache)
 					{
-						dicManTextureCache [matUrl] = manHeadTex;
+						dicManTextureCache [url] = manHeadTex;
 					}
 				}
 				

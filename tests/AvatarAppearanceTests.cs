@@ -54,6 +54,24 @@ public class AvatarAppearanceTests
         Assert.Equal(40f, Weight(headSmr, "faceblendshape_7"));
     }
 
+    // A small head texture given as a file URL is loaded once and shared from the cache until the cache is cleared.
+    [Fact]
+    public void SmallFileUrlTextureIsCachedUntilCleared()
+    {
+        Module.Start();
+        string json = "{\"head\":\"file://" + PngFile() + "\"}";
+        ManTextureManager first = Avatar(), second = Avatar(), third = Avatar();
+
+        first.refreshAvatarShowInfo(json, null, null, "boy0");
+        second.refreshAvatarShowInfo(json, null, null, "boy0");
+        ManTextureManager.clearTextureCacheWithURL(json);
+        third.refreshAvatarShowInfo(json, null, null, "boy0");
+
+        Texture firstTex = first.meshHead.GetComponent<SkinnedMeshRenderer>().material.mainTexture;
+        Assert.Same(firstTex, second.meshHead.GetComponent<SkinnedMeshRenderer>().material.mainTexture);
+        Assert.NotSame(firstTex, third.meshHead.GetComponent<SkinnedMeshRenderer>().material.mainTexture);
+    }
+
     // New face data resets what the old set: a shape the new JSON leaves out goes back to 0.
     [Fact]
     public void NewFaceDataResetsShapesItLeavesOut()
