@@ -163,6 +163,8 @@ public class ManTextureManager : SWBaseMononBehaviour
 
 			// Opening a missing file throws, which ends the whole refresh in the caller's catch.
 			System.IO.FileStream stream = new System.IO.FileStream(matUrl, System.IO.FileMode.Open,  System.IO.FileAccess.Read);
+			// Closes the file also when it is empty or the read throws.
+			using (System.IO.FileStream opened = stream)
 			if (stream != null && stream.Length > 0)
 			{
 				stream.Seek(0, System.IO.SeekOrigin.Begin);
