@@ -82,13 +82,14 @@ public class PersonManage : SWBaseMononBehaviour
 		// "faceshape_blendshapes_extra" ends at 0 and keeps no earlier value.
 		resetFaceShapeBlendShapeExtra (headMeshTrans, eyeMeshTrans, tongueMeshTrans, teethMeshTrans);
 		
-		JSONNode faceShapeJsonNode  = JSON.Parse(jsonStr);
+		JSONNode faceShapeJsonNode  = null;
         JSONNode faceShapeBlendshapeJsonNode = null;
         JSONNode faceShapeBlendshapeExtraJsonNode = null;
 		
 		// A text that does not parse or lacks these keys leaves one or both nodes empty, and the
 		// branches below skip them.
 		try {
+			faceShapeJsonNode = JSON.Parse(jsonStr);
 			faceShapeBlendshapeJsonNode = faceShapeJsonNode["faceshape_blendshapes"];
 			faceShapeBlendshapeExtraJsonNode = faceShapeJsonNode["faceshape_blendshapes_extra"];
 		} catch {
@@ -125,10 +126,11 @@ public class PersonManage : SWBaseMononBehaviour
 		Transform hairMeshTrans = hairGameobject.transform;
 		resetHairShapeBlendShape (hairMeshTrans);
 
-		JSONNode faceShapeJsonNode  = JSON.Parse(jsonStr);
+		JSONNode faceShapeJsonNode  = null;
         JSONNode faceShapeBlendshapeJsonNode = null;
 		
 		try {
+			faceShapeJsonNode = JSON.Parse(jsonStr);
 			faceShapeBlendshapeJsonNode = faceShapeJsonNode["faceshape_blendshapes"];
 		} catch {
 			//do thing
