@@ -55,7 +55,8 @@ public class FaceAnimationTest : SWBaseMononBehaviour
             // While the C toggle is on, only the hair's z angle is pinned to 180 and head and eye
             // tracking are skipped.
             var h = tm.GetHairTransform();
-            h.rotation = Quaternion.Euler(h.rotation.eulerAngles.x, h.rotation.eulerAngles.y, 180);
+            if (h != null)
+                h.rotation = Quaternion.Euler(h.rotation.eulerAngles.x, h.rotation.eulerAngles.y, 180);
             return;
         }
 
