@@ -61,6 +61,12 @@ public static class SWFacePlus
     private unsafe delegate void OnLocalFaceExpessionDetectedInternal2(byte* data, int len, int errCode);
 
     /// <summary>
+    /// The delegate handed to native code, held here so it is never collected while native code
+    /// keeps its pointer.
+    /// </summary>
+    private static unsafe readonly OnLocalFaceExpessionDetectedInternal2 sNativeCallback = OnLocalFaceExpessionDetectedInternal2CallBack;
+
+    /// <summary>
     /// The MonoPInvokeCallback attribute lets native code call this static method under AOT. The
     /// len bytes are copied into a managed array before listeners run, so they never hold the
     /// native pointer.
@@ -209,7 +215,7 @@ public static class SWFacePlus
         {
             if (callback != null)
             {
-                wxcface_set_local_face_callback(OnLocalFaceExpessionDetectedInternal2CallBack);
+                wxcface_set_local_face_callback(sNativeCallback);
             }
             else
             {
@@ -230,7 +236,7 @@ public static class SWFacePlus
         {
             if (callback != null)
             {
-                wxcface_set_realtime_face_callback(OnLocalFaceExpessionDetectedInternal2CallBack);
+                wxcface_set_realtime_face_callback(sNativeCallback);
             }
             else
             {
