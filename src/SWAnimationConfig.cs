@@ -100,8 +100,9 @@ public class SWAnimationConfig : SWBaseMononBehaviour {
         int expb = -1;
         int expn = -1;
         for (int i = talkCount; i < (len - 1); i++) {
-            // Only blocks repeating the previous pick. Repeats that are not adjacent are allowed.
-            while (expn == expb) {
+            // Only blocks repeating the previous pick, unless index 1 is the only one to pick.
+            // Repeats that are not adjacent are allowed.
+            while (expn == expb && (expn < 0 || GetInstance().talkAnimations.Length > 2)) {
                 expn = Random.Range(1, GetInstance().talkAnimations.Length);
             }
             result[i] = GetInstance().talkAnimations[expn];

@@ -44,6 +44,25 @@ public class AnimatorBehaviourTests
         Assert.False(animator.GetBool("isWalking"));
     }
 
+    // Job 26: with one talk animation past the first, the talk sequence repeats it (and does not hang looking for another).
+    [Fact]
+    public void TalkSequenceWithOneTalkAnimationRepeatsIt()
+    {
+        Module.Start();
+        var none = new string[0];
+        Screens.Add<SWAnimationConfig>("SWAnimationConfig", null, c =>
+        {
+            c.defaultAnimations = c.headAdaptAnimations = c.mutexAnimations = c.handsAnimations = c.sayAnimations = none;
+            c.talkAnimations = new[] { "talk0", "talk1" };
+        });
+        SWAnimationConfig.GetInstance();
+
+        var sequence = System.Threading.Tasks.Task.Run(() => SWAnimationConfig.GetTalkSequence());
+
+        Assert.True(sequence.Wait(5000));
+        Assert.Equal("talk1", sequence.Result[4]);
+    }
+
     // Job 26: a stand idle goes back to IdleIndex 0 only near the end of its clip.
     [Theory]
     [InlineData(0.5f, 2)]
