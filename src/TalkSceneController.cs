@@ -1731,8 +1731,7 @@ public class TalkSceneController : SWBaseSceneController
                 else
                 {
                     TalkMember otherMember = TalkMemberManager.GetInstance().GetNowTalkMember();
-                    TalkMember selfMmber = TalkMemberManager.GetInstance().GetSelfMember();
-                    GetInstance().OnPlayAvatarInteraction(selfMmber, otherMember, (ESWMemberInteractionType)iType);
+                    DoMultiMemberSceneInteraction(otherMember, iType);
                 }
             }
             else

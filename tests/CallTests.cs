@@ -225,6 +225,19 @@ public class CallTests
         Assert.Equal((int)ESWMemberInteractionType.E_SayHello, Screens.Last<RPCMessageInt>(EmRpcCmd.Cmd_Talk_U2N_InteractionSend).paraInt);
     }
 
+    // Job 21: with two in the call, an interaction tap goes to the other member at once and is sent.
+    [Fact]
+    public void InteractionWithTwoMembersIsSentAtOnce()
+    {
+        var talk = Connected(true, 1, 2);
+
+        Screens.Tap(() => talk.OnClickInteractionBtn((int)ESWMemberInteractionType.E_SayHello));
+        Module.Frames(200);
+
+        Screens.NoFaults();
+        Assert.Equal((int)ESWMemberInteractionType.E_SayHello, Screens.Last<RPCMessageInt>(EmRpcCmd.Cmd_Talk_U2N_InteractionSend).paraInt);
+    }
+
     // Job 22: in face mode the own face the camera sees shows on the own figure and goes to the app; a remote face
     // (whole floats only) shows on that member.
     [Fact]
