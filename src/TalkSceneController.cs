@@ -1918,8 +1918,8 @@ public class TalkSceneController : SWBaseSceneController
     }
 
     /// <summary>
-    /// Turns on the first type tab and adds a listener to each toggle. Each call adds another
-    /// listener, so repeated opens add handlers.
+    /// Turns on the first type tab and sets a listener on each toggle, in place of the one set by
+    /// the previous call.
     /// </summary>
     private void UpdateActionTypePanel()
     {
@@ -1942,6 +1942,7 @@ public class TalkSceneController : SWBaseSceneController
                 tg.group = ActionTypeToggleGroup.GetComponent<ToggleGroup>();
                 // Every change first sets the unchecked look. UpdateActionTypeChanged then sets
                 // the checked look only when the toggle is on.
+                tg.onValueChanged.RemoveAllListeners();
                 tg.onValueChanged.AddListener((bool a) =>
                 {
                     Text LabelText = tg.transform.FindChild("Label").GetComponent<Text>();
