@@ -1101,6 +1101,10 @@ public class TalkMember : SWBaseMononBehaviour
             {
                 if (null == bubble)
                 {
+                    bubble = headItems.GetComponent<UIBubble>();
+                }
+                if (null == bubble)
+                {
                     bubble = headItems.gameObject.AddComponent<UIBubble>();
                 }
                 this.headBubble = bubble;

@@ -120,6 +120,24 @@ public class CallTests
         Assert.Equal(2, Module.Sent(EmRpcCmd.Cmd_CommonCloseUnity).Count);
     }
 
+    // Job 19: the members' name bubbles, set again as the call goes on, keep one bubble each.
+    [Fact]
+    public void NameBubbleSetAgainKeepsOneBubble()
+    {
+        Open();
+        Screens.Rect("NamePopRoot", GameObject.Find("RootCanvas").transform);
+        var loaded = (System.Collections.Generic.Dictionary<string, Object>)typeof(Resources).GetField("loaded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        loaded["GameObject:UIPrefab/NamePopBg/PersonNamePopNormal"] = Screens.Rect("PersonNamePopNormal").gameObject;
+        Module.Send(EmRpcCmd.Cmd_Talk_N2U_RoomEnter, Screens.Members(1, 2));
+        Module.Send(EmRpcCmd.Cmd_Talk_N2U_RoomReady, new RPCMessageIntAndString { paraInt = 0 });
+        Module.Frames(2);
+
+        Screens.NoFaults();
+        var bubbles = GameObject.Find("RootCanvas/NamePopRoot").GetComponentsInChildren<UI3DText.UIBubble>(true);
+        Assert.Equal(2, bubbles.Length);
+        Assert.NotSame(bubbles[0].gameObject, bubbles[1].gameObject);
+    }
+
     // Job 20: speaker and mute taps send the new state to the app.
     [Fact]
     public void SpeakerAndMuteTapsSendTheirState()
