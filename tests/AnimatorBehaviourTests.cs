@@ -31,16 +31,25 @@ public class AnimatorBehaviourTests
         return member.GetComponent<TalkMember>();
     }
 
-    // Job 26: walking states keep isWalking set while they play.
+    // Job 26: walking states keep isWalking set while they play, also from one walk state into another (whose enter
+    // comes before the old one's exit).
     [Fact]
     public void WalkStateSetsIsWalkingOnEnterAndClearsItOnExit()
     {
         var animator = new GameObject("m").AddComponent<Animator>();
         var walk = new WalkBehaviour();
+        var walkOn = new WalkBehaviour();
 
-        walk.OnStateEnter(animator, At(animator, 0), 0);
+        var left = At(animator, 0);
+        walk.OnStateEnter(animator, left, 0);
         Assert.True(animator.GetBool("isWalking"));
-        walk.OnStateExit(animator, At(animator, 1), 0);
+        animator.Play("walk_on");
+        walkOn.OnStateEnter(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
+        walk.OnStateExit(animator, left, 0);
+        Assert.True(animator.GetBool("isWalking"));
+        left = animator.GetCurrentAnimatorStateInfo(0);
+        animator.Play("stand");
+        walkOn.OnStateExit(animator, left, 0);
         Assert.False(animator.GetBool("isWalking"));
     }
 
