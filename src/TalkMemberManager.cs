@@ -47,6 +47,8 @@ public class TalkMemberManager : SWBaseMononBehaviour {
 	private int camTexHeight = 640;
 	private int camCheckTime = 10;
 	WebCamTexture camTex;
+	Coroutine webCamPlayCoroutine;
+	Coroutine faceDetectEngineCoroutine;
 
 	private TalkMemberManager.E_Voip_State mVoipState = TalkMemberManager.E_Voip_State.E_Voip_State_None;
 	#endregion
@@ -1322,7 +1324,7 @@ public class TalkMemberManager : SWBaseMononBehaviour {
 		SWLogUtil.Info(string.Format("{0} StartARDevice:{1}, curOpenModel:{2}", TAG, isChangedByClick, currentVideoOpenModel));
 		StopRealTimeFaceDetect();
 		currentVideoOpenModel = Em_VideoOpenModel.E_OpenModel_AR;
-		StartCoroutine(asyncStartWebCamPlay());
+		webCamPlayCoroutine = StartCoroutine(asyncStartWebCamPlay());
 		if (hasFaceExpressionUsed && isSelfHas3DSetting()) {
 			if (isChangedByClick) {
 				SWTipsHelper.ShowTips("已开启AR场景，将无法获取实时表情", SWTipViewType.Warning, 3.0f);
@@ -1333,8 +1335,9 @@ public class TalkMemberManager : SWBaseMononBehaviour {
 	public void StopARDevice(bool bAsyncClose = true) {
 		SWLogUtil.Info(string.Format("{0} StopARDevice:{1}, curOpenModel:{2}", TAG, bAsyncClose, currentVideoOpenModel));
 		currentVideoOpenModel = Em_VideoOpenModel.E_OpenModel_None;
-		// A new iterator instance is passed here, so StopCoroutine does not match the running one.
-		StopCoroutine(asyncStartWebCamPlay());
+		if (webCamPlayCoroutine != null) {
+			StopCoroutine(webCamPlayCoroutine);
+		}
 		syncStopWebCamPlay();
 		if (isSelfHas3DSetting()) {
 			SWTipsHelper.HideTips();
@@ -1353,7 +1356,7 @@ public class TalkMemberManager : SWBaseMononBehaviour {
 			return;
 		}
 		currentVideoOpenModel = Em_VideoOpenModel.E_OpenModel_FaceExpression;
-		StartCoroutine(asyncStartFaceDetectEngine());
+		faceDetectEngineCoroutine = StartCoroutine(asyncStartFaceDetectEngine());
 		SWTalkDataAdapter.StartTalkVideoDevice(Em_VideoOpenModel.E_OpenModel_FaceExpression, Em_VideoCameraType.E_Camera_Front);
 		showSmallAvatar(true);
 		this.SmalAvatarShouldShow = true;
@@ -1386,7 +1389,9 @@ public class TalkMemberManager : SWBaseMononBehaviour {
 	public void StopRealTimeFaceDetect(bool isHangupTalk = false) {
 		SWLogUtil.Info(string.Format("{0} StopRealTimeFaceDetect:{1}", TAG, isHangupTalk));
 		currentVideoOpenModel = Em_VideoOpenModel.E_OpenModel_None;
-		StopCoroutine(asyncStartFaceDetectEngine());
+		if (faceDetectEngineCoroutine != null) {
+			StopCoroutine(faceDetectEngineCoroutine);
+		}
 		SWTalkDataAdapter.StopTalkVideoDevice();
 		if (isHangupTalk) {
 			SWThreadTaskhelper.DispatchThreadTask(SWThreadTaskhelper.ThreadType.DispatchThread, () => {
