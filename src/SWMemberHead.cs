@@ -19,8 +19,9 @@ public class SWMemberHead : MonoBehaviour
 			// It sits 0.15 right of the name's rendered edge and 0.06 above it.
 			MeshRenderer nameRenderer = nameText.GetComponent<MeshRenderer>();
 			Bounds b = nameRenderer.bounds;
-			// This line needs unreadText even though the other fields are null-checked.
-			unreadText.transform.position = new Vector3 (nameRenderer.bounds.max.x + 0.15f, nameText.transform.position.y + 0.06f, nameText.transform.position.z);
+			if (unreadText != null) {
+				unreadText.transform.position = new Vector3 (nameRenderer.bounds.max.x + 0.15f, nameText.transform.position.y + 0.06f, nameText.transform.position.z);
+			}
 		}
 		if (timeText != null) {
 			timeText.text = timeString;
