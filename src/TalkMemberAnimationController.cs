@@ -255,9 +255,9 @@ public class TalkMemberAnimationController : SWBaseMononBehaviour
 				cylinderMask.transform.localPosition = new Vector3(0, 3.8f * mMember.transform.localScale.y, 0);
 				cylinderMask.transform.localRotation = Quaternion.identity;
 			}
-			// Scale Y is reset to -1 on every call, so each appear or disappear tween starts from
-			// the same state.
-			cylinderMask.transform.localScale = new Vector3(1, -1, 1);
+			// Scale Y is reset on every call, to -1 to appear and to 0 to disappear, so each tween
+			// starts from the other end.
+			cylinderMask.transform.localScale = new Vector3(1, apprearance ? -1 : 0, 1);
 			cylinderMask.SetActive(true);
 		}
         Sequence s = DOTween.Sequence();
