@@ -1383,6 +1383,7 @@ public class TalkSceneController : SWBaseSceneController
         // button has been pressed.
         PlayerPrefs.SetInt("DidShowResetTips", 1);
         PlayerPrefs.Save();
+        hasShowTips = true;
         // No reset during an interaction, so the locked pair is not moved apart.
         if (!isPlayingMutexAnimation)
         {
@@ -1792,7 +1793,7 @@ public class TalkSceneController : SWBaseSceneController
                 {
                     // This removes from the list returned by GetAllOtherMemberList.
                     otherMemberList.Remove(otherMember);//去掉trigger mm
-                    int rdindex = UnityEngine.Random.Range(0, otherMemberList.Count - 1);
+                    int rdindex = UnityEngine.Random.Range(0, otherMemberList.Count);
                     TalkMember memberAnother = actor;
                     if (null == actor)
                     {
@@ -2026,7 +2027,7 @@ public class TalkSceneController : SWBaseSceneController
         var pageNumberLoad = Resources.Load<GameObject>("UIPrefab/Profile/PageNumberItem");
         if (listCount % 4 != 0)
         {
-            pageNumber =  pageNumber + 0.5f;
+            pageNumber =  Mathf.Floor(pageNumber) + 1;
         }
         // Old dots are destroyed before new ones are created. Destroy takes effect at the end of
         // the frame, so the child count still includes them here.
