@@ -54,12 +54,25 @@ public class DressDownloadTests : IDisposable
     // The app's dress-up list: one Android top of the male coats type.
     void ReplyDressUpList(string name, string md5, uint bodymask = 0)
     {
-        var zip = new SWCloud3DDressUpZipInfo { zipname = Encoding.Default.GetBytes(name), ziptype = 2, zipurl = baseUrl + name, zipmd5 = md5 };
-        var info = new SWCloud3DDressUpInfo { bodymask = bodymask };
-        info.idlist.Add("id-" + name);
-        info.zipinfo.Add(zip);
+        SWCloud3DDressUpInfo info = Info(name, md5, "id-" + name);
+        info.bodymask = bodymask;
+        ReplyDressUpList(info);
+    }
+
+    // An Android outfit of the list; an outfit of more than one id is a suit of those parts.
+    SWCloud3DDressUpInfo Info(string name, string md5, params string[] ids)
+    {
+        var info = new SWCloud3DDressUpInfo();
+        info.idlist.AddRange(ids);
+        info.zipinfo.Add(new SWCloud3DDressUpZipInfo { zipname = Encoding.Default.GetBytes(name), ziptype = 2, zipurl = baseUrl + name, zipmd5 = md5 });
+        return info;
+    }
+
+    // The app's dress-up list: these outfits, all of the male coats type.
+    void ReplyDressUpList(params SWCloud3DDressUpInfo[] infos)
+    {
         var type = new SWCloud3DDressUpType { name = Encoding.Default.GetBytes("coats"), sex = "male" };
-        type.infolist.Add(info);
+        type.infolist.AddRange(infos);
         var list = new SWCloud3DDressUpList { version = 1 };
         list.infolist.Add(type);
         Module.Reply(EmRpcCmd.Cmd_Equip_U2N_GetDressUpList, new RPCMessageBytes { paraData = MITEVEX.Common.SWProtoUtil.Serialize(list) });
@@ -167,6 +180,25 @@ public class DressDownloadTests : IDisposable
         Assert.True(AvatarScreens.FramesUntil(() => Equip.hasDownloadByCache(name)));
         Assert.Equal(bundle, File.ReadAllBytes(BundlePath(name)));
         Assert.Equal(expectedRequests, requests);
+    }
+
+    // A suit counts as downloaded only when all its parts are: a top that arrives while the suit's trousers still
+    // download leaves the suit not downloaded.
+    [Fact]
+    public void SuitIsNotDownloadedWhileOneOfItsPartsStillDownloads()
+    {
+        Module.Start();
+        Screens.CameraManager();
+        AvatarScreens.Profile();
+        string md5 = SWCryptUtil.MD5Bytes(bundle), pants = name.Replace("coat", "pants"), suit = name + "_" + pants.Split('_')[1];
+        ReplyDressUpList(Info(name, md5, "id-coat"), Info(pants, md5, "id-pants"), Info(suit, md5, "id-coat", "id-pants"));
+        Assert.True(Equip.initDressUpList());
+        Equip.SetEquipDownloading(pants);   // as the trousers' download button does
+
+        PreDownload(name);
+
+        Assert.True(AvatarScreens.FramesUntil(() => Equip.hasDownloadByCache(name)));
+        Assert.Equal(SWEquipService.SWDressDownState.NotDownload, Equip.getDressDownStateByCache(suit));
     }
 
     // Choosing a top not downloaded yet fetches it, then dresses the avatar: the top's mesh is worn, the body parts

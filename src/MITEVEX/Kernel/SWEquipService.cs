@@ -894,11 +894,11 @@ namespace MITEVEX.Kernel
                     SWLogUtil.Error("checkSuitHasFinish but not id " + name);
                     return false;
                 }
-                // A part counts as finished unless its state is NotDownload. Downloading and
-                // Unknown parts do not block the suit.
+                // A part counts as finished only when its state is Downloaded; a part still
+                // downloading blocks the suit.
                 if (equipCacheDic.ContainsKey(finalName))
                 {
-                    if (equipCacheDic[finalName] == SWDressDownState.NotDownload)
+                    if (equipCacheDic[finalName] != SWDressDownState.Downloaded)
                     {
                         SWLogUtil.Error("checkSuitHasFinish but not down " + finalName);
                         return false;
