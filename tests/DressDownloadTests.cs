@@ -182,6 +182,18 @@ public class DressDownloadTests : IDisposable
         Assert.Equal(expectedRequests, requests);
     }
 
+    // A dress-up list that cannot be built (two outfits share a zip name) fails init each time, not only the first.
+    [Fact]
+    public void DressUpListThatCannotBeBuiltFailsInitEachTime()
+    {
+        Module.Start();
+        string md5 = SWCryptUtil.MD5Bytes(bundle);
+        ReplyDressUpList(Info(name, md5, "id-1"), Info(name, md5, "id-2"));
+
+        Assert.False(Equip.initDressUpList());
+        Assert.False(Equip.initDressUpList());
+    }
+
     // A suit counts as downloaded only when all its parts are: a top that arrives while the suit's trousers still
     // download leaves the suit not downloaded.
     [Fact]

@@ -446,6 +446,8 @@ namespace MITEVEX.Kernel
                     catch (Exception e)
                     {
                         isIniting = false;
+                        // The tables are half built, so the next call rebuilds them.
+                        version = -1;
                         SWLogUtil.Error("GetDressUpList exception " + e.ToString());
                         SWDataAdapterUtil.AddClientValueReport(Em_RPC_WapID.SPECIAL_PAGE,
                         Em_RPC_ActionID.ARCloud3DDressUp,
@@ -530,8 +532,8 @@ namespace MITEVEX.Kernel
                 List<String> mayExistListAux = new List<String>();
                 //准备遍历数据
                 SWCloud3DDressUpList priDressList = dressUpListCache;
-                // The version is stored before the tables are filled, so a rebuild that throws is
-                // not retried for the same list version.
+                // The version is stored before the tables are filled; GetDressUpList clears it
+                // when the rebuild throws, so the same list version is tried again.
                 version = priDressList.version;
                 foreach (SWCloud3DDressUpType infoType in priDressList.infolist)
                 {
