@@ -182,6 +182,23 @@ public class DressDownloadTests : IDisposable
         Assert.Equal(expectedRequests, requests);
     }
 
+    // The image cache's download queue, once MAX_WEB_CLIENT_REQUEST downloads run: a caller asking again for a URL still
+    // queued gets that URL's client, and the URL queued after it keeps its turn.
+    [Fact]
+    public void RequestForAQueuedUrlGetsThatUrlsClient()
+    {
+        var downloads = new SWDownloadTaskManager();
+        SWDownloadTaskManager.DownloadSucHandler done = (u, p, d) => { };
+        for (int i = 0; i < SWDownloadTaskManager.MAX_WEB_CLIENT_REQUEST; i++) downloads.GetSWExtendWebClient(baseUrl + i, done);
+        Assert.Null(downloads.GetSWExtendWebClient(baseUrl + "a", done));
+        Assert.Null(downloads.GetSWExtendWebClient(baseUrl + "b", done));
+        downloads.NotifyDownloadFinish(baseUrl + "0", string.Empty, null);
+
+        Assert.NotNull(downloads.GetSWExtendWebClient(baseUrl + "a", done));
+
+        Assert.Equal(baseUrl + "b", downloads.GetSWExtendWebClientContinue().Key);
+    }
+
     // A dress-up list that cannot be built (two outfits share a zip name) fails init each time, not only the first.
     [Fact]
     public void DressUpListThatCannotBeBuiltFailsInitEachTime()

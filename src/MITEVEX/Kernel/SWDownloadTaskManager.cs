@@ -61,9 +61,13 @@ namespace MITEVEX.Kernel
 
             if (mRequestMap.Count < MAX_WEB_CLIENT_REQUEST)
             {
-                // The queue is popped from its end, so the returned client may be for a different
-                // URL than the one just added.
-                string finalUrl = getTaskUrl();
+                // The caller's own URL is taken out of the queue, wherever it sits, so the returned
+                // client is always for that URL.
+                lock (lockObject)
+                {
+                    mUrlFormattedList.Remove(urlFormatted);
+                }
+                string finalUrl = urlFormatted;
 
                 if (!string.IsNullOrEmpty(finalUrl))
                 {
