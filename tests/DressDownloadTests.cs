@@ -183,7 +183,7 @@ public class DressDownloadTests : IDisposable
     }
 
     // The image cache's download queue, once MAX_WEB_CLIENT_REQUEST downloads run: a caller asking again for a URL still
-    // queued gets that URL's client, and the URL queued after it keeps its turn.
+    // queued gets that URL's client, and when it finishes the URL queued after it is next.
     [Fact]
     public void RequestForAQueuedUrlGetsThatUrlsClient()
     {
@@ -195,6 +195,7 @@ public class DressDownloadTests : IDisposable
         downloads.NotifyDownloadFinish(baseUrl + "0", string.Empty, null);
 
         Assert.NotNull(downloads.GetSWExtendWebClient(baseUrl + "a", done));
+        downloads.NotifyDownloadFinish(baseUrl + "a", string.Empty, null);
 
         Assert.Equal(baseUrl + "b", downloads.GetSWExtendWebClientContinue().Key);
     }

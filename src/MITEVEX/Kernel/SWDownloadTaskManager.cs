@@ -97,9 +97,8 @@ namespace MITEVEX.Kernel
         /// </summary>
         public KeyValuePair<string, SWExtendedWebClient> GetSWExtendWebClientContinue()
         {
-            // Uses a greater-than test, so it still starts one client when exactly
-            // MAX_WEB_CLIENT_REQUEST are live.
-            if (mRequestMap.Count > MAX_WEB_CLIENT_REQUEST)
+            // Starts no client once MAX_WEB_CLIENT_REQUEST are live, as GetSWExtendWebClient does.
+            if (mRequestMap.Count >= MAX_WEB_CLIENT_REQUEST)
             {
                 return default(KeyValuePair<string, SWExtendedWebClient>);
             }
