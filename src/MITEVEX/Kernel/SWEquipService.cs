@@ -171,14 +171,15 @@ namespace MITEVEX.Kernel
         //转换成pb中的数据
         public static SWEquipInfo pbEquipInfoFromJsonDic(Dictionary<String, Object> jsonDic)
         {
-            // The hair colour entry is not read. A missing key throws KeyNotFoundException, and a
-            // value that is not a string throws InvalidCastException.
+            // A missing key throws KeyNotFoundException, and a value that is not a string throws
+            // InvalidCastException.
             SWEquipInfo data = new SWEquipInfo();
             data.hairId = ((String)jsonDic[EQTYPE_HAIR]).NoneNullString();
             data.suitId = ((String)jsonDic[EQTYPE_SUIT]).NoneNullString();
             data.topsId = ((String)jsonDic[EQTYPE_TOPS]).NoneNullString();
             data.bottomsId = ((String)jsonDic[EQTYPE_BOTTOMS]).NoneNullString();
             data.shoesId = ((String)jsonDic[EQTYPE_SHOES]).NoneNullString();
+            data.haircolorId = ((String)jsonDic[EQTYPE_HAIRCOLOR]).NoneNullString();
             return data;
         }
 
@@ -193,6 +194,7 @@ namespace MITEVEX.Kernel
                 {EQTYPE_TOPS,equipInfo.topsId.NoneNullString() },
                 {EQTYPE_BOTTOMS,equipInfo.bottomsId.NoneNullString() },
                 {EQTYPE_SHOES,equipInfo.shoesId.NoneNullString() },
+                {EQTYPE_HAIRCOLOR,equipInfo.haircolorId.NoneNullString() },
             };
             return dic;
         }
@@ -1135,9 +1137,9 @@ namespace MITEVEX.Kernel
             
             foreach (String key in col)
             {
-                // Matching is by substring on the first two segments, so "boy0_coat-1" also
-                // matches keys that contain "coat-10".
-                if (key.Contains(keys[0])&&key.Contains(keys[1]))
+                // Matching is by whole "_" segments, so "boy0_coat-1" matches "boy0_coat-1_pants-1"
+                // but not "boy0_coat-10".
+                if (key.Split('_').Contains(keys[0])&&key.Split('_').Contains(keys[1]))
                 {
                     ret.Add(getBundleName(key));
                     debug += key;
