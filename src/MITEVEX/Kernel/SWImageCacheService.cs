@@ -58,10 +58,11 @@ namespace MITEVEX.Kernel
                     // are still notified with a null result.
                     if (e.Error == null && e.Result != null)
                     {
-                        FileStream fileStream = new FileStream(path, FileMode.Create, FileAccess.Write);
-                        fileStream.Seek(0, SeekOrigin.Begin);
-                        fileStream.Write(e.Result, 0, e.Result.Length);
-                        fileStream.Close();
+                        using (FileStream fileStream = new FileStream(path, FileMode.Create, FileAccess.Write))
+                        {
+                            fileStream.Seek(0, SeekOrigin.Begin);
+                            fileStream.Write(e.Result, 0, e.Result.Length);
+                        }
 
                         mImagePathDB.SetValue(GetFormattedUrlKey(urlFormatted), path);
                     }
@@ -147,10 +148,11 @@ namespace MITEVEX.Kernel
                     string path = getImagePath(formattedUrl);
                     if (e.Error == null && e.Result != null)
                     {
-                        FileStream fileStream = new FileStream(path, FileMode.Create, FileAccess.Write);
-                        fileStream.Seek(0, SeekOrigin.Begin);
-                        fileStream.Write(e.Result, 0, e.Result.Length);
-                        fileStream.Close();
+                        using (FileStream fileStream = new FileStream(path, FileMode.Create, FileAccess.Write))
+                        {
+                            fileStream.Seek(0, SeekOrigin.Begin);
+                            fileStream.Write(e.Result, 0, e.Result.Length);
+                        }
 
                         mImagePathDB.SetValue(formattedUrlKey, path);
                     }
