@@ -49,7 +49,10 @@ public class SWDressDownMgr
         {
             lock (mLock)
             {
-                mgr = new SWDressDownMgr();
+                if (mgr == null)
+                {
+                    mgr = new SWDressDownMgr();
+                }
             }
         }
         return mgr;

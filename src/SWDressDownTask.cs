@@ -180,14 +180,23 @@ public class SWDressDownTask
                 threadMgr.IOThread.Post(() =>
                 {
                     // Writes the downloaded bytes as-is to the bundle path under the equipment
-                    // bundle folder.
-                    File.WriteAllBytes(destDir, data);
+                    // bundle folder; a write that fails reports the task as failed.
+                    bool written = true;
+                    try
+                    {
+                        File.WriteAllBytes(destDir, data);
+                    }
+                    catch (Exception e)
+                    {
+                        SWLogUtil.Error("imageCacheServiceCallback write exception " + e.ToString());
+                        written = false;
+                    }
                     threadMgr.MainThread.Post(() =>
                      {
                          // use callback to continue next tasks
                          if (mDelegate != null)
                          {
-                             mDelegate(true, this);
+                             mDelegate(written, this);
                          }
                      });
                 });
