@@ -89,11 +89,13 @@ public class SWAsyncImageDownloader : MonoBehaviour {
         if (www.error != null)
         {
             SWLogUtil.Error("DownloadImage error " + www.error);
+            www.Dispose();
         }
         else
         {
             // cache image to local
             Texture2D tex2d = www.texture;
+            www.Dispose();
             var pngData = tex2d.EncodeToPNG();
             // A PNG of 122 bytes or less counts as a failed download and is not cached.
             if (pngData == null || pngData.Length == 0 || pngData.Length <= 122)
@@ -123,6 +125,7 @@ public class SWAsyncImageDownloader : MonoBehaviour {
 	    yield return www;
 
         Texture2D texture = www.texture;
+        www.Dispose();
         Sprite m_sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
         if (image != null && m_sprite != null)
         {
