@@ -126,8 +126,7 @@ public class CallTests
     {
         Open();
         Screens.Rect("NamePopRoot", GameObject.Find("RootCanvas").transform);
-        var loaded = (System.Collections.Generic.Dictionary<string, Object>)typeof(Resources).GetField("loaded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-        loaded["GameObject:UIPrefab/NamePopBg/PersonNamePopNormal"] = Screens.Rect("PersonNamePopNormal").gameObject;
+        Screens.Prefab("UIPrefab/NamePopBg/PersonNamePopNormal", Screens.Rect("PersonNamePopNormal").gameObject);
         Module.Send(EmRpcCmd.Cmd_Talk_N2U_RoomEnter, Screens.Members(1, 2));
         Module.Send(EmRpcCmd.Cmd_Talk_N2U_RoomReady, new RPCMessageIntAndString { paraInt = 0 });
         Module.Frames(2);

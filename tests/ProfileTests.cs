@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Reflection;
 using System.Text;
 using EldeBex;
 using MITEVEX.Common;
@@ -130,8 +128,7 @@ public class ProfileTests
         var swatch = AvatarScreens.Controller<Toggle>();
         swatch.gameObject.AddComponent<RectTransform>();
         AvatarScreens.Child<Image>(swatch.transform, "bg");
-        var loaded = (Dictionary<string, Object>)typeof(Resources).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        loaded["GameObject:UIPrefab/Profile/Toggle_Color"] = swatch.gameObject;
+        Screens.Prefab("UIPrefab/Profile/Toggle_Color", swatch.gameObject);
     }
 
     // The hair tab shows the type's colour swatches, built anew each time it opens; a type without colours opens and keeps

@@ -129,14 +129,20 @@ internal static class Screens
         return talk;
     }
 
+    // A prefab as Resources.Load<GameObject> finds it at the path.
+    public static void Prefab(string path, GameObject prefab)
+    {
+        var loaded = (Dictionary<string, UnityEngine.Object>)typeof(Resources).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        loaded["GameObject:" + path] = prefab;
+    }
+
     // The friends screen (carousel and list controller) and the A–Z bar art it loads from Resources.
     public static FriendsListController Friends()
     {
         var bar = Add<SWAZBar>("AZBar", null, b => { b.gameObject.AddComponent<RectTransform>(); b.gameObject.AddComponent<ToggleGroup>(); });
         var item = Add<SWAZBarItem>("AZBarItem", null, i => { i.gameObject.AddComponent<RectTransform>(); i.toggle = i.gameObject.AddComponent<Toggle>(); });
-        var loaded = (Dictionary<string, UnityEngine.Object>)typeof(Resources).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        loaded["GameObject:UIPrefab/AZBar/AZBar"] = bar.gameObject;
-        loaded["GameObject:UIPrefab/AZBar/AZBarItem"] = item.gameObject;
+        Prefab("UIPrefab/AZBar/AZBar", bar.gameObject);
+        Prefab("UIPrefab/AZBar/AZBarItem", item.gameObject);
 
         var root = Rect("FriendsScene");
         Add<FriendsSceneController>("FriendsSceneController", root);
