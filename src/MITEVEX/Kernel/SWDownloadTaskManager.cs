@@ -71,7 +71,7 @@ namespace MITEVEX.Kernel
 
                 if (!string.IsNullOrEmpty(finalUrl))
                 {
-                    // When the popped URL already has a live client, that same client is returned
+                    // When the URL already has a live client, that same client is returned
                     // and the caller attaches another completion handler to it.
                     if (!mRequestMap.ContainsKey(finalUrl))
                     {
