@@ -1139,7 +1139,8 @@ namespace MITEVEX.Kernel
             {
                 // Matching is by whole "_" segments, so "boy0_coat-1" matches "boy0_coat-1_pants-1"
                 // but not "boy0_coat-10".
-                if (key.Split('_').Contains(keys[0])&&key.Split('_').Contains(keys[1]))
+                string[] segments = key.Split('_');
+                if (segments.Contains(keys[0])&&segments.Contains(keys[1]))
                 {
                     ret.Add(getBundleName(key));
                     debug += key;
