@@ -46,10 +46,10 @@ public static class SWFacePlus
 	private static extern bool wxcface_on_realtime_member_exit(int uuid);
 
     [DllImport("wxcfaceengine")]
-    private static extern bool wxcface_set_local_face_callback(OnLocalFaceExpessionDetectedInternal2 callback);
+    private static extern bool wxcface_set_local_face_callback(OnLocalFaceExpessionDetectedInternal callback);
 
     [DllImport("wxcfaceengine")]
-    private static extern bool wxcface_set_realtime_face_callback(OnLocalFaceExpessionDetectedInternal2 callback);
+    private static extern bool wxcface_set_realtime_face_callback(OnLocalFaceExpessionDetectedInternal callback);
 
     public delegate void OnLocalFaceExpessionDetected(float[] data , int errCode);
 
@@ -58,21 +58,21 @@ public static class SWFacePlus
     /// <summary>
     /// Native signature: a byte buffer of len bytes plus an error code.
     /// </summary>
-    private unsafe delegate void OnLocalFaceExpessionDetectedInternal2(byte* data, int len, int errCode);
+    private unsafe delegate void OnLocalFaceExpessionDetectedInternal(byte* data, int len, int errCode);
 
     /// <summary>
     /// The delegate handed to native code, held here so it is never collected while native code
     /// keeps its pointer.
     /// </summary>
-    private static unsafe readonly OnLocalFaceExpessionDetectedInternal2 sNativeCallback = OnLocalFaceExpessionDetectedInternal2CallBack;
+    private static unsafe readonly OnLocalFaceExpessionDetectedInternal sNativeCallback = OnLocalFaceExpessionDetectedInternalCallBack;
 
     /// <summary>
     /// The MonoPInvokeCallback attribute lets native code call this static method under AOT. The
     /// len bytes are copied into a managed array before listeners run, so they never hold the
     /// native pointer.
     /// </summary>
-    [MonoPInvokeCallback(typeof(OnLocalFaceExpessionDetectedInternal2))]
-    static unsafe void OnLocalFaceExpessionDetectedInternal2CallBack(byte* data, int len, int errCode)
+    [MonoPInvokeCallback(typeof(OnLocalFaceExpessionDetectedInternal))]
+    static unsafe void OnLocalFaceExpessionDetectedInternalCallBack(byte* data, int len, int errCode)
     {
         if(OnLocalFaceExpessionDetected_ != null)
         {
