@@ -76,9 +76,9 @@ public static class SWFacePlus
     {
         if(OnLocalFaceExpessionDetected_ != null)
         {
-            var dataString = new byte[len];
-            Marshal.Copy((IntPtr)data, dataString, 0, len);
-            OnLocalFaceExpessionDetected_(dataString.GetFloatDatasFromByteDatas(), errCode);
+            var dataBytes = new byte[len];
+            Marshal.Copy((IntPtr)data, dataBytes, 0, len);
+            OnLocalFaceExpessionDetected_(dataBytes.GetFloatDatasFromByteDatas(), errCode);
         }
     }
 
