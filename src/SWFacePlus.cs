@@ -151,8 +151,7 @@ public static class SWFacePlus
 	{
 		if(Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
 		{
-			var result = faceplus_current_output_vector(uuid, vector);
-			return result;
+			return faceplus_current_output_vector(uuid, vector);
 		}
 
 		return false;
@@ -162,8 +161,7 @@ public static class SWFacePlus
     {
         if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
         {
-            var result = faceplus_current_realtime_vector(uuid, vector);
-            return result;
+            return faceplus_current_realtime_vector(uuid, vector);
         }
 
         return false;
@@ -173,8 +171,7 @@ public static class SWFacePlus
     {
         if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
         {
-            var result = faceplus_is_realtime_ready(uuid);
-            return result;
+            return faceplus_is_realtime_ready(uuid);
         }
         return false;
     }
