@@ -54,8 +54,7 @@ namespace AssemblyCSharp
                 {
                     // GZipCompress never returns null, so the null check after it only matters if
                     // serialization changes.
-                    byte[] zipdata = GZipCompress(data);
-                    data = zipdata;
+                    data = GZipCompress(data);
                 }
                 
                 if (null == data)
@@ -130,8 +129,7 @@ namespace AssemblyCSharp
                         fileRead.Read(bytes, 0, (int)bytelength);
                         if (isNeedDecompress)
                         {
-                            byte[] unzipBytes = GZipDecompress(bytes);
-                            bytes = unzipBytes;
+                            bytes = GZipDecompress(bytes);
                         }
                         SWFaceAvatarConfig config = SWProtoUtil.Deserialize<SWFaceAvatarConfig>(bytes);
                         if(null != config)
@@ -413,8 +411,7 @@ namespace AssemblyCSharp
                     }
                     stream.Close();
                 }
-                byte[] retArr = ms.ToArray();
-                return retArr;
+                return ms.ToArray();
             }
         }
         private static Byte[] GZipCompress(byte[] data)
@@ -428,8 +425,7 @@ namespace AssemblyCSharp
                     // block and footer would be missing.
                     stream.Close();
                 }
-                byte[] retArr = ms.ToArray();
-                return retArr;
+                return ms.ToArray();
             }
         }
         #endregion
