@@ -92,8 +92,7 @@ namespace AssemblyCSharp
                     sb.AppendFormat("{0} {1}\n", CUSTOM_MODEL_TAG_SHAPE_BLENDSHAPE_BEGIN, kv.Key);
                     foreach (WXCCustomModel.BlendshapeUnit unit in kv.Value)
                     {
-                        WXCCustomModel.BlendshapeUnit t1 = unit;
-                        sb.AppendFormat(CultureInfo.InvariantCulture, "{0} {1} {2} {3}\n", t1.index, t1.offset.x, t1.offset.y, t1.offset.z);
+                        sb.AppendFormat(CultureInfo.InvariantCulture, "{0} {1} {2} {3}\n", unit.index, unit.offset.x, unit.offset.y, unit.offset.z);
                     }
                     sb.AppendFormat("{0}\n", CUSTOM_MODEL_TAG_SHAPE_BLENDSHAPE_END, kv.Key);
                 }
@@ -103,8 +102,7 @@ namespace AssemblyCSharp
                     sb.AppendFormat("{0} {1}\n", CUSTOM_MODEL_TAG_ANIM_BLENDSHAPE_BEGIN, kv.Key);
                     foreach (WXCCustomModel.BlendshapeUnit unit in kv.Value)
                     {
-                        WXCCustomModel.BlendshapeUnit t1 = unit;
-                        sb.AppendFormat(CultureInfo.InvariantCulture, "{0} {1} {2} {3}\n", t1.index, t1.offset.x, t1.offset.y, t1.offset.z);
+                        sb.AppendFormat(CultureInfo.InvariantCulture, "{0} {1} {2} {3}\n", unit.index, unit.offset.x, unit.offset.y, unit.offset.z);
                     }
                     sb.AppendFormat("{0}\n", CUSTOM_MODEL_TAG_ANIM_BLENDSHAPE_END, kv.Key);
                 }
