@@ -54,11 +54,11 @@ public class SWAnimationConfig : SWBaseMononBehaviour {
         // Bit numbers are 0 default, 1 head adapt, 2 mutex, 3 talk and 5 say; handsAnimations is
         // not registered. IsLayer casts ESWAnimationLayer to int, so the enum values must match
         // these numbers.
-        ConfigAnimationArrayWithLayer(defaultAnimations, 0);
-        ConfigAnimationArrayWithLayer(headAdaptAnimations, 1);
-        ConfigAnimationArrayWithLayer(mutexAnimations, 2);
-        ConfigAnimationArrayWithLayer(talkAnimations, 3);
-        ConfigAnimationArrayWithLayer(sayAnimations, 5);
+        ConfigAnimationArrayWithLayer(defaultAnimations, (int)ESWAnimationLayer.Default);
+        ConfigAnimationArrayWithLayer(headAdaptAnimations, (int)ESWAnimationLayer.HeadAdapt);
+        ConfigAnimationArrayWithLayer(mutexAnimations, (int)ESWAnimationLayer.Mutex);
+        ConfigAnimationArrayWithLayer(talkAnimations, (int)ESWAnimationLayer.Talk);
+        ConfigAnimationArrayWithLayer(sayAnimations, (int)ESWAnimationLayer.Say);
     }
 
     void ConfigAnimationArrayWithLayer(string[] arr, int layer) {
