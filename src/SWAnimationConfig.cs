@@ -97,16 +97,16 @@ public class SWAnimationConfig : SWBaseMononBehaviour {
         for (int i = 0; i < talkCount; i++) {
             result[i] = GetInstance().talkAnimations[0];
         }
-        int expb = -1;
-        int expn = -1;
+        int lastPick = -1;
+        int pick = -1;
         for (int i = talkCount; i < (len - 1); i++) {
             // Only blocks repeating the previous pick, unless index 1 is the only one to pick.
             // Repeats that are not adjacent are allowed.
-            while (expn == expb && (expn < 0 || GetInstance().talkAnimations.Length > 2)) {
-                expn = Random.Range(1, GetInstance().talkAnimations.Length);
+            while (pick == lastPick && (pick < 0 || GetInstance().talkAnimations.Length > 2)) {
+                pick = Random.Range(1, GetInstance().talkAnimations.Length);
             }
-            result[i] = GetInstance().talkAnimations[expn];
-            expb = expn;
+            result[i] = GetInstance().talkAnimations[pick];
+            lastPick = pick;
         }
         result[len - 1] = GetInstance().talkAnimations[0];
 
