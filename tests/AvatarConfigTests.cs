@@ -20,7 +20,7 @@ public class AvatarConfigTests
         head.AddBlendShapeFrame(SWFaceAvatarConfigMgr.getFaceBlendshapeMinusNameByType(type), 100, new[] { Vector3.zero, -delta, Vector3.zero }, null, null);
         head.AddBlendShapeFrame("eyeBlink_L", 100, new Vector3[3], null, null);
         string path = Path.Combine(Path.GetTempPath(), "faceconfig-" + Guid.NewGuid().ToString("N"));
-        SWFaceAvatarConfigTool.genFaceAvatarConfigFromMesh2(head, null, null, null, path, compress);
+        SWFaceAvatarConfigTool.genPackedFaceAvatarConfigFromMesh(head, null, null, null, path, compress);
         return path;
     }
 

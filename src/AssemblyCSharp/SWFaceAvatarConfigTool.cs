@@ -29,20 +29,20 @@ namespace AssemblyCSharp
         /// unpacks. Compression is on by default, but the manager reads without decompressing, so
         /// its files need isNeedCompress false.
         /// </summary>
-        public static void genFaceAvatarConfigFromMesh2(UnityEngine.Mesh headMesh, UnityEngine.Mesh eyeMesh,
+        public static void genPackedFaceAvatarConfigFromMesh(UnityEngine.Mesh headMesh, UnityEngine.Mesh eyeMesh,
             UnityEngine.Mesh tongueMesh, UnityEngine.Mesh teethMesh, String outputPath, bool isNeedCompress = true)
         {
             SWFaceAvatarConfig config = new SWFaceAvatarConfig();
             
-            genMeshBlendshapesFromMesh2(headMesh, config.headBlendshapes);
-            genMeshBlendshapesFromMesh2(eyeMesh, config.eyeBlendshapes);
-            genMeshBlendshapesFromMesh2(tongueMesh, config.tongueBlendshapes);
-            genMeshBlendshapesFromMesh2(teethMesh, config.teethBlendshapes);
+            genPackedMeshBlendshapesFromMesh(headMesh, config.headBlendshapes);
+            genPackedMeshBlendshapesFromMesh(eyeMesh, config.eyeBlendshapes);
+            genPackedMeshBlendshapesFromMesh(tongueMesh, config.tongueBlendshapes);
+            genPackedMeshBlendshapesFromMesh(teethMesh, config.teethBlendshapes);
 
             byte[] data = SWProtoUtil.Serialize<SWFaceAvatarConfig>(config);
             if(null == data)
             {
-                UnityEngine.Debug.LogError("genFaceAvatarConfigFromMesh2 fail ! serialize fail");
+                UnityEngine.Debug.LogError("genPackedFaceAvatarConfigFromMesh fail ! serialize fail");
                 return;
             }
             UnityEngine.Debug.LogError("config data len=" + data.Length 
@@ -59,7 +59,7 @@ namespace AssemblyCSharp
                 
                 if (null == data)
                 {
-                    UnityEngine.Debug.LogError("genFaceAvatarConfigFromMesh2 fail ! zip fail");
+                    UnityEngine.Debug.LogError("genPackedFaceAvatarConfigFromMesh fail ! zip fail");
                     return;
                 }
                 using (FileStream fs = new FileStream(outputPath, FileMode.Create, FileAccess.Write))
@@ -69,7 +69,7 @@ namespace AssemblyCSharp
             }
             catch (Exception e)
             {
-                UnityEngine.Debug.LogError("genFaceAvatarConfigFromMesh2 exception: " + e.Message);
+                UnityEngine.Debug.LogError("genPackedFaceAvatarConfigFromMesh exception: " + e.Message);
             }
         }
 
@@ -242,7 +242,7 @@ namespace AssemblyCSharp
             return true;
         }
 
-        private static bool genMeshBlendshapesFromMesh2(UnityEngine.Mesh mesh, List<SWBlendshape> outBlendshapes)
+        private static bool genPackedMeshBlendshapesFromMesh(UnityEngine.Mesh mesh, List<SWBlendshape> outBlendshapes)
         {
             if (null == mesh)
             {
