@@ -328,7 +328,7 @@ namespace AssemblyCSharp
                 // apply head
                 UnityEngine.Mesh headMesh = SWAvatarNodeUtil.findAvatarHeadMesh(srcObj);
                 UnityEngine.Mesh headMeshDst = SWAvatarNodeUtil.findAvatarHeadMesh(dstObj);
-                if (!copyFaceAvatarBlendshaps(headMesh, headMeshDst))
+                if (!copyMeshBlendshapes(headMesh, headMeshDst))
                 {
                     sw.Stop();
                     return false;
@@ -336,7 +336,7 @@ namespace AssemblyCSharp
                 // apply eye
                 UnityEngine.Mesh eyeMesh = SWAvatarNodeUtil.findAvatarEyeMesh(srcObj);
                 UnityEngine.Mesh eyeMeshDst = SWAvatarNodeUtil.findAvatarEyeMesh(dstObj);
-                if (!copyFaceAvatarBlendshaps(eyeMesh, eyeMeshDst))
+                if (!copyMeshBlendshapes(eyeMesh, eyeMeshDst))
                 {
                     sw.Stop();
                     return false;
@@ -344,7 +344,7 @@ namespace AssemblyCSharp
                 // apply tongue
                 UnityEngine.Mesh tongueMesh = SWAvatarNodeUtil.findAvatarTongueMesh(srcObj);
                 UnityEngine.Mesh tongueMeshDst = SWAvatarNodeUtil.findAvatarTongueMesh(dstObj);
-                if (!copyFaceAvatarBlendshaps(tongueMesh, tongueMeshDst))
+                if (!copyMeshBlendshapes(tongueMesh, tongueMeshDst))
                 {
                     sw.Stop();
                     return false;
@@ -352,7 +352,7 @@ namespace AssemblyCSharp
                 // apply teeth
                 UnityEngine.Mesh teethMesh = SWAvatarNodeUtil.findAvatarTeethMesh(srcObj);
                 UnityEngine.Mesh teethMeshDst = SWAvatarNodeUtil.findAvatarTeethMesh(dstObj);
-                if (!copyFaceAvatarBlendshaps(teethMesh, teethMeshDst))
+                if (!copyMeshBlendshapes(teethMesh, teethMeshDst))
                 {
                     sw.Stop();
                     return false;
@@ -373,7 +373,7 @@ namespace AssemblyCSharp
         /// Copies every prefixed shape, all frames with their weights, that the destination lacks.
         /// The vertex counts must match, because deltas are indexed by vertex.
         /// </summary>
-        private bool copyFaceAvatarBlendshaps(UnityEngine.Mesh srcMesh, UnityEngine.Mesh dstMesh)
+        private bool copyMeshBlendshapes(UnityEngine.Mesh srcMesh, UnityEngine.Mesh dstMesh)
         {
             if (null == srcMesh || null == dstMesh)
             {
@@ -381,7 +381,7 @@ namespace AssemblyCSharp
             }
             if (srcMesh.vertexCount != dstMesh.vertexCount)
             {
-                SWLogUtil.Warn(string.Format("copyFaceAvatarBlendshaps fail! vertex not equal: src={0}, dst={1}, srcname={2}, dstname={3}",
+                SWLogUtil.Warn(string.Format("copyMeshBlendshapes fail! vertex not equal: src={0}, dst={1}, srcname={2}, dstname={3}",
                     srcMesh.vertexCount, dstMesh.vertexCount, srcMesh.name, dstMesh.name));
                 return false;
             }
