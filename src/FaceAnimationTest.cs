@@ -64,8 +64,8 @@ public class FaceAnimationTest : SWBaseMononBehaviour
         Vector3 p = cam.WorldToScreenPoint(tm.GetModelEyeCenter());
         // Eye at screen centre gives 0 and at the right edge 25, so SetEyeSee gets -75 to 75 while
         // the eye is on screen.
-        float per1 = (p.x / Screen.width - 0.5f) * 50;
-        tm.SetEyeSee(per1 * 3);
+        float eyeOffset = (p.x / Screen.width - 0.5f) * 50;
+        tm.SetEyeSee(eyeOffset * 3);
         var worldP = cam.ScreenToWorldPoint(new Vector3(p.x, p.y, zzz));
         Vector3 r = worldP - tm.GetModelEyeCenter();
         Quaternion tr = Quaternion.FromToRotation(tm.GetEyeForward(), r);
