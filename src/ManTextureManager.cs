@@ -143,15 +143,15 @@ public class ManTextureManager : SWBaseMononBehaviour
 			{
 				nowBodyUrl = matUrl;
 			}
-			Texture2D manHeadTex = null;
+			Texture2D manTex = null;
 			if(dicManTextureCache != null && dicManTextureCache.ContainsKey(matUrl))
 			{
-				manHeadTex = dicManTextureCache[matUrl];
+				manTex = dicManTextureCache[matUrl];
 			}
 			
-			if(manHeadTex != null)
+			if(manTex != null)
 			{
-				p_ChangeMeshWithTexture(manHeadTex, obj);
+				p_ChangeMeshWithTexture(manTex, obj);
 				return ;
 			}
 
@@ -176,17 +176,17 @@ public class ManTextureManager : SWBaseMononBehaviour
 				
 				// LoadImage replaces the requested size with the image's own dimensions; size only
 				// decides whether the result is cached (128 yes, 512 no).
-				manHeadTex = new Texture2D(size, size);
-				bRes = manHeadTex.LoadImage(bFile);
+				manTex = new Texture2D(size, size);
+				bRes = manTex.LoadImage(bFile);
 				if (size <= 256)
 				{
 					if(bNeedAddToCache)
 					{
-						dicManTextureCache [url] = manHeadTex;
+						dicManTextureCache [url] = manTex;
 					}
 				}
 				
-				p_ChangeMeshWithTexture(manHeadTex, obj);
+				p_ChangeMeshWithTexture(manTex, obj);
 			}
 
 			if(!bRes)
