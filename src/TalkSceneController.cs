@@ -929,7 +929,7 @@ public class TalkSceneController : SWBaseSceneController
 
         // The gyro is paused while the camera is placed and restored to its earlier state
         // afterwards, so it cannot override the new transform halfway.
-        bool temp = isGyroOpen;
+        bool wasGyroOpen = isGyroOpen;
         EnableGyro(false);
 
         isPlayingEmotionMsg = true;
@@ -954,7 +954,7 @@ public class TalkSceneController : SWBaseSceneController
             TalkMemberManager.GetInstance().ClearPosAndScale();
             // With two or fewer members, a full shot sets the pan limits. The position type is
             // then reported as a close side shot, whatever the full shot call returned.
-            cameraPosType = SW3DPositionManager.SetCameraToFullShotTransformByGyro(talkCam, TalkMemberManager.GetInstance().transform, 2, temp, out camMinVec, out camMaxVec);
+            cameraPosType = SW3DPositionManager.SetCameraToFullShotTransformByGyro(talkCam, TalkMemberManager.GetInstance().transform, 2, wasGyroOpen, out camMinVec, out camMaxVec);
             cameraPosType = ESWCameraPositionType.CloseSideShot;
             if (tm == TalkMemberManager.GetInstance().GetSelfMember())
             {
@@ -963,7 +963,7 @@ public class TalkSceneController : SWBaseSceneController
                 TalkMemberManager.GetInstance().transform.localRotation = Quaternion.Euler(0, 30, 0);
             }
         }
-        EnableGyro(temp);
+        EnableGyro(wasGyroOpen);
     }
 
     /// <summary>
@@ -974,13 +974,13 @@ public class TalkSceneController : SWBaseSceneController
     {
         if (cameraTransform != null)
         {
-            bool temp = isGyroOpen;
+            bool wasGyroOpen = isGyroOpen;
             EnableGyro(false);
             cameraPosType = this.saveCameraPosType;
             talkCam.fieldOfView = cameraField;
             TalkMemberManager.GetInstance().transform.localRotation =  Quaternion.Euler(oldPersonRot);
             SW3DPositionManager.SetTransformRelativeToTransform(talkCam.transform, TalkMemberManager.GetInstance().transform, cameraTransform.position, cameraTransform.rotation);
-            EnableGyro(temp);
+            EnableGyro(wasGyroOpen);
         }
     }
 
@@ -2269,7 +2269,7 @@ public class TalkSceneController : SWBaseSceneController
     /// </summary>
     void InitCameraPositionByAccelaration( bool resetScale = true )
     {
-        bool temp = isGyroOpen;
+        bool wasGyroOpen = isGyroOpen;
         EnableGyro(false);
 
         // The camera is 4.5 units away, or 6.5 in profile with the skybox debug flag set.
@@ -2295,7 +2295,7 @@ public class TalkSceneController : SWBaseSceneController
             Vector3 newPos = member.transform.up * dis;
             // With the gyro off, a fixed tilt of -0.2 is used. The orbit then pitches -90*(1-0.2),
             // which is -72 degrees.
-            float zvalue = temp ? UnityEngine.Input.acceleration.z : -0.2f;
+            float zvalue = wasGyroOpen ? UnityEngine.Input.acceleration.z : -0.2f;
             newPos = Quaternion.Euler(-90 * (1 + zvalue), 0, 0) * newPos + member.transform.forward * 4.2f;
             // LerpUnclamped with -z moves the look target from the model centre toward the eye
             // centre, and beyond it when the value is over 1.
@@ -2317,7 +2317,7 @@ public class TalkSceneController : SWBaseSceneController
             camTotalVec = Vector3.zero;
 
         }
-        EnableGyro(temp);
+        EnableGyro(wasGyroOpen);
 
     }
 
@@ -3034,7 +3034,7 @@ public class TalkSceneController : SWBaseSceneController
         {
             return;
         }
-        bool temp = isGyroOpen;
+        bool wasGyroOpen = isGyroOpen;
         EnableGyro(false);
         cam.fieldOfView = 60;
 
@@ -3046,9 +3046,9 @@ public class TalkSceneController : SWBaseSceneController
             ShowSelfInScene(true);
             ShowOtherInScene(true);
 
-            cameraPosType = SW3DPositionManager.SetCameraToFullShotTransformByGyro(cam, TalkMemberManager.GetInstance().transform, memberList.Count, temp, out camMinVec, out camMaxVec);
+            cameraPosType = SW3DPositionManager.SetCameraToFullShotTransformByGyro(cam, TalkMemberManager.GetInstance().transform, memberList.Count, wasGyroOpen, out camMinVec, out camMaxVec);
             // With the gyro on and 4 members, the group is turned -15 degrees.
-            if(temp && memberList.Count == 4)
+            if(wasGyroOpen && memberList.Count == 4)
             {
                 TalkMemberManager.GetInstance().transform.localRotation = Quaternion.Euler(0, -15, 0);
             }
@@ -3059,7 +3059,7 @@ public class TalkSceneController : SWBaseSceneController
         {
             RevertCameraTransform();
         }
-        EnableGyro(temp);
+        EnableGyro(wasGyroOpen);
     }
 
     void SaveCameraTrans()
