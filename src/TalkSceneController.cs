@@ -195,7 +195,7 @@ public class TalkSceneController : SWBaseSceneController
         // Acos gives radians, so dividing by PI and multiplying by 180 turns it into degrees. The
         // head follows the screen only when the camera's flat heading and the member's reversed
         // flat heading are within 45 degrees of each other.
-        float fAngle = Mathf.Acos(Vector2.Dot(camVec, facev)) / (float)Mathf.PI * 180f;
+        float fAngle = Mathf.Acos(Vector2.Dot(camVec, facev)) / Mathf.PI * 180f;
         return fAngle < 45f;
     }
 
@@ -1939,7 +1939,7 @@ public class TalkSceneController : SWBaseSceneController
             Toggle tg = ActionTypeToggleGroup.GetChild(i).GetComponent<Toggle>();
             if (tg != null)
             {
-                tg.isOn = i == 0 ? true : false;
+                tg.isOn = i == 0;
                 tg.group = ActionTypeToggleGroup.GetComponent<ToggleGroup>();
                 // Every change first sets the unchecked look. UpdateActionTypeChanged then sets
                 // the checked look only when the toggle is on.
@@ -2104,7 +2104,7 @@ public class TalkSceneController : SWBaseSceneController
     {
         if( profileMoreMenuRT != null )
         {
-            profileMoreMenuRT.gameObject.SetActive( show ? true : false );
+            profileMoreMenuRT.gameObject.SetActive( show );
         }
     }
 
@@ -2247,7 +2247,7 @@ public class TalkSceneController : SWBaseSceneController
         float longRadus = SW3DPositionManager.GetLongRadusByMemberCount(memberCount);
         for (int i = 0; i < memberList.Count; ++i)
         {
-            TalkMember mm = memberList[i] as TalkMember;
+            TalkMember mm = memberList[i];
             if (mm == null)
             {
                 continue;
