@@ -103,7 +103,7 @@ public class TalkSceneController : SWBaseSceneController
     private GameObject extendedBtns2;
 
     private bool isExtendedMenus = false;
-    private int isNormalMenus;
+    private int extendedMenusBarIndex;
 
     private RectTransform scrollViewParent;
     private RectTransform scrollViewRt;
@@ -272,11 +272,11 @@ public class TalkSceneController : SWBaseSceneController
         if (mEditor && Input.GetMouseButtonUp(0))
         {
             Vector2 pos2d = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-            TalkMember aPoint = SWUtility.FingerOnMember(pos2d, TalkSceneController.SCENE_ID);
+            TalkMember hitMember = SWUtility.FingerOnMember(pos2d, TalkSceneController.SCENE_ID);
             // A click that lands on UI must not also hit an avatar behind it.
-            if (aPoint != null && !UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject())
+            if (hitMember != null && !UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject())
             {
-                OnHitTalkMember(aPoint);
+                OnHitTalkMember(hitMember);
             }
             return;
         }
@@ -634,19 +634,19 @@ public class TalkSceneController : SWBaseSceneController
             // top or bottom point is on screen.
             if (sceneType == ESWTalkSceneType.E_MultiMember || sceneType == ESWTalkSceneType.E_MultiCall)
             {
-                IList<TalkMember> vertcialMemberList = TalkMemberManager.GetInstance().GetAllMemberList();
+                IList<TalkMember> memberList = TalkMemberManager.GetInstance().GetAllMemberList();
                 // With no member list, isShow3D stays false and the button is hidden.
-                if (vertcialMemberList != null)
+                if (memberList != null)
                 {
                     isShow3D = true;
 
-                    for (int i = 0; i < vertcialMemberList.Count; ++i)
+                    for (int i = 0; i < memberList.Count; ++i)
                     {
-                        if (vertcialMemberList[i] == null)
+                        if (memberList[i] == null)
                         {
                             continue;
                         }
-                        targetScreenPos = talkCam.WorldToScreenPoint(vertcialMemberList[i].GetModelTopTransform().position);
+                        targetScreenPos = talkCam.WorldToScreenPoint(memberList[i].GetModelTopTransform().position);
                         // outBorder is negative, so the visible area is 50 pixels larger than the
                         // screen on every side. A member slightly off the edge still counts as
                         // visible.
@@ -655,7 +655,7 @@ public class TalkSceneController : SWBaseSceneController
                             isShow3D = false;
                             break;
                         }
-                        targetScreenPos = talkCam.WorldToScreenPoint(vertcialMemberList[i].GetModelBottomTransform().position);
+                        targetScreenPos = talkCam.WorldToScreenPoint(memberList[i].GetModelBottomTransform().position);
                         if ((targetScreenPos.x >= outBorder && targetScreenPos.x <= Screen.width - outBorder) && (targetScreenPos.y >= outBorder && targetScreenPos.y <= Screen.height - outBorder))
                         {
                             isShow3D = false;
@@ -1139,11 +1139,11 @@ public class TalkSceneController : SWBaseSceneController
         muteBtn.gameObject.SetActive(false);
         moreBtn.gameObject.SetActive(true);
 
-        // isNormalMenus chooses which bar holds the open menu: 0 for bottomBar and 1 for
+        // extendedMenusBarIndex chooses which bar holds the open menu: 0 for bottomBar and 1 for
         // recordBottomBar.
         if (isExtendedMenus == false)   return;
  
-        if (isNormalMenus == 0)
+        if (extendedMenusBarIndex == 0)
         {
             ExtendedMenus(false, bottomBar);
         }
@@ -1210,7 +1210,7 @@ public class TalkSceneController : SWBaseSceneController
         {
             return;
         }
-        isNormalMenus = 1;
+        extendedMenusBarIndex = 1;
         if (isExtendedMenus == false)
         {
             ExtendedMenus(true, recordBottomBar);
@@ -1830,7 +1830,7 @@ public class TalkSceneController : SWBaseSceneController
 
     public void OnClickMoreBtn()
     {
-        isNormalMenus = 0;
+        extendedMenusBarIndex = 0;
         if (isExtendedMenus == false)
         {
             ExtendedMenus(true, bottomBar);
@@ -3007,8 +3007,8 @@ public class TalkSceneController : SWBaseSceneController
             {
                 if (memberList[i] == tm)
                 {
-                    int nn = (i + memberList.Count / 2) % memberList.Count;
-                    memberList[nn].gameObject.SetActive(false);
+                    int oppositeIndex = (i + memberList.Count / 2) % memberList.Count;
+                    memberList[oppositeIndex].gameObject.SetActive(false);
                     break;
                 }
             }
