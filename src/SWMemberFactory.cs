@@ -56,7 +56,7 @@ public class SWMemberFactory : SWBaseMononBehaviour
         {
             defaultgameObject = AvatarClothesInit.getBoyBody();
         }
-        GameObject ucGameObject = UnityEngine.Object.Instantiate(defaultgameObject) as GameObject;
+        GameObject ucGameObject = UnityEngine.Object.Instantiate(defaultgameObject);
 
         if (ucGameObject != null)
         {
@@ -85,7 +85,7 @@ public class SWMemberFactory : SWBaseMononBehaviour
         if (defaultgameObject == null)
             return null;
 
-        GameObject ucGameObject = UnityEngine.Object.Instantiate(defaultgameObject) as GameObject;
+        GameObject ucGameObject = UnityEngine.Object.Instantiate(defaultgameObject);
         ucGameObject.SetActive(true);
         TalkMember talkMember = ucGameObject.GetComponent<TalkMember>();
         if (talkMember == null)

@@ -951,7 +951,7 @@ public class TalkMember : SWBaseMononBehaviour
                     if (null != selPrefab)
                     {
 
-                        GameObject go = Instantiate(selPrefab) as GameObject;
+                        GameObject go = Instantiate(selPrefab);
                         go.name = "SingleSel";
 
                         selectorItem = go.GetComponent<RectTransform>();
@@ -1087,7 +1087,7 @@ public class TalkMember : SWBaseMononBehaviour
                 GameObject resTemplate = Resources.Load<GameObject>("UIPrefab/NamePopBg/" + insPrefabName);
                 if (null != resTemplate)
                 {
-                    GameObject go = Instantiate(resTemplate) as GameObject;
+                    GameObject go = Instantiate(resTemplate);
                     go.name = insPrefabName;
                     headItems = go.GetComponent<RectTransform>();
                     headItems.SetParent(WXCCameraManager.GetNameRootCanvas());
@@ -1157,7 +1157,7 @@ public class TalkMember : SWBaseMononBehaviour
                 GameObject shadowRes = Resources.Load<GameObject>("Shadows/StaticShadow");
                 if (null != shadowRes)
                 {
-                    staticShadow = Instantiate(shadowRes) as GameObject;
+                    staticShadow = Instantiate(shadowRes);
                     // Local pose is set relative to the root. The later SetParent keeps the world
                     // pose, so the shadow keeps its placement when moved under Bip001.
                     staticShadow.transform.SetParent(this.transform);

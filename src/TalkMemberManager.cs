@@ -524,7 +524,7 @@ public class TalkMemberManager : SWBaseMononBehaviour {
 				if (shadowProjectorRelatedObj) {
 					Transform bip001Trans = memberObject.transform.FindChild("Bip001");
 					if (bip001Trans) {
-						GameObject projectorObject = GameObject.Instantiate(shadowProjectorRelatedObj) as GameObject;
+						GameObject projectorObject = GameObject.Instantiate(shadowProjectorRelatedObj);
 						projectorObject.transform.parent = bip001Trans;
 						projectorObject.transform.localPosition = new Vector3(2.5F, 0, 4F);
 						projectorObject.transform.localRotation = Quaternion.Euler(10, 220, 0);
@@ -1151,7 +1151,7 @@ public class TalkMemberManager : SWBaseMononBehaviour {
 				sb.Append(removeMember.memberName);
 			}
 			memberList.Remove(removeMember);
-			UnityEngine.Object.Destroy((removeMember as TalkMember).gameObject);
+			UnityEngine.Object.Destroy(removeMember.gameObject);
 			removeMember = null;
 		}
 
