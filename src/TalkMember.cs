@@ -816,10 +816,10 @@ public class TalkMember : SWBaseMononBehaviour
 	public void AdjustAngle(int emotionType)
    {
 			float willRate = 0;
-       if (emotionType == 24) {
+       if (emotionType == (int)ESWMemberEmotionType.E_Nose) {
 				willRate = 180;
        }
-       else if (emotionType == 17) {
+       else if (emotionType == (int)ESWMemberEmotionType.E_WowAngry) {
 					willRate = 30;
        }
 				transform.Rotate(0, -adjustAngle + willRate, 0);

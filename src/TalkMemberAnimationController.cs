@@ -356,7 +356,7 @@ public class TalkMemberAnimationController : SWBaseMononBehaviour
         }
         else
         {
-            doMemberEmotionAnimation(17, 0);
+            doMemberEmotionAnimation((int)ESWMemberEmotionType.E_WowAngry, 0);
         }
     }
     
@@ -372,7 +372,7 @@ public class TalkMemberAnimationController : SWBaseMononBehaviour
         }
         else
         {
-            doMemberEmotionAnimation(16, 0);
+            doMemberEmotionAnimation((int)ESWMemberEmotionType.E_Kiss, 0);
         }
     }
     
@@ -388,7 +388,7 @@ public class TalkMemberAnimationController : SWBaseMononBehaviour
         }
         else
         {
-            doMemberEmotionAnimation(16, 0);
+            doMemberEmotionAnimation((int)ESWMemberEmotionType.E_Kiss, 0);
         }
     }
     

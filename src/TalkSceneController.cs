@@ -93,7 +93,7 @@ public class TalkSceneController : SWBaseSceneController
 
     private const string SCENE_ID = "TalkScene";
     private const int ARSCENE_ID = -1;
-    private const int EMBRACE_RECEIVE_INTERACTION = 1007;
+    private const int EMBRACE_RECEIVE_INTERACTION = (int)ESWMemberInteractionType.E_EmbraceOther;
 
     public Button mAddActionBtn;
     private BtnState.ESBtnStateType mAddActionType;
