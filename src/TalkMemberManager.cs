@@ -747,20 +747,20 @@ public class TalkMemberManager : SWBaseMononBehaviour {
 		stopTalk2VrPm();
 
 		List<int> uuidList = new List<int>();
-		bool hassSelf = false;
+		bool hasSelf = false;
 		foreach (TalkMember mb in members) {
 			if (mb != null) {
 				if (!uuidList.Contains(mb.memberUuid)) {
 					uuidList.Add(mb.memberUuid);
 					if (mb.memberUuid == SelfInfo.memberUuid) {
-						hassSelf = true;
+						hasSelf = true;
 					}
 				}
 				mb.memberName = SWUtility.NameFilter(mb.memberName, SWUtility.NameFiltType.TalkMemberName);
 			}
 		}
 
-		if (!hassSelf && SelfInfo != null) {
+		if (!hasSelf && SelfInfo != null) {
 			members.Add(SelfInfo);
 		}
 		if (isTalk2VrPm(members)) {
@@ -768,7 +768,7 @@ public class TalkMemberManager : SWBaseMononBehaviour {
 			return true;
 		}
 		ret = SWTalkDataAdapter.CreateTalkRoom(uuidList);
-		SWLogUtil.Info(string.Format("{0} StartVoip with member count:{1} hasSelf:{2} ret:{3}", TAG, members.Count, hassSelf, ret));
+		SWLogUtil.Info(string.Format("{0} StartVoip with member count:{1} hasSelf:{2} ret:{3}", TAG, members.Count, hasSelf, ret));
 		if (ret) {
 			if (!shouldPopSceneOnExit) {
 				WXCCameraManager.PopOtherSceneToFirstLevel();
@@ -1114,7 +1114,7 @@ public class TalkMemberManager : SWBaseMononBehaviour {
 		if (voipMembers == null) {
 			voipMembers = new List<TalkMember>();
 		}
-		bool theSameMember = false;
+		bool membersChanged = false;
 		ArrayList removedMemberList = new ArrayList();
 		foreach (var member in memberList) {
 			if (member == null) {
@@ -1134,16 +1134,16 @@ public class TalkMemberManager : SWBaseMononBehaviour {
 			}
 			if (isValid == false) {
 				removedMemberList.Add(member);
-				theSameMember = true;
+				membersChanged = true;
 			}
 		}
 
 		if (voipMembers.Count != memberList.Count) {
-			theSameMember = true;
+			membersChanged = true;
 		}
 
 		SWLogUtil.Debug(string.Format("{0} clearVoipExitedMembers, oldCount:{1}, current count:{2}, removeCount:{3}, needRefresh:{4}", 
-		                            TAG, memberList.Count, voipCount, removedMemberList.Count, theSameMember));
+		                            TAG, memberList.Count, voipCount, removedMemberList.Count, membersChanged));
 		StringBuilder sb = new StringBuilder();
 		for (int i = 0; i < removedMemberList.Count; i++) {
 			TalkMember removeMember = (TalkMember)removedMemberList[i];
@@ -1169,7 +1169,7 @@ public class TalkMemberManager : SWBaseMononBehaviour {
 			}
 		}
 		this.showMemberExitTips(sb.ToString());
-		return theSameMember;
+		return membersChanged;
 	}
 
 	private void showMemberExitTips(string tips) {
@@ -1515,10 +1515,10 @@ public class TalkMemberManager : SWBaseMononBehaviour {
 	}
 	
 	private void startTalk2VrPm(IList<TalkMember> members) {
-		bool is3DHavior = SWTalkDataAdapter.CheckAndShowIsInTalkingAlert();
-		SWLogUtil.Info(string.Format("{0} startTalk2VrPm:{1}", TAG, is3DHavior));
+		bool isInOtherTalk = SWTalkDataAdapter.CheckAndShowIsInTalkingAlert();
+		SWLogUtil.Info(string.Format("{0} startTalk2VrPm:{1}", TAG, isInOtherTalk));
 		// Aborts if another call is active; that helper shows its own alert.
-		if (is3DHavior) {
+		if (isInOtherTalk) {
 			return;
 		}
 		isInFakeVrPmTalking = true;
