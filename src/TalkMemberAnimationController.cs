@@ -118,11 +118,11 @@ public class TalkMemberAnimationController : SWBaseMononBehaviour
 
         if (animator != null)
         {
-            int tmp = -1;
+            int standIndex = -1;
             // Sub members always use stand index 1 and skip the neighbour check.
             if (mMember.IsSubMember)
             {
-                tmp = 1;
+                standIndex = 1;
                 mRandomIndex = 1;
             }
             else
@@ -150,26 +150,26 @@ public class TalkMemberAnimationController : SWBaseMononBehaviour
                     }
                     // Maps the shared counter onto stand indexes 1..5. For example, counter 7
                     // gives 1 + 7 % 5 = 3.
-                    tmp = 1 + mRandomStandAnimationIndex % 5;
+                    standIndex = 1 + mRandomStandAnimationIndex % 5;
                     
                     // If the result matches the previous member's index, one more step always
                     // gives a different value. For example, counter 3 gives 4; if the previous
                     // member is 4, counter 4 gives 5.
-                    if (tmp == PreMemberRandomIndex)
+                    if (standIndex == PreMemberRandomIndex)
                     {
                         mRandomStandAnimationIndex++;
-                        tmp = 1 + mRandomStandAnimationIndex % 5;
+                        standIndex = 1 + mRandomStandAnimationIndex % 5;
                     }
 
-                    mRandomIndex = tmp;
+                    mRandomIndex = standIndex;
                 }
                 else if (mRandomIndex != -1)
                 {
-                    tmp = mRandomIndex;
+                    standIndex = mRandomIndex;
                 }
             }
 
-            if (tmp != -1)
+            if (standIndex != -1)
             {
                 DoRandomStandUpdate();
             }
