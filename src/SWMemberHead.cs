@@ -18,7 +18,6 @@ public class SWMemberHead : MonoBehaviour
 			// The badge is placed after the name text is set, so the bounds reflect the new name.
 			// It sits 0.15 right of the name's rendered edge and 0.06 above it.
 			MeshRenderer nameRenderer = nameText.GetComponent<MeshRenderer>();
-			Bounds b = nameRenderer.bounds;
 			if (unreadText != null) {
 				unreadText.transform.position = new Vector3 (nameRenderer.bounds.max.x + 0.15f, nameText.transform.position.y + 0.06f, nameText.transform.position.z);
 			}
