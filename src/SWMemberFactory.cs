@@ -45,51 +45,51 @@ public class SWMemberFactory : SWBaseMononBehaviour
         }
 
         // 如果不存在可复用模型，直接实例化对应性别的模型
-        GameObject defaultgameObject = null;
+        GameObject bodyPrefab = null;
         // Any model name containing "girl" uses the girl body, and every other name uses the boy
         // body.
         if (modelName.IndexOf("girl") > -1)
         {
-            defaultgameObject = AvatarClothesInit.getGirlBody();
+            bodyPrefab = AvatarClothesInit.getGirlBody();
         }
         else
         {
-            defaultgameObject = AvatarClothesInit.getBoyBody();
+            bodyPrefab = AvatarClothesInit.getBoyBody();
         }
-        GameObject ucGameObject = UnityEngine.Object.Instantiate(defaultgameObject);
+        GameObject memberObject = UnityEngine.Object.Instantiate(bodyPrefab);
 
-        if (ucGameObject != null)
+        if (memberObject != null)
         {
-            ucGameObject.SetActive(true);
+            memberObject.SetActive(true);
         }
-        TalkMember talkMember = ucGameObject.GetComponent<TalkMember>();
+        TalkMember talkMember = memberObject.GetComponent<TalkMember>();
         if (talkMember == null)
-            talkMember = ucGameObject.AddComponent<TalkMember>();
+            talkMember = memberObject.AddComponent<TalkMember>();
         return talkMember;
     }
 
     public static TalkMember CreateOneNewMember(int uuid, string modelName, string convID = "")
     {
-        GameObject defaultgameObject = null;
+        GameObject bodyPrefab = null;
 
         if (modelName.IndexOf("girl") > -1)
         {
-            defaultgameObject = AvatarClothesInit.getGirlBody();
+            bodyPrefab = AvatarClothesInit.getGirlBody();
         }
         else
         {
-            defaultgameObject = AvatarClothesInit.getBoyBody();
+            bodyPrefab = AvatarClothesInit.getBoyBody();
         }
 
         // Returns null when no body prefab is available, unlike GetOneReuseMember.
-        if (defaultgameObject == null)
+        if (bodyPrefab == null)
             return null;
 
-        GameObject ucGameObject = UnityEngine.Object.Instantiate(defaultgameObject);
-        ucGameObject.SetActive(true);
-        TalkMember talkMember = ucGameObject.GetComponent<TalkMember>();
+        GameObject memberObject = UnityEngine.Object.Instantiate(bodyPrefab);
+        memberObject.SetActive(true);
+        TalkMember talkMember = memberObject.GetComponent<TalkMember>();
         if (talkMember == null)
-            talkMember = ucGameObject.AddComponent<TalkMember>();
+            talkMember = memberObject.AddComponent<TalkMember>();
         return talkMember;
     }
 
