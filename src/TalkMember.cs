@@ -1191,22 +1191,22 @@ public class TalkMember : SWBaseMononBehaviour
 
 		// Looked up by name on every call. The created child uses that same name, so repeated
 		// shows do not add duplicates.
-		Transform blurTransch = this.transform.FindChild("BlurMember");
+		Transform blurTrans = this.transform.FindChild("BlurMember");
 
 		if (show)
 		{
-			if (null == blurTransch)
+			if (null == blurTrans)
 			{
-				GameObject goGo = new GameObject();
-				blurTransch = goGo.transform;
-				SpriteRenderer spRd = goGo.AddComponent<SpriteRenderer>();
-				goGo.transform.SetParent(this.transform);
-				goGo.name = "BlurMember";
-				goGo.transform.localPosition = new Vector3(0.35f, 1.7f, -0.1f);
-				goGo.transform.localRotation = Quaternion.identity;
-				goGo.transform.localScale = Vector3.one*0.35f;
+				GameObject blurObj = new GameObject();
+				blurTrans = blurObj.transform;
+				SpriteRenderer spRd = blurObj.AddComponent<SpriteRenderer>();
+				blurObj.transform.SetParent(this.transform);
+				blurObj.name = "BlurMember";
+				blurObj.transform.localPosition = new Vector3(0.35f, 1.7f, -0.1f);
+				blurObj.transform.localRotation = Quaternion.identity;
+				blurObj.transform.localScale = Vector3.one*0.35f;
 
-				SWUtility.ChangeLayer(goGo, this.gameObject.layer, false);
+				SWUtility.ChangeLayer(blurObj, this.gameObject.layer, false);
 
 				// The int Range excludes 4, so one of blur_0 to blur_3 is picked.
 				int indexRan = Random.Range(0, 4);
@@ -1221,10 +1221,10 @@ public class TalkMember : SWBaseMononBehaviour
 		else
 		{
 
-			if (null != blurTransch)
+			if (null != blurTrans)
 			{
-				Destroy(blurTransch.gameObject);
-				blurTransch = null;
+				Destroy(blurTrans.gameObject);
+				blurTrans = null;
 			}
 		}
 	}
