@@ -712,33 +712,33 @@ public class TalkSceneController : SWBaseSceneController
     /// </summary>
     void InitMoreMenuStatus()
     {
-        Transform nsf = null;
-        Transform enusf = null;
-        RectTransform sv = recordBottomBar.FindChild("Scroll View") as RectTransform;
-        nsf = recordBottomBar.FindChild("Scroll View/Viewport/Content/TalkMoreBtns");
-        enusf = recordBottomBar.FindChild("Scroll View/Viewport/Content/TalkMoreBtns2");
-        if(nsf == null || enusf == null || sv == null)
+        Transform moreBtns = null;
+        Transform moreBtns2 = null;
+        RectTransform scrollView = recordBottomBar.FindChild("Scroll View") as RectTransform;
+        moreBtns = recordBottomBar.FindChild("Scroll View/Viewport/Content/TalkMoreBtns");
+        moreBtns2 = recordBottomBar.FindChild("Scroll View/Viewport/Content/TalkMoreBtns2");
+        if(moreBtns == null || moreBtns2 == null || scrollView == null)
         {
             return;
         }
-        ScrollRect mySV = sv.GetComponent<ScrollRect>();
+        ScrollRect scrollRect = scrollView.GetComponent<ScrollRect>();
         if (sceneType == ESWTalkSceneType.E_MultiMember)
         {
-            if(mySV != null)
+            if(scrollRect != null)
             {
-                mySV.horizontal = true;
+                scrollRect.horizontal = true;
             }
-            nsf.FindChild("ExitRoom").gameObject.SetActive(true);
-            enusf.FindChild("DeletePerson").gameObject.SetActive(true);
+            moreBtns.FindChild("ExitRoom").gameObject.SetActive(true);
+            moreBtns2.FindChild("DeletePerson").gameObject.SetActive(true);
         }
         else
         {
-            if (mySV != null)
+            if (scrollRect != null)
             {
-                mySV.horizontal = false;
+                scrollRect.horizontal = false;
             }
-            nsf.FindChild("ExitRoom").gameObject.SetActive(false);
-            enusf.FindChild("DeletePerson").gameObject.SetActive(false);
+            moreBtns.FindChild("ExitRoom").gameObject.SetActive(false);
+            moreBtns2.FindChild("DeletePerson").gameObject.SetActive(false);
         }
     }
 
