@@ -414,7 +414,7 @@ public class TalkSceneController : SWBaseSceneController
                 lastDistance = -1;
                 return;
             }
-            TalkMember curPMm = TalkMemberManager.GetInstance().GetNowTalkMember();
+            TalkMember nowMember = TalkMemberManager.GetInstance().GetNowTalkMember();
             Transform tmParentTrans = TalkMemberManager.GetInstance().transform;
             Touch t2View = Input.GetTouch(1);
 
@@ -480,7 +480,7 @@ public class TalkSceneController : SWBaseSceneController
                     // the ground plane (its y is kept) after each pan.
                     if(isShowSelfTogether == false)
                     {
-                        curPMm.transform.LookAt(new Vector3(talkCam.transform.position.x, curPMm.transform.position.y, talkCam.transform.position.z));
+                        nowMember.transform.LookAt(new Vector3(talkCam.transform.position.x, nowMember.transform.position.y, talkCam.transform.position.z));
                     }
                 }
                 else
@@ -559,8 +559,8 @@ public class TalkSceneController : SWBaseSceneController
     void HandleProfileZoomAndRotate()
     {
 
-        TalkMember curpm = TalkMemberManager.GetInstance().GetNowTalkMember();
-        if (null == curpm || Input.touchCount <= 0)
+        TalkMember nowMember = TalkMemberManager.GetInstance().GetNowTalkMember();
+        if (null == nowMember || Input.touchCount <= 0)
         {
             return;
         }
@@ -578,7 +578,7 @@ public class TalkSceneController : SWBaseSceneController
             if (touch.phase == TouchPhase.Moved)
             {
                 // The member turns about y. Moving the finger left gives a positive angle.
-                curpm.transform.Rotate(new Vector3(0, -touch.deltaPosition.x * touch.deltaTime * 20, 0));
+                nowMember.transform.Rotate(new Vector3(0, -touch.deltaPosition.x * touch.deltaTime * 20, 0));
             }
             lastDistance = -1;
         }
@@ -600,9 +600,9 @@ public class TalkSceneController : SWBaseSceneController
                 // Depth stays between 5 and 10, and height follows it as z*0.1-0.9. For example, z
                 // 5 gives y -0.4, and z 10 gives y 0.1, so the member rises a little as it moves
                 // away.
-                float zValue = Mathf.Clamp(curpm.transform.localPosition.z + offsetY, 5f, 10f);
-                curpm.transform.localPosition = new Vector3(
-                    curpm.transform.localPosition.x,
+                float zValue = Mathf.Clamp(nowMember.transform.localPosition.z + offsetY, 5f, 10f);
+                nowMember.transform.localPosition = new Vector3(
+                    nowMember.transform.localPosition.x,
                     zValue * 0.1f - 0.9f,
                     zValue);
             }
