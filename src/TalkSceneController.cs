@@ -1950,8 +1950,7 @@ public class TalkSceneController : SWBaseSceneController
                     Color NotCheckedTextColor = new Color(153 / 255.0F, 153 / 255.0F, 153 / 255.0F, 1.0f);
                     LabelText.color = NotCheckedTextColor;
                     Image IconImg = tg.transform.FindChild("Icon").GetComponent<Image>();
-                    var NotCheckedPath = Resources.Load<Sprite>("Images/ActionPanel/icon_" + TypeNameList[sub]);
-                    IconImg.sprite = NotCheckedPath;
+                    IconImg.sprite = Resources.Load<Sprite>("Images/ActionPanel/icon_" + TypeNameList[sub]);
                     UpdateActionTypeChanged(tg);
                 });
             }
