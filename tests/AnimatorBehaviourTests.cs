@@ -31,7 +31,7 @@ public class AnimatorBehaviourTests
         return member.GetComponent<TalkMember>();
     }
 
-    // Job 26: walking states keep isWalking set while they play, also from one walk state into another (whose enter
+    // Walking states keep isWalking set while they play, also from one walk state into another (whose enter
     // comes before the old one's exit).
     [Fact]
     public void WalkStateSetsIsWalkingOnEnterAndClearsItOnExit()
@@ -53,7 +53,7 @@ public class AnimatorBehaviourTests
         Assert.False(animator.GetBool("isWalking"));
     }
 
-    // Job 26: with one talk animation past the first, the talk sequence repeats it (and does not hang looking for another).
+    // With one talk animation past the first, the talk sequence repeats it (and does not hang looking for another).
     [Fact]
     public void TalkSequenceWithOneTalkAnimationRepeatsIt()
     {
@@ -72,7 +72,7 @@ public class AnimatorBehaviourTests
         Assert.Equal("talk1", sequence.Result[4]);
     }
 
-    // Job 26: a stand idle goes back to IdleIndex 0 only near the end of its clip.
+    // A stand idle goes back to IdleIndex 0 only near the end of its clip.
     [Theory]
     [InlineData(0.5f, 2)]
     [InlineData(0.95f, 0)]
@@ -86,7 +86,7 @@ public class AnimatorBehaviourTests
         Assert.Equal(idleIndex, animator.GetInteger("IdleIndex"));
     }
 
-    // Job 26: StayCount is cleared once the state has played that many loops.
+    // StayCount is cleared once the state has played that many loops.
     [Theory]
     [InlineData(2.5f, 3)]
     [InlineData(3f, 0)]
@@ -100,7 +100,7 @@ public class AnimatorBehaviourTests
         Assert.Equal(stayCount, animator.GetInteger("StayCount"));
     }
 
-    // Job 26: the rose prop shows only while the rose state plays.
+    // The rose prop shows only while the rose state plays.
     [Fact]
     public void RoseStateShowsTheRoseOnEnterAndHidesItOnExit()
     {
@@ -115,7 +115,7 @@ public class AnimatorBehaviourTests
         Assert.False(rose.activeSelf);
     }
 
-    // Job 26: a mutex animation of a member locks the call screen's layout.
+    // A mutex animation of a member locks the call screen's layout.
     [Fact]
     public void MutexStateEnterMarksTheCallScreenPlayingAMutexAnimation()
     {
@@ -126,7 +126,7 @@ public class AnimatorBehaviourTests
         Assert.True(TalkSceneController.GetInstance().IsPlayingMutexAnimation());
     }
 
-    // Job 26: back in the default state, the emotion props shown are hidden again.
+    // Back in the default state, the emotion props shown are hidden again.
     [Fact]
     public void DefaultStateEnterHidesTheEmotionProps()
     {

@@ -29,7 +29,7 @@ public class AvatarAppearanceTests
 
     static float Weight(SkinnedMeshRenderer smr, string shape) { return smr.GetBlendShapeWeight(smr.sharedMesh.GetBlendShapeIndex(shape)); }
 
-    // Job 25: a profile's head and body textures, body colour and face shape are put on the avatar.
+    // A profile's head and body textures, body colour and face shape are put on the avatar.
     [Fact]
     public void ProfileDataDressesTheAvatarsTexturesColourAndFace()
     {

@@ -44,7 +44,7 @@ public class AvatarConfigTests
         return d[vertex];
     }
 
-    // Job 24: the app says the face config changed; the exported file is loaded and its shapes, with their
+    // The app says the face config changed; the exported file is loaded and its shapes, with their
     // opposites, are put on the avatar bodies.
     [Fact]
     public void ConfigUpdateLoadsTheExportedShapesOntoTheBodies()

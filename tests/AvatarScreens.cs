@@ -4,7 +4,7 @@ using MITEVEX.Common;
 using UnityEngine;
 using UnityEngine.UI;
 
-// Test helper for the screens of issue 9 (t2): the scene objects a screen's controller looks up, and no more.
+// Test helper for the avatar screens: the scene objects a screen's controller looks up, and no more.
 internal static class AvatarScreens
 {
     // A bare controller object, found by its type name as the controllers find themselves.

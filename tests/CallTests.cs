@@ -23,7 +23,7 @@ public class CallTests
         return talk;
     }
 
-    // Job 19: the app drives a call from invite to exit; the state and status follow, and the screen closes.
+    // The app drives a call from invite to exit; the state and status follow, and the screen closes.
     [Fact]
     public void AppDrivesCallFromInviteToExit()
     {
@@ -49,7 +49,7 @@ public class CallTests
         Assert.Equal(SWAppSceneType.MainScene, WXCCameraManager.currentType);
     }
 
-    // Job 18: the app asks to confirm a call from the call log; confirming sends the room request with every uuid.
+    // The app asks to confirm a call from the call log; confirming sends the room request with every uuid.
     [Fact]
     public void ConfirmingACallSendsCreateRoomWithItsMembers()
     {
@@ -98,7 +98,7 @@ public class CallTests
         Assert.Equal(new[] { 1, 3 }, mgr.GetAllMemberList().Select(m => m.memberUuid).OrderBy(u => u));
     }
 
-    // Job 19: a call moved to 3D takes the app's speaker and mute and starts its timer; moved back, the screen closes.
+    // A call moved to 3D takes the app's speaker and mute and starts its timer; moved back, the screen closes.
     [Fact]
     public void NormalTo3DAndBack()
     {
@@ -120,7 +120,7 @@ public class CallTests
         Assert.Equal(2, Module.Sent(EmRpcCmd.Cmd_CommonCloseUnity).Count);
     }
 
-    // Job 19: the members' name bubbles, set again as the call goes on, keep one bubble each.
+    // The members' name bubbles, set again as the call goes on, keep one bubble each.
     [Fact]
     public void NameBubbleSetAgainKeepsOneBubble()
     {
@@ -137,7 +137,7 @@ public class CallTests
         Assert.NotSame(bubbles[0].gameObject, bubbles[1].gameObject);
     }
 
-    // Job 20: speaker and mute taps send the new state to the app.
+    // Speaker and mute taps send the new state to the app.
     [Fact]
     public void SpeakerAndMuteTapsSendTheirState()
     {
@@ -150,7 +150,7 @@ public class CallTests
         Assert.True(Screens.Last<RPCMessageBool>(EmRpcCmd.Cmd_Talk_U2N_SetMute).paraBool);
     }
 
-    // Job 20: in a call on a 360 scene, tapping the AR button switches to AR (scene -1) and tells the app.
+    // In a call on a 360 scene, tapping the AR button switches to AR (scene -1) and tells the app.
     [Fact]
     public void ArTapSwitchesTo360SceneAR()
     {
@@ -162,7 +162,7 @@ public class CallTests
         Assert.True(talk.arBtn.GetComponent<BtnState>().getIsPressed());
     }
 
-    // Job 20: minimising ends the 3D call screen and asks the app to minimise.
+    // Minimising ends the 3D call screen and asks the app to minimise.
     [Fact]
     public void MinimiseClosesTheScreenAndTellsTheApp()
     {
@@ -176,7 +176,7 @@ public class CallTests
         Assert.Equal(TalkMemberManager.E_Voip_State.E_Voip_State_None, TalkMemberManager.GetInstance().VoipState);
     }
 
-    // Job 20: the hang-up tap leaves the room and closes the call screen.
+    // The hang-up tap leaves the room and closes the call screen.
     [Fact]
     public void HangupTapExitsTheRoomAndClosesTheScreen()
     {
@@ -191,7 +191,7 @@ public class CallTests
         Assert.Equal(SWAppSceneType.MainScene, WXCCameraManager.currentType);
     }
 
-    // Job 20: the add-members tap opens the picker with the call's members; the picked friend goes to the app and waits in the call.
+    // The add-members tap opens the picker with the call's members; the picked friend goes to the app and waits in the call.
     [Fact]
     public void AddingAMemberSendsItToTheAppAndBackToTheCall()
     {
@@ -214,7 +214,7 @@ public class CallTests
         Assert.Equal(ESWMemberStatus.Waiting, TalkMemberManager.GetInstance().GetTalkMember(3).memberStatus);
     }
 
-    // Job 21: a received emotion focuses the sender; an emotion tap is sent to the app.
+    // A received emotion focuses the sender; an emotion tap is sent to the app.
     [Fact]
     public void EmotionsAreReceivedAndSent()
     {
@@ -228,7 +228,7 @@ public class CallTests
         Assert.Equal((int)ESWMemberEmotionType.E_Kiss, Screens.Last<RPCMessageInt>(EmRpcCmd.Cmd_Talk_U2N_EmotionSend).paraInt);
     }
 
-    // Job 21: with three in the call, an interaction tap waits for a member tap, then is sent; a received high five plays.
+    // With three in the call, an interaction tap waits for a member tap, then is sent; a received high five plays.
     [Fact]
     public void InteractionsAreSentAndReceived()
     {
@@ -242,7 +242,7 @@ public class CallTests
         Assert.Equal((int)ESWMemberInteractionType.E_SayHello, Screens.Last<RPCMessageInt>(EmRpcCmd.Cmd_Talk_U2N_InteractionSend).paraInt);
     }
 
-    // Job 21: with two in the call, an interaction tap goes to the other member at once and is sent.
+    // With two in the call, an interaction tap goes to the other member at once and is sent.
     [Fact]
     public void InteractionWithTwoMembersIsSentAtOnce()
     {
@@ -255,7 +255,7 @@ public class CallTests
         Assert.Equal((int)ESWMemberInteractionType.E_SayHello, Screens.Last<RPCMessageInt>(EmRpcCmd.Cmd_Talk_U2N_InteractionSend).paraInt);
     }
 
-    // Job 22: in face mode the own face the camera sees shows on the own figure and goes to the app; a remote face
+    // In face mode the own face the camera sees shows on the own figure and goes to the app; a remote face
     // (whole floats only) shows on that member.
     [Fact]
     public void FacesGoBothWaysInFaceMode()
@@ -277,7 +277,7 @@ public class CallTests
         Screens.NoFaults();
     }
 
-    // Job 22: the app switching the call to AR starts the camera behind the scene (whose frames show it is allowed), turns
+    // The app switching the call to AR starts the camera behind the scene (whose frames show it is allowed), turns
     // the gyro on through the talk camera's GyroController and ends the face mode: the members' faces are cleared and a
     // remote face no longer shows.
     [Fact]

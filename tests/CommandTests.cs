@@ -17,7 +17,7 @@ public class CommandTests
         return point.transform;
     }
 
-    // Job 2: the app queues a command under a task id; NativeCallMgr fetches it and SWUnityCallee hands it on.
+    // The app queues a command under a task id; NativeCallMgr fetches it and SWUnityCallee hands it on.
     [Fact]
     public void CommandFromTheAppIsFetchedByTaskIdAndHandled()
     {
@@ -30,7 +30,7 @@ public class CommandTests
         Assert.Equal("3", point.Find("Text").GetComponent<Text>().text);
     }
 
-    // Job 2: the result handed back for a command: type 123 for a log write, an empty result for the rest.
+    // The result handed back for a command: type 123 for a log write, an empty result for the rest.
     [Theory]
     [InlineData(EmRpcCmd.Cmd_CommonU2NLogWrite, 123)]
     [InlineData(EmRpcCmd.Cmd_UpVote_N2U_UpdateCanUp, 0)]

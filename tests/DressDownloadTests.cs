@@ -85,7 +85,7 @@ public class DressDownloadTests : IDisposable
         Module.Send(EmRpcCmd.Cmd_User_Data_N2U_User_Equip_PreDownload, new RPCMessageString { paraStr = "{\"coats\":\"" + name + "\"}" });
     }
 
-    // Job 8: the app's pre-download command fetches the outfit, checks its md5, writes the bundle and loads it.
+    // The app's pre-download command fetches the outfit, checks its md5, writes the bundle and loads it.
     [Fact]
     public void PreDownloadCommandFetchesChecksWritesAndLoadsTheBundle()
     {
@@ -123,7 +123,7 @@ public class DressDownloadTests : IDisposable
         profile.onClickDown(label);
     }
 
-    // Job 8 from the dress-up screen: tapping download fetches the bundle and the tile's download button goes away.
+    // On the dress-up screen, tapping download fetches the bundle and the tile's download button goes away.
     [Fact]
     public void TappingDownloadOnTheDressUpScreenFetchesTheBundleAndHidesTheButton()
     {

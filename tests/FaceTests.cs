@@ -16,7 +16,7 @@ public class FaceTests : System.IDisposable
         Module.Frames(1);
     }
 
-    // Job 11: the app's rescan result rebuilds the own figure with the new model and reports the outfit worn.
+    // The app's rescan result rebuilds the own figure with the new model and reports the outfit worn.
     [Fact]
     public void RescanResultRebuildsTheProfileFigureAndReportsTheOutfit()
     {
@@ -45,7 +45,7 @@ public class FaceTests : System.IDisposable
         Assert.Null(GameObject.Find("boy_stand"));
     }
 
-    // Job 12: on the own profile the front camera is opened for live face expression; the face the camera sees moves the
+    // On the own profile the front camera is opened for live face expression; the face the camera sees moves the
     // figure's face, and leaving stops the camera and the face engine's listener.
     [Fact]
     public void ProfileStartsLiveFaceExpressionAndLeavingStopsIt()
@@ -67,7 +67,7 @@ public class FaceTests : System.IDisposable
         Screens.NoFaults();
     }
 
-    // Job 12: the Share tap opens the action menu and pauses the live face: the camera's faces no longer move the figure.
+    // The Share tap opens the action menu and pauses the live face: the camera's faces no longer move the figure.
     [Fact]
     public void ShareTapOpensTheActionMenuAndPausesTheLiveFace()
     {
@@ -85,7 +85,7 @@ public class FaceTests : System.IDisposable
         Assert.Equal(50f, Screens.MouthOpen(figure), 3);
     }
 
-    // Job 12: the tracked lower lip drawn in reaches the face's lower-lip-close shape.
+    // The tracked lower lip drawn in reaches the face's lower-lip-close shape.
     [Fact]
     public void TrackedLowerLipInMovesTheLowerLipCloseShape()
     {
@@ -98,7 +98,7 @@ public class FaceTests : System.IDisposable
         Assert.Equal(50f, head.GetBlendShapeWeight(head.sharedMesh.GetBlendShapeIndex("LipsLowerClose")), 3);
     }
 
-    // Job 12: gaze that crosses the middle, left to right and down to up, lets go of the shapes of the side it left.
+    // Gaze that crosses the middle, left to right and down to up, lets go of the shapes of the side it left.
     [Fact]
     public void GazeCrossingTheMiddleReleasesTheShapesOfTheSideItLeft()
     {
@@ -136,7 +136,7 @@ public class FaceTests : System.IDisposable
         Assert.Empty(Module.Sent(EmRpcCmd.Cmd_Talk_U2N_VideoDeviceStart));
     }
 
-    // Rule (issue 7): a tracked channel's amount reaches the weight of the blend shape SWFacePlusController bound it to (amount 0..1 → weight 0..100).
+    // A tracked channel's amount reaches the weight of the blend shape SWFacePlusController bound it to (amount 0..1 → weight 0..100).
     [Fact]
     public void ChannelAmountReachesTheBoundBlendShapeWeight()
     {

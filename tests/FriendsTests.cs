@@ -23,7 +23,7 @@ public class FriendsTests
         return list.modelListRoot.GetComponentsInChildren<TalkMember>(true).First(t => t.memberUuid == uuid);
     }
 
-    // Job 14: the app opens the friends list; friends and the guide character stand in the carousel under an A–Z bar; invite shares.
+    // The app opens the friends list; friends and the guide character stand in the carousel under an A–Z bar; invite shares.
     [Fact]
     public void FriendsCarouselShowsFriendsAndInviteShares()
     {
@@ -41,7 +41,7 @@ public class FriendsTests
         Assert.Equal("1", Screens.Last<RPCMessageThreeString>(EmRpcCmd.Cmd_Share_U2N_ShowShareSheet).paraStrOne);
     }
 
-    // Job 15: the app opens the picker for a group call (the guide character left out); the picked friend goes to the app as the new room.
+    // The app opens the picker for a group call (the guide character left out); the picked friend goes to the app as the new room.
     [Fact]
     public void PickingFriendsStartsAGroupCall()
     {
@@ -58,7 +58,7 @@ public class FriendsTests
         Assert.Equal(SWAppSceneType.Talk, WXCCameraManager.currentType);
     }
 
-    // Job 15: a picker started with a list of candidates shows those alone.
+    // A picker started with a list of candidates shows those alone.
     [Fact]
     public void PickerStartedWithCandidatesShowsOnlyThem()
     {
@@ -71,7 +71,7 @@ public class FriendsTests
         Assert.Equal(new[] { 3 }, list.modelListRoot.GetComponentsInChildren<TalkMember>(false).Select(t => t.memberUuid));
     }
 
-    // Job 16: a friend's profile shows their name and like count; the app's count updates it; a like tap goes to the app,
+    // A friend's profile shows their name and like count; the app's count updates it; a like tap goes to the app,
     // and one the app does not allow (an empty answer) asks it to say so instead.
     [Fact]
     public void FriendProfileShowsAndTakesLikes()
@@ -102,7 +102,7 @@ public class FriendsTests
         Assert.Single(Module.Sent(EmRpcCmd.Cmd_UpVote_U2N_UpVoteOther));
     }
 
-    // Job 17: the app asks to talk to the guide character; its profile opens, and closing it goes back.
+    // The app asks to talk to the guide character; its profile opens, and closing it goes back.
     [Fact]
     public void GuideCharacterCallOpensItsProfile()
     {

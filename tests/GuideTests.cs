@@ -19,7 +19,7 @@ public class GuideTests
         return guide;
     }
 
-    // Job 5: the app opens the introduction; the guide shows the sample avatar, and skip asks the app for the face scan.
+    // The app opens the introduction; the guide shows the sample avatar, and skip asks the app for the face scan.
     [Fact]
     public void IntroductionShowsTheSampleAvatarAndSkipAsksForTheFaceScan()
     {

@@ -3,7 +3,7 @@ using EldeBex;
 using MITEVEX.Common;
 using Xunit;
 
-// Job 4: Cmd_CommonOpenUnity by switch type (SWCommonHandler.HandleOpenUnity), the branches the other screens' tests do not take.
+// Cmd_CommonOpenUnity by switch type (SWCommonHandler.HandleOpenUnity), the branches the other screens' tests do not take.
 public class OpenUnityTests
 {
     static bool Reported(Em_RPC_ActionID action)

@@ -23,7 +23,7 @@ public class ProfileShareTests : System.IDisposable
         new ShareAnimationBehaviour().OnStateMove(body, body.GetCurrentAnimatorStateInfo(0), 0);
     }
 
-    // Job 9: an emotion is recorded as a series, handed to the app to save and share; the app's ShareFinish restores the screen.
+    // An emotion is recorded as a series, handed to the app to save and share; the app's ShareFinish restores the screen.
     [Fact]
     public void EmotionIsCapturedSavedSharedAndScreenRestoredOnShareFinish()
     {

@@ -8,7 +8,7 @@ using Xunit;
 
 public class ProfileTests
 {
-    // Job 6: opening the own profile shows the own avatar (her model) and the red point with the unread likes.
+    // Opening the own profile shows the own avatar (her model) and the red point with the unread likes.
     [Fact]
     public void OpeningTheProfileShowsTheOwnAvatarAndTheUnreadLikes()
     {
@@ -46,7 +46,7 @@ public class ProfileTests
         profile.OnEquipmentDetailChanged(item);
     }
 
-    // Job 7: dress-up, choose a top and finish; the new outfit is sent to the app with the rest kept, and a new profile
+    // Dress-up, choose a top and finish; the new outfit is sent to the app with the rest kept, and a new profile
     // picture, taken without the floor and background, which then come back.
     [Fact]
     public void ChoosingATopAndFinishingSendsTheOutfitToTheApp()

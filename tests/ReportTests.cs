@@ -6,7 +6,7 @@ using Xunit;
 
 public class ReportTests
 {
-    // Job 3: a toast the module asks the app to show (confirming a friend pick with nobody picked).
+    // A toast the module asks the app to show (confirming a friend pick with nobody picked).
     [Fact]
     public void ConfirmingWithNobodyPickedAsksTheAppForAToast()
     {
@@ -19,7 +19,7 @@ public class ReportTests
         Assert.Equal("请选择好友", Module.Last<RPCMessageToastParam>(EmRpcCmd.Cmd_CommonU2NShowToast).tips);
     }
 
-    // Job 3: click and value reports reach the app with page, action, count and value.
+    // Click and value reports reach the app with page, action, count and value.
     [Fact]
     public void ClickAndValueReportsReachTheApp()
     {
@@ -37,7 +37,7 @@ public class ReportTests
         Assert.Equal("fail", value.strValue);
     }
 
-    // Job 3: the log hook SWGlobalManager sets up reports a logged exception, once, with its stack to the app.
+    // The log hook SWGlobalManager sets up reports a logged exception, once, with its stack to the app.
     [Fact]
     public void LoggedExceptionIsReportedToTheApp()
     {
@@ -74,7 +74,7 @@ public class ReportTests
         Assert.Equal(sent, Module.Sent(EmRpcCmd.Cmd_Common_U2N_ExceptionReport).Count > 0);
     }
 
-    // Job 3: asking the app whether the own 3D profile is set up; no readable answer counts as not set up.
+    // Asking the app whether the own 3D profile is set up; no readable answer counts as not set up.
     [Theory]
     [InlineData(true, true)]
     [InlineData(false, false)]

@@ -33,7 +33,7 @@ public class ScreenTests
         return new PRCMessageUiSwitchParam { switchType = type, switchParam = param };
     }
 
-    // Job 4: opening the module on the introduction pushes the guide screen, tells the app the stack depth and reports the visit.
+    // Opening the module on the introduction pushes the guide screen, tells the app the stack depth and reports the visit.
     [Fact]
     public void OpeningOnTheIntroductionPushesTheGuideScreen()
     {
@@ -64,7 +64,7 @@ public class ScreenTests
         Assert.Empty(Module.Java.Sent);
     }
 
-    // Job 4: closing the module asks the app to close, keeps only the first screen and forgets where the friend profile came from.
+    // Closing the module asks the app to close, keeps only the first screen and forgets where the friend profile came from.
     [Fact]
     public void ClosingAsksTheAppToCloseAndKeepsOnlyTheFirstScreen()
     {
@@ -81,7 +81,7 @@ public class ScreenTests
         Assert.False(FriendProfileSceneController.GetInstance().isFromFriendsList);
     }
 
-    // Job 4: popping goes back to the screen below at once: its camera and canvas alone are shown, the left screen is exited.
+    // Popping goes back to the screen below at once: its camera and canvas alone are shown, the left screen is exited.
     [Fact]
     public void PoppingShowsTheScreenBelowAndExitsTheTopOne()
     {
@@ -99,7 +99,7 @@ public class ScreenTests
         Assert.False(GuideSceneController.GetInstance().gameObject.activeSelf);
     }
 
-    // Job 4: a switch during the previous switch's fade first ends that fade, so the screen it left is exited.
+    // A switch during the previous switch's fade first ends that fade, so the screen it left is exited.
     [Fact]
     public void SwitchDuringTheFadeExitsTheScreenLeftBefore()
     {
@@ -129,7 +129,7 @@ public class ScreenTests
         Assert.Equal(0, WXCCameraManager.GetSceneStackCount());
     }
 
-    // Job 4: the Android back key goes to the current screen's controller (the guide's back closes the module).
+    // The Android back key goes to the current screen's controller (the guide's back closes the module).
     [Fact]
     public void BackKeyGoesToTheCurrentScreen()
     {
@@ -157,7 +157,7 @@ public class ScreenTests
         Assert.Equal(SWAppSceneType.Guide, WXCCameraManager.currentType);
     }
 
-    // Job 23: losing focus moves the services to the background, regaining it brings them back.
+    // Losing focus moves the services to the background, regaining it brings them back.
     [Fact]
     public void FocusMovesTheServicesBetweenBackgroundAndForeground()
     {
@@ -172,7 +172,7 @@ public class ScreenTests
         Assert.False(SWServiceManager.getInstance().IsAppInBackground());
     }
 
-    // Job 23: quitting shuts the services down (their worker threads stop).
+    // Quitting shuts the services down (their worker threads stop).
     [Fact]
     public void QuittingShutsTheServicesDown()
     {

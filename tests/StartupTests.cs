@@ -6,7 +6,7 @@ using Xunit;
 
 public class StartupTests
 {
-    // Job 1: SWInitScene → SWInitEntrance → SWGlobalManager.Init: the splash closes, the global objects
+    // SWInitScene → SWInitEntrance → SWGlobalManager.Init: the splash closes, the global objects
     // and services come up and the dress-up list is asked for.
     [Fact]
     public void StartingTheModuleSetsUpGlobalsAndAsksForTheDressUpList()
@@ -19,7 +19,7 @@ public class StartupTests
         Assert.NotEmpty(Module.Sent(EmRpcCmd.Cmd_Equip_U2N_GetDressUpList));
     }
 
-    // Job 1: the IO worker runs a burst of more than 1000 tasks posted while it is busy.
+    // The IO worker runs a burst of more than 1000 tasks posted while it is busy.
     [Fact]
     public void IoWorkerRunsABurstPostedWhileItIsBusy()
     {
@@ -36,7 +36,7 @@ public class StartupTests
         Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref ran) == 1001, 5000));
     }
 
-    // Job 1: a second thread asking for the services while the first one is still setting them up gets them all.
+    // A second thread asking for the services while the first one is still setting them up gets them all.
     [Fact]
     public void ServicesAskedForFromTwoThreadsAtFirstUseAreAllThere()
     {

@@ -2,7 +2,7 @@ using Xunit;
 
 public class TalkLayoutRuleTests
 {
-    // Rule (issue 7): members stand about 2.2 apart on the circle, never nearer than 1.5 to the centre; the depth is 1.4 times that.
+    // Members stand about 2.2 apart on the circle, never nearer than 1.5 to the centre; the depth is 1.4 times that.
     [Theory]
     [InlineData(4, 1.5f)]
     [InlineData(8, 2.8011f)]

@@ -40,7 +40,7 @@ public class UpVoteListTests
     static bool Shown(TableViewCell cell, int item) { return cell.transform.Find("Item" + item).gameObject.activeSelf; }
     static bool IsNew(TableViewCell cell, int item) { return cell.transform.Find("Item" + item + "/New").gameObject.activeSelf; }
 
-    // Job 10: the app's list of likes is shown in rows of UpVoteRowItemNum, new likes marked.
+    // The app's list of likes is shown in rows of UpVoteRowItemNum, new likes marked.
     [Fact]
     public void SelfListFromTheAppIsShownInRowsOfThreeWithNewLikesMarked()
     {

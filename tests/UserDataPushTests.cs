@@ -19,7 +19,7 @@ public class UserDataPushTests : System.IDisposable
         return got;
     }
 
-    // Job 13: the app's user-data change reaches the service's subscribers as members.
+    // The app's user-data change reaches the service's subscribers as members.
     [Fact]
     public void UserDataChangeReachesSubscribersAsMembers()
     {
@@ -45,7 +45,7 @@ public class UserDataPushTests : System.IDisposable
         Assert.Null(Changed(notice));
     }
 
-    // Job 13: a notice queued before the last subscriber leaves is dropped on the main thread without an error.
+    // A notice queued before the last subscriber leaves is dropped on the main thread without an error.
     [Fact]
     public void NoticeQueuedBeforeTheLastSubscriberLeavesIsDropped()
     {
@@ -81,7 +81,7 @@ public class UserDataPushTests : System.IDisposable
         Module.Frames(1);
     }
 
-    // Job 13: the app's new texture and model for the own user refresh the profile figure: her model with the new head texture.
+    // The app's new texture and model for the own user refresh the profile figure: her model with the new head texture.
     [Fact]
     public void OwnTextureUpdateRefreshesTheProfileFigure()
     {
@@ -101,7 +101,7 @@ public class UserDataPushTests : System.IDisposable
         Assert.NotNull(GameObject.Find("boy_stand"));
     }
 
-    // Rule (issue 6): friends are grouped by the first letter of the name's pinyin or Latin spelling, '#' for the rest, which sort last.
+    // Friends are grouped by the first letter of the name's pinyin or Latin spelling, '#' for the rest, which sort last.
     [Fact]
     public void NamesAreGroupedByPinyinOrLatinInitialWithHashLast()
     {
