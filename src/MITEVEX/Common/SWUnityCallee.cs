@@ -167,8 +167,8 @@ namespace MITEVEX.Common
 		            }
 				case EldeBex.EmRpcCmd.Cmd_Talk_N2U_EmotionRecv:
 		            {
-						EldeBex.RPCMessageTwoInt emoitonInfo = SWProtoUtil.Deserialize<EldeBex.RPCMessageTwoInt>(paraData);;
-						SWTalkRPCHandler.OnRoomEmotionRecv(emoitonInfo);
+						EldeBex.RPCMessageTwoInt emotionInfo = SWProtoUtil.Deserialize<EldeBex.RPCMessageTwoInt>(paraData);;
+						SWTalkRPCHandler.OnRoomEmotionRecv(emotionInfo);
 						break;                        
 		            }
 				case EldeBex.EmRpcCmd.Cmd_Talk_N2U_InteractionRecv:
@@ -205,8 +205,8 @@ namespace MITEVEX.Common
 		            {
 						// The first int is passed as the first argument and the second int as the
 						// second.
-						EldeBex.RPCMessageTwoInt messageIntAndString = SWProtoUtil.Deserialize<EldeBex.RPCMessageTwoInt>(paraData);
-                        FriendProfileSceneController.GetInstance().UpdateOtherUpCnt(messageIntAndString.paraIntOne, messageIntAndString.paraIntTwo);
+						EldeBex.RPCMessageTwoInt messageTwoInt = SWProtoUtil.Deserialize<EldeBex.RPCMessageTwoInt>(paraData);
+                        FriendProfileSceneController.GetInstance().UpdateOtherUpCnt(messageTwoInt.paraIntOne, messageTwoInt.paraIntTwo);
 						break;                        
 		            }
                 // Accepted but ignored; the payload is not read.
@@ -284,14 +284,14 @@ namespace MITEVEX.Common
 				}
 				case EldeBex.EmRpcCmd.Cmd_CommonOpenUnity:
 				{
-					EldeBex.PRCMessageUiSwitchParam obj = SWProtoUtil.Deserialize<EldeBex.PRCMessageUiSwitchParam>(paraData);;
-					SWCommonHandler.HandleOpenUnity(obj);
+					EldeBex.PRCMessageUiSwitchParam switchParam = SWProtoUtil.Deserialize<EldeBex.PRCMessageUiSwitchParam>(paraData);;
+					SWCommonHandler.HandleOpenUnity(switchParam);
 					break;                        
 				}
 				case EldeBex.EmRpcCmd.Cmd_User_Data_N2U_User_Data_Changed_Notification:
 				{
-					EldeBex.RPCMessageUuidList paraInt = SWProtoUtil.Deserialize<EldeBex.RPCMessageUuidList>(paraData);;
-					SWCommonHandler.onUserDataChanged(paraInt);
+					EldeBex.RPCMessageUuidList uuidList = SWProtoUtil.Deserialize<EldeBex.RPCMessageUuidList>(paraData);;
+					SWCommonHandler.onUserDataChanged(uuidList);
 					break;                        
 				}
 				case EldeBex.EmRpcCmd.Cmd_User_Data_N2U_User_Texutre_Update_Notification:
@@ -316,9 +316,9 @@ namespace MITEVEX.Common
                                 // An empty payload skips the memory clear, but completion is still
                                 // reported below.
                                 if (paraData != null && paraData.Length > 0) {
-                                    EldeBex.RPCMessageBool paraInt = SWProtoUtil.Deserialize<EldeBex.RPCMessageBool>(paraData);;
+                                    EldeBex.RPCMessageBool shareFinish = SWProtoUtil.Deserialize<EldeBex.RPCMessageBool>(paraData);;
 
-                                    if (true == paraInt.paraBool) {
+                                    if (true == shareFinish.paraBool) {
                                         CaptureTheGIF.clearAndroidMemory();
                                     }
                                 }
