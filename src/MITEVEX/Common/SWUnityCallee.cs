@@ -113,91 +113,91 @@ namespace MITEVEX.Common
 			{
 				case EldeBex.EmRpcCmd.Cmd_Talk_N2U_RoomCreate:
 		            {
-						EldeBex.RPC_Talk_MemberList info = SWProtoUtil.Deserialize<EldeBex.RPC_Talk_MemberList>(paraData);;
+						EldeBex.RPC_Talk_MemberList info = SWProtoUtil.Deserialize<EldeBex.RPC_Talk_MemberList>(paraData);
 						SWTalkRPCHandler.OnRoomCreate(info);
 						break;                        
 		            }
 				case EldeBex.EmRpcCmd.Cmd_Talk_N2U_RoomConfirm:
 		            {
-						EldeBex.RPC_Talk_MemberList info = SWProtoUtil.Deserialize<EldeBex.RPC_Talk_MemberList>(paraData);;
+						EldeBex.RPC_Talk_MemberList info = SWProtoUtil.Deserialize<EldeBex.RPC_Talk_MemberList>(paraData);
 						SWTalkRPCHandler.OnRoomConfirm(info);
 						break;                        
 		            }
 				case EldeBex.EmRpcCmd.Cmd_Talk_N2U_RoomExit:
 		            {
-						EldeBex.RPCMessageIntAndString info = SWProtoUtil.Deserialize<EldeBex.RPCMessageIntAndString>(paraData);;
+						EldeBex.RPCMessageIntAndString info = SWProtoUtil.Deserialize<EldeBex.RPCMessageIntAndString>(paraData);
 						SWTalkRPCHandler.OnRoomExit(info);
 						break;                        
 		            }
 				case EldeBex.EmRpcCmd.Cmd_Talk_N2U_RoomEnter:
 		            {
-						EldeBex.RPC_Talk_MemberList info = SWProtoUtil.Deserialize<EldeBex.RPC_Talk_MemberList>(paraData);;
+						EldeBex.RPC_Talk_MemberList info = SWProtoUtil.Deserialize<EldeBex.RPC_Talk_MemberList>(paraData);
 						SWTalkRPCHandler.OnRoomEnter(info);
 						break;                        
 		            }
 				case EldeBex.EmRpcCmd.Cmd_Talk_N2U_RoomReady:
 		            {
-						EldeBex.RPCMessageIntAndString info = SWProtoUtil.Deserialize<EldeBex.RPCMessageIntAndString>(paraData);;
+						EldeBex.RPCMessageIntAndString info = SWProtoUtil.Deserialize<EldeBex.RPCMessageIntAndString>(paraData);
 						SWTalkRPCHandler.OnRoomReady(info == null ? 0 : info.paraInt);
 						break;                        
 		            }
 				case EldeBex.EmRpcCmd.Cmd_Talk_N2U_MemberChange:
 		            {
-						EldeBex.RPC_Talk_MemberList info = SWProtoUtil.Deserialize<EldeBex.RPC_Talk_MemberList>(paraData);;
+						EldeBex.RPC_Talk_MemberList info = SWProtoUtil.Deserialize<EldeBex.RPC_Talk_MemberList>(paraData);
 						SWTalkRPCHandler.OnRoomMemberChange(info);
 						break;                        
 		            }
 				case EldeBex.EmRpcCmd.Cmd_Talk_N2U_MemberInfoChange:
 		            {
-						EldeBex.RPC_Talk_MemberList info = SWProtoUtil.Deserialize<EldeBex.RPC_Talk_MemberList>(paraData);;
+						EldeBex.RPC_Talk_MemberList info = SWProtoUtil.Deserialize<EldeBex.RPC_Talk_MemberList>(paraData);
 						SWTalkRPCHandler.OnRoomMemberInfoChange(info);
 						break;                        
 		            }
 				case EldeBex.EmRpcCmd.Cmd_Talk_N2U_MemberTalking:
 		            {
-						EldeBex.RPCMessageUuidList memberList = SWProtoUtil.Deserialize<EldeBex.RPCMessageUuidList>(paraData);;
+						EldeBex.RPCMessageUuidList memberList = SWProtoUtil.Deserialize<EldeBex.RPCMessageUuidList>(paraData);
 						SWTalkRPCHandler.OnRoomTalkingMember(memberList);
 						break;                        
 		            }
 				case EldeBex.EmRpcCmd.Cmd_Talk_N2U_InviteNotify:
 		            {
-						EldeBex.RPC_Talk_MemberList info = SWProtoUtil.Deserialize<EldeBex.RPC_Talk_MemberList>(paraData);;
+						EldeBex.RPC_Talk_MemberList info = SWProtoUtil.Deserialize<EldeBex.RPC_Talk_MemberList>(paraData);
 						SWTalkRPCHandler.OnRoomInviteNotify(info);
 						break;                        
 		            }
 				case EldeBex.EmRpcCmd.Cmd_Talk_N2U_EmotionRecv:
 		            {
-						EldeBex.RPCMessageTwoInt emotionInfo = SWProtoUtil.Deserialize<EldeBex.RPCMessageTwoInt>(paraData);;
+						EldeBex.RPCMessageTwoInt emotionInfo = SWProtoUtil.Deserialize<EldeBex.RPCMessageTwoInt>(paraData);
 						SWTalkRPCHandler.OnRoomEmotionRecv(emotionInfo);
 						break;                        
 		            }
 				case EldeBex.EmRpcCmd.Cmd_Talk_N2U_InteractionRecv:
 		            {
-						EldeBex.RPCMessageTwoInt info = SWProtoUtil.Deserialize<EldeBex.RPCMessageTwoInt>(paraData);;
+						EldeBex.RPCMessageTwoInt info = SWProtoUtil.Deserialize<EldeBex.RPCMessageTwoInt>(paraData);
 						SWTalkRPCHandler.OnRoomInteractionRecv(info);
 						break;                        
 		            }
 				case EldeBex.EmRpcCmd.Cmd_Talk_N2U_360SceneChanged:
 		            {
-						EldeBex.RPCMessageTwoInt info = SWProtoUtil.Deserialize<EldeBex.RPCMessageTwoInt>(paraData);;
+						EldeBex.RPCMessageTwoInt info = SWProtoUtil.Deserialize<EldeBex.RPCMessageTwoInt>(paraData);
 						SWTalkRPCHandler.OnRoom360SceneIdChanged(info);
 						break;                        
 		            }
 				case EldeBex.EmRpcCmd.Cmd_Talk_N2U_FaceExpressionRecv:
 		            {
-						EldeBex.RPCMessageIntAndBytes info = SWProtoUtil.Deserialize<EldeBex.RPCMessageIntAndBytes>(paraData);;
+						EldeBex.RPCMessageIntAndBytes info = SWProtoUtil.Deserialize<EldeBex.RPCMessageIntAndBytes>(paraData);
 						SWTalkRPCHandler.OnRoomFaceExpressionDataRecv(info);
 						break;                        
 		            }
 				case EldeBex.EmRpcCmd.Cmd_Talk_N2U_NormalTo3D:
 		            {
-						EldeBex.RPC_CurrentNative_TalkInfo talkInfo = SWProtoUtil.Deserialize<EldeBex.RPC_CurrentNative_TalkInfo>(paraData);;
+						EldeBex.RPC_CurrentNative_TalkInfo talkInfo = SWProtoUtil.Deserialize<EldeBex.RPC_CurrentNative_TalkInfo>(paraData);
 						SWTalkRPCHandler.OnRoomNormalTo3DTalk(talkInfo);
 						break;                        
 		            }
 				case EldeBex.EmRpcCmd.Cmd_Talk_N2U_3DToNormal:
 		            {
-						EldeBex.RPCMessageIntAndString info = SWProtoUtil.Deserialize<EldeBex.RPCMessageIntAndString>(paraData);;
+						EldeBex.RPCMessageIntAndString info = SWProtoUtil.Deserialize<EldeBex.RPCMessageIntAndString>(paraData);
 						SWTalkRPCHandler.OnRoom3DTalkToNormal(info);
 						break;                        
 		            }
@@ -278,31 +278,31 @@ namespace MITEVEX.Common
 					}
 				case EldeBex.EmRpcCmd.Cmd_ScanFace_N2U_UpdateProfile:
 				{
-					EldeBex.RPCMessageString updateProfileInfo = SWProtoUtil.Deserialize<EldeBex.RPCMessageString>(paraData);;
+					EldeBex.RPCMessageString updateProfileInfo = SWProtoUtil.Deserialize<EldeBex.RPCMessageString>(paraData);
 					SWScanFaceRPCHandler.onScanFaceUpdateProfile(updateProfileInfo);
 					break;                        
 				}
 				case EldeBex.EmRpcCmd.Cmd_CommonOpenUnity:
 				{
-					EldeBex.PRCMessageUiSwitchParam switchParam = SWProtoUtil.Deserialize<EldeBex.PRCMessageUiSwitchParam>(paraData);;
+					EldeBex.PRCMessageUiSwitchParam switchParam = SWProtoUtil.Deserialize<EldeBex.PRCMessageUiSwitchParam>(paraData);
 					SWCommonHandler.HandleOpenUnity(switchParam);
 					break;                        
 				}
 				case EldeBex.EmRpcCmd.Cmd_User_Data_N2U_User_Data_Changed_Notification:
 				{
-					EldeBex.RPCMessageUuidList uuidList = SWProtoUtil.Deserialize<EldeBex.RPCMessageUuidList>(paraData);;
+					EldeBex.RPCMessageUuidList uuidList = SWProtoUtil.Deserialize<EldeBex.RPCMessageUuidList>(paraData);
 					SWCommonHandler.onUserDataChanged(uuidList);
 					break;                        
 				}
 				case EldeBex.EmRpcCmd.Cmd_User_Data_N2U_User_Texutre_Update_Notification:
 		            {
-						EldeBex.RPCMessageString paraStr = SWProtoUtil.Deserialize<EldeBex.RPCMessageString>(paraData);;
+						EldeBex.RPCMessageString paraStr = SWProtoUtil.Deserialize<EldeBex.RPCMessageString>(paraData);
 						SWCommonHandler.onUserTextureUpdate(paraStr.paraStr);
 						break;                        
 		            }
 				case EldeBex.EmRpcCmd.Cmd_User_Data_N2U_User_Equip_PreDownload:
 		            {
-								EldeBex.RPCMessageString equipJson = SWProtoUtil.Deserialize<EldeBex.RPCMessageString>(paraData);;
+								EldeBex.RPCMessageString equipJson = SWProtoUtil.Deserialize<EldeBex.RPCMessageString>(paraData);
 								// Pre-download runs only when the dress-up list initialises
 								// successfully.
 								if(SWServiceManager.getInstance().EquipService.initDressUpList()){
@@ -316,7 +316,7 @@ namespace MITEVEX.Common
                                 // An empty payload skips the memory clear, but completion is still
                                 // reported below.
                                 if (paraData != null && paraData.Length > 0) {
-                                    EldeBex.RPCMessageBool shareFinish = SWProtoUtil.Deserialize<EldeBex.RPCMessageBool>(paraData);;
+                                    EldeBex.RPCMessageBool shareFinish = SWProtoUtil.Deserialize<EldeBex.RPCMessageBool>(paraData);
 
                                     if (true == shareFinish.paraBool) {
                                         CaptureTheGIF.clearAndroidMemory();

@@ -105,7 +105,7 @@ namespace MITEVEX.Kernel
             // With no handlers waiting, queued URLs are left as they are.
             if (mWebClientNotifierMap.Count <= 0)
             {
-                return default(KeyValuePair<string, SWExtendedWebClient>); ;
+                return default(KeyValuePair<string, SWExtendedWebClient>);
             }
 
             string taskUrl = getTaskUrl();
@@ -119,7 +119,7 @@ namespace MITEVEX.Kernel
                 mRequestMap.Add(pair);
                 return pair;
             }
-            return default(KeyValuePair<string, SWExtendedWebClient>); ;
+            return default(KeyValuePair<string, SWExtendedWebClient>);
         }
         /// <summary>
         /// Handlers run before their entry is removed, and the client is disposed after, so each
