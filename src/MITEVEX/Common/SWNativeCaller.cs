@@ -107,7 +107,7 @@ namespace MITEVEX.Common
             // flag 1 and a task id mark the message as wanting an async reply; a message without a
             // callback keeps both at their defaults.
             if (hasCallback) {
-                msg.flag = 1;
+                msg.flag = (int)RPCMessageFlagType.CallBack;
                 msg.taskId = taskId;
             }
             if (Application.platform == RuntimePlatform.Android) {

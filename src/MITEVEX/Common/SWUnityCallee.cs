@@ -341,7 +341,7 @@ namespace MITEVEX.Common
 		{
 			EldeBex.RPCMessage rpcMsg = SWProtoUtil.Deserialize<EldeBex.RPCMessage> (pbData);
 	
-			if (rpcMsg.flag == 1) {
+			if (rpcMsg.flag == (int)EldeBex.RPCMessageFlagType.CallBack) {
 
 				return SWUnityCallee.handle (taskId, rpcMsg.cmd, rpcMsg.param, null);
 			} else {

@@ -10,7 +10,7 @@ namespace MITEVEX.Kernel
         {
             // Every client raises the per-host connection limit to 100, matching
             // MAX_WEB_CLIENT_REQUEST.
-            ConnectionLimit = 100;
+            ConnectionLimit = SWDownloadTaskManager.MAX_WEB_CLIENT_REQUEST;
         }
         public int ConnectionLimit
         {
