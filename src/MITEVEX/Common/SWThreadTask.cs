@@ -67,13 +67,13 @@ namespace MITEVEX.Common
     /// Adds a result callback that runs on the main thread when callbackThread_ is null, otherwise
     /// on the given worker.
     /// </summary>
-    public class SWThreadTask2 : SWThreadTask
+    public class SWCallbackThreadTask : SWThreadTask
     {
         //回调函数
         public Frankfort.Threading.ThreadDispatchDelegateArg callBack_;
         public SWWorkThread callbackThread_ = null;//回调所在的线程,为null是在主线程里
 
-        public SWThreadTask2()
+        public SWCallbackThreadTask()
         {
 
         }
