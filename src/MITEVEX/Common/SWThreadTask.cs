@@ -10,12 +10,12 @@ namespace MITEVEX.Common
     internal static class SWTaskIdMgr
     {
         private static long taskId = 0;
-        private static object ob = new object();
+        private static object taskIdLock = new object();
 
         public static long GetTaskId()
         {
             long ret = 0;
-            lock (ob)
+            lock (taskIdLock)
             {
                 ret = taskId++;
             }
@@ -394,7 +394,7 @@ namespace MITEVEX.Common
 
         public void UnInit()
         {
-            abortAllThreadsAfterDelay();
+            abortAllThreads();
         }
 
         public SWWorkThread IOThread
@@ -412,7 +412,7 @@ namespace MITEVEX.Common
             get { return mainThread_; }
         }
 
-        private void abortAllThreadsAfterDelay()
+        private void abortAllThreads()
         {
             foreach (SWWorkThread thread in threads_)
             {
