@@ -26,7 +26,7 @@ namespace MITEVEX.Kernel
         private bool mCacheEnable = false;
 
         public delegate void OnUserDataChangedNotify(IList<TalkMember> memList);
-        private OnUserDataChangedNotify ea;
+        private OnUserDataChangedNotify userDataChangeHandlers;
 
         /// <summary>
         /// Both accessors are synchronized on this instance, so subscribing and unsubscribing from
@@ -34,8 +34,8 @@ namespace MITEVEX.Kernel
         /// </summary>
         public event OnUserDataChangedNotify UserDataChangeHandler
         {
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)] add { ea += value; }
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)] remove { ea -= value; }
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)] add { userDataChangeHandlers += value; }
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)] remove { userDataChangeHandlers -= value; }
         }
         #endregion
 
@@ -405,11 +405,11 @@ namespace MITEVEX.Kernel
             
             // Handlers run on the main thread and only when the notice carries a non-empty data
             // list; those still subscribed when the task runs get it.
-            if (ea != null && null != uuidList && null != uuidList.dataList && uuidList.dataList.Count > 0)
+            if (userDataChangeHandlers != null && null != uuidList && null != uuidList.dataList && uuidList.dataList.Count > 0)
             {
                 SWThreadTaskhelper.DispatchThreadTask(SWThreadTaskhelper.ThreadType.MainThread, () =>
                 {
-                    OnUserDataChangedNotify handlers = ea;
+                    OnUserDataChangedNotify handlers = userDataChangeHandlers;
                     if (handlers != null)
                         handlers(SWUserDataHelper.ConvertUserListToTalkMemberList(uuidList.dataList, false, false));
                 });
