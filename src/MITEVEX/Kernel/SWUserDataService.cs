@@ -258,13 +258,13 @@ namespace MITEVEX.Kernel
             if (mCacheEnable)
             {
                 List<TalkMember> result = new List<TalkMember>();
-                bool needAysncRefresh = false;
+                bool refreshedNow = false;
                 // A null list, or one holding only the GetPMInfo entry, is refreshed synchronously
                 // so the caller does not get an empty result. Any larger list is returned as it
                 // stands and refreshed in the background.
                 if (null == mCachedFriendList || mCachedFriendList.Count <= 1)
                 {
-                    needAysncRefresh = true;
+                    refreshedNow = true;
                     refreshFriendList();
                 }
 
@@ -282,7 +282,7 @@ namespace MITEVEX.Kernel
                     }
                 }
 
-                if (!needAysncRefresh)
+                if (!refreshedNow)
                 {
                     aysncRefreshFriendList();
                 }
