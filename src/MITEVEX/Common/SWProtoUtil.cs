@@ -38,7 +38,7 @@ namespace MITEVEX.Common
 			// Null or empty input returns null without calling protobuf, the same result as a
 			// failed parse.
 			if (data == null || data.Length <= 0) {
-				return (T)null;
+				return null;
 			}
 
 			try {
@@ -46,7 +46,7 @@ namespace MITEVEX.Common
 				return Serializer.Deserialize<T> (memoryStream);
 			} catch (Exception e) {
 				SWLogUtil.Error ("Deserialize " + typeof(T).ToString () + " error:" + e.Message);
-				return (T)null;
+				return null;
 			}
 		}
 	}

@@ -15,8 +15,7 @@ namespace MITEVEX.App.UIAdapter
             if (SWMacTest.IsMacOrPC())
 			{
 				//Mac上测试的时候，直接从字符串进行
-				var list = SWTestData.FriendsListStringToArray(string.Empty);
-				return list as IList<TalkMember>;
+				return SWTestData.FriendsListStringToArray(string.Empty);
 			}
             
             //从缓存获取好友数据
