@@ -113,8 +113,7 @@ namespace MITEVEX.Common
             if (Application.platform == RuntimePlatform.Android) {
                 byte[] target = SWProtoUtil.Serialize<RPCMessage>(msg);
                 byte[] bytes = SWJavaCaller.SendMsg(target);
-                PRCMessageResult structure2 = SWProtoUtil.Deserialize<PRCMessageResult>(bytes);
-                return structure2;
+                return SWProtoUtil.Deserialize<PRCMessageResult>(bytes);
             } else {
                 long[] receiveLength = new long[1];
                 // Native reply layout: a 4-byte little-endian length, then that many bytes of a
@@ -132,15 +131,13 @@ namespace MITEVEX.Common
                 byte[] bytearr = new byte[nHeadLength];
                 // The payload is copied into managed memory before it is decoded.
                 Marshal.Copy((IntPtr)(sPtr + 4), bytearr, 0, nHeadLength);
-                PRCMessageResult structure = SWProtoUtil.Deserialize<PRCMessageResult>(bytearr);
-                return structure;
+                return SWProtoUtil.Deserialize<PRCMessageResult>(bytearr);
             }
         }
 
         private static PRCMessageResult SendMsgOnMac(EmRpcCmd cmd, IExtensible param)
         {
-            PRCMessageResult structure = new PRCMessageResult();
-            return structure;
+            return new PRCMessageResult();
         }
 
         public delegate void RPCCallback(long taskId, byte[] data);
