@@ -124,13 +124,13 @@ namespace MITEVEX.Common
                 byte b2 = *(sPtr+2);
                 byte b3 = *(sPtr+3);
                 // Example: bytes 0x10 0x01 0x00 0x00 give 0x0110, a payload of 272 bytes.
-                int nHeadLength = (b3 << 24)
+                int payloadLength = (b3 << 24)
                                   + (b2 << 16)
                                   + (b1 << 8)
                                   + b0;
-                byte[] bytearr = new byte[nHeadLength];
+                byte[] bytearr = new byte[payloadLength];
                 // The payload is copied into managed memory before it is decoded.
-                Marshal.Copy((IntPtr)(sPtr + 4), bytearr, 0, nHeadLength);
+                Marshal.Copy((IntPtr)(sPtr + 4), bytearr, 0, payloadLength);
                 return SWProtoUtil.Deserialize<PRCMessageResult>(bytearr);
             }
         }
