@@ -8,7 +8,7 @@ namespace MITEVEX.App.UIAdapter
 {
     public static class SWDataAdapterUtil
     {
-        static TalkMember mSelfMm;
+        static TalkMember mSelfMember;
         public static TalkMember GetSelfTalkMember()
         {
 
@@ -18,9 +18,9 @@ namespace MITEVEX.App.UIAdapter
             {
                 // Keeps the last converted member, so a later call with no self data still returns
                 // the previous result, or null before the first success.
-                mSelfMm = SWUserDataHelper.ConvertUserToTalkMember(selfData, false, false);
+                mSelfMember = SWUserDataHelper.ConvertUserToTalkMember(selfData, false, false);
             }
-            return mSelfMm;
+            return mSelfMember;
         }
 
         public static TalkMember GetPMInfo()
