@@ -226,13 +226,13 @@ public class SWUtility
         // Uses the trace form, so it assumes a rotation whose trace is above -1; otherwise the
         // divisor becomes zero or NaN. Z and W are negated to match the negated Z axis in
         // GetPosition.
-        float x = Mathf.Sqrt(1.0f + matrix.m00 + matrix.m11 + matrix.m22) / 2.0f;
-        float w = 4 * x;
-        float xx = (matrix.m21 - matrix.m12) / w;
-        float yy = (matrix.m02 - matrix.m20) / w;
-        float zz = (matrix.m10 - matrix.m01) / w;
+        float w = Mathf.Sqrt(1.0f + matrix.m00 + matrix.m11 + matrix.m22) / 2.0f;
+        float w4 = 4 * w;
+        float x = (matrix.m21 - matrix.m12) / w4;
+        float y = (matrix.m02 - matrix.m20) / w4;
+        float z = (matrix.m10 - matrix.m01) / w4;
 
-        return new Quaternion(xx, yy, -zz, -x);
+        return new Quaternion(x, y, -z, -w);
     }
 
     public static Vector3 GetPosition(Matrix4x4 matrix)
