@@ -137,8 +137,7 @@ public class SWAsyncImageDownloader : MonoBehaviour {
     {
         get
         {
-			string tmpTarget = Application.persistentDataPath + "/ImageCache/";
-			return tmpTarget;
+			return Application.persistentDataPath + "/ImageCache/";
         }
     }
 }

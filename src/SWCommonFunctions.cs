@@ -13,8 +13,6 @@ public class SWCommonFunctions : MonoBehaviour {
     public static TalkMember GetSelfMemberFromOC()
     {
         // Returns the local user's TalkMember straight from the data adapter.
-        TalkMember member = SWDataAdapterUtil.GetSelfTalkMember();
-
-        return member;
+        return SWDataAdapterUtil.GetSelfTalkMember();
     }
 }

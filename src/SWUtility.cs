@@ -341,8 +341,7 @@ public class SWUtility
 			// "Player"; a nearer object on another layer blocks it.
 			if (hit.transform.gameObject.layer == LayerMask.NameToLayer(layerName) && hit.transform.tag == "Player")
             {
-				TalkMember tm = hit.transform.GetComponent<TalkMember>();
-                return tm;
+				return hit.transform.GetComponent<TalkMember>();
             }
         }
         return null;

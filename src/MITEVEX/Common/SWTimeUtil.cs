@@ -25,8 +25,7 @@ namespace MITEVEX.Common
 		public static double GetCurrentMillisecond(){
 			DateTime now = DateTime.Now;
 			DateTime utc = new DateTime(1970,1,1);
-			double time = now.Subtract(utc).TotalMilliseconds;
-			return time;
+			return now.Subtract(utc).TotalMilliseconds;
 		}
 	}
 }

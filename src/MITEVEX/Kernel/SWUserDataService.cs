@@ -71,8 +71,7 @@ namespace MITEVEX.Kernel
             {
                 return null;
             }
-            EldeBex.SWUserData selfData = MITEVEX.Common.SWProtoUtil.Deserialize<EldeBex.SWUserData>(res.data);
-            return selfData;
+            return MITEVEX.Common.SWProtoUtil.Deserialize<EldeBex.SWUserData>(res.data);
         }
 
         public int GetSelfUuid()

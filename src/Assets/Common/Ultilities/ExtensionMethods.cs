@@ -26,8 +26,7 @@ namespace Assets.Common.Ultilities
             {
                 foreach (float t in data)
                 {
-                    float temp = t;
-                    byte[] temparr = BitConverter.GetBytes(temp);
+                    byte[] temparr = BitConverter.GetBytes(t);
                     memStream.Write(temparr, 0, temparr.Length);
                 }
                 returnByteArray = memStream.ToArray();
