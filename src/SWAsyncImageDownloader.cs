@@ -105,10 +105,10 @@ public class SWAsyncImageDownloader : MonoBehaviour {
             }
             File.WriteAllBytes(path + url.GetHashCode(), pngData);
 
-            Sprite m_sprite = Sprite.Create(tex2d, new Rect(0, 0, tex2d.width, tex2d.height), new Vector2(0, 0));
-            if (image != null && m_sprite != null)
+            Sprite sprite = Sprite.Create(tex2d, new Rect(0, 0, tex2d.width, tex2d.height), new Vector2(0, 0));
+            if (image != null && sprite != null)
             {
-                image.sprite = m_sprite;
+                image.sprite = sprite;
             }
         }
     }
@@ -126,10 +126,10 @@ public class SWAsyncImageDownloader : MonoBehaviour {
 
         Texture2D texture = www.texture;
         www.Dispose();
-        Sprite m_sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
-        if (image != null && m_sprite != null)
+        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
+        if (image != null && sprite != null)
         {
-            image.sprite = m_sprite;
+            image.sprite = sprite;
         }
     }
 

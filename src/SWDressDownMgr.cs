@@ -115,9 +115,9 @@ public class SWDressDownMgr
             if (mTaskDic.ContainsKey(taskKey))
             {
                 SWLogUtil.Error("TryDownloadWithGameobj mTaskDic.ContainsKey has");
-                SWDressDownTask mTask = mTaskDic[taskKey];
+                SWDressDownTask existingTask = mTaskDic[taskKey];
                 //防止任务被提前释放了
-                mTask.addGameObject(gameObj);
+                existingTask.addGameObject(gameObj);
                 return false;
             }
             task = new SWDressDownTask(url, name, type);

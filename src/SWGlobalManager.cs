@@ -131,9 +131,9 @@ public class SWGlobalManager : MonoBehaviour
             DontDestroyOnLoad(globalObj);
         }
 
-        SWServiceManager m = SWServiceManager.getInstance();
+        SWServiceManager serviceMgr = SWServiceManager.getInstance();
         SWServiceManager.getInstance().EquipService.initDressUpList();
-        m.DOTest();
+        serviceMgr.DOTest();
 
         Application.logMessageReceivedThreaded += logCallBack;
     }

@@ -24,8 +24,8 @@ namespace MITEVEX.Common
 		/// </summary>
 		public static double GetCurrentMillisecond(){
 			DateTime now = DateTime.Now;
-			DateTime utc = new DateTime(1970,1,1);
-			return now.Subtract(utc).TotalMilliseconds;
+			DateTime epoch = new DateTime(1970,1,1);
+			return now.Subtract(epoch).TotalMilliseconds;
 		}
 	}
 }

@@ -25,15 +25,15 @@ namespace MITEVEX.App.UIAdapter
                 SWLogUtil.Error($"onScanFaceUpdateProfile nil");
                 return;
             }
-            JSONNode strc = JSON.Parse(info);
-            string name = strc["name"].Value;
+            JSONNode infoNode = JSON.Parse(info);
+            string name = infoNode["name"].Value;
             // A missing uuid key reads as 0 through AsInt.
-            int uuid = strc["uuid"].AsInt;
-            string headTextureUrl = strc["faceTex"].Value;
-            string headSmallTextureUrl = strc["faceSmallTex"].Value;
-            string bodyColorParamJson = strc["bodyColorParamJson"].Value;
-            string modelName = strc["modelName"].Value;
-            string faceVertexJson = strc["faceJson"].Value;
+            int uuid = infoNode["uuid"].AsInt;
+            string headTextureUrl = infoNode["faceTex"].Value;
+            string headSmallTextureUrl = infoNode["faceSmallTex"].Value;
+            string bodyColorParamJson = infoNode["bodyColorParamJson"].Value;
+            string modelName = infoNode["modelName"].Value;
+            string faceVertexJson = infoNode["faceJson"].Value;
 
             SWLogUtil.Debug($"onScanFaceUpdateProfile: \n name: {name}\nuuid: {uuid}\nfaceTex:{headTextureUrl}\nbodyColorParamJson:{bodyColorParamJson}\nmodelName:{modelName}\nfaceVertexInfo:{faceVertexJson}");
             ProfileInfo profileInfo = new ProfileInfo();
@@ -52,13 +52,13 @@ namespace MITEVEX.App.UIAdapter
             {
                 // On Android equipInfo is parsed again from its text form before use; other
                 // platforms pass the node as it is.
-                var equipInfo = SimpleJSON.JSON.Parse(strc["equipInfo"]);
+                var equipInfo = SimpleJSON.JSON.Parse(infoNode["equipInfo"]);
                 // true clears the old snapshot so the equipment is fully replaced.
                 ProfileSceneController.GetInstance().UpdateEquipmentInfo(equipInfo, true);
             }
             else
             {
-                ProfileSceneController.GetInstance().UpdateEquipmentInfo(strc["equipInfo"], true);
+                ProfileSceneController.GetInstance().UpdateEquipmentInfo(infoNode["equipInfo"], true);
             }
             //这里更新一下本地的selfTalkMember
             TalkMemberManager.GetInstance().UpdateSelfTalkMemberInfo();

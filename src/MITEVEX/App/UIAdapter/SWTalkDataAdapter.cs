@@ -206,17 +206,17 @@ namespace MITEVEX.App.UIAdapter
 						continue;
 					}
 					bool isExist=false;
-					foreach(TalkMember newMembert in newMemberList)
+					foreach(TalkMember newMember in newMemberList)
 					{
-						if(newMembert==null)
+						if(newMember==null)
 						{
 							continue;
 						}
-						if(newMembert==null || oldmember==null)
+						if(newMember==null || oldmember==null)
 						{
 							continue;
 						}
-						if(newMembert.memberUuid==oldmember.memberUuid)
+						if(newMember.memberUuid==oldmember.memberUuid)
 						{
 							isExist=true;
 							break;
