@@ -107,12 +107,6 @@ public static class SWCommonHandler
 				
 				if (param.switchParam != null)
                 {
-					int param_length = 0;
-                    if (param.switchParam != null && param.switchParam != null)
-                    {
-                        param_length = param.switchParam.Length;
-                    }
-
 					// Deserialization failure returns at once, leaving the current scene
 					// unchanged.
 					SWUserData userData = SWProtoUtil.Deserialize<SWUserData>(param.switchParam);
