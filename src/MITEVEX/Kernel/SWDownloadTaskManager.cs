@@ -81,8 +81,7 @@ namespace MITEVEX.Kernel
                     }
                     else
                     {
-                        SWExtendedWebClient webClient = mRequestMap[finalUrl];
-                        return webClient;
+                        return mRequestMap[finalUrl];
                     }
                 }
                 return null;

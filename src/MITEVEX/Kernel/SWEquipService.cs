@@ -78,8 +78,7 @@ namespace MITEVEX.Kernel
                 return null;
             }
             byte[] data = Convert.FromBase64String(str);
-            SWEquipInfo info = SWProtoUtil.Deserialize<SWEquipInfo>(data);
-            return info;
+            return SWProtoUtil.Deserialize<SWEquipInfo>(data);
         }
 
         public static String base64StringFromPBEquipInfo(SWEquipInfo equipInfo)
@@ -90,8 +89,7 @@ namespace MITEVEX.Kernel
                 return string.Empty;
             }
             byte[] data = SWProtoUtil.Serialize(equipInfo);
-            string str = Convert.ToBase64String(data);
-            return str;
+            return Convert.ToBase64String(data);
         }
 
         public static String GetEquipInfoJsonString(SWEquipInfo equipInfo)
@@ -839,8 +837,7 @@ namespace MITEVEX.Kernel
                 SWLogUtil.Error("checkSuitHasFinish not exist " + name);
                 return null;
             }
-            String suitName = equipSuitMapDic[name];
-            return suitName;
+            return equipSuitMapDic[name];
         }
 
         public String getIdByName(String name)

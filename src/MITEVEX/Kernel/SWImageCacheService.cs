@@ -228,9 +228,7 @@ namespace MITEVEX.Kernel
             }
             string trimUrl = getTrimiedUrl(url);
             string format = trimUrl + "_{0}";
-            string formattedUrl = string.Format(format, scale);
-
-            return formattedUrl;
+            return string.Format(format, scale);
         }
 
         private string getImagePath(string url)
@@ -239,8 +237,7 @@ namespace MITEVEX.Kernel
             {
                 return string.Empty;
             }
-            string imagePath = Path.Combine(SWFilePathUtil.PathForImageFolder("0"), url.GetHashCode().ToString());
-            return imagePath;
+            return Path.Combine(SWFilePathUtil.PathForImageFolder("0"), url.GetHashCode().ToString());
         }
     }
 
