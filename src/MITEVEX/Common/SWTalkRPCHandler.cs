@@ -427,7 +427,7 @@ namespace MITEVEX.Common
             }
             // Native sends speaker and mute as ints; any value above zero means on, so zero and
             // negatives both mean off.
-            SWTalkDataAdapter.OnTalkNormalTo3DTalk(memberList, rpcMsg.sceneid, rpcMsg.talkingTime, rpcMsg.speakerOn > 0 ? true : false, rpcMsg.muteOn > 0 ? true : false);
+            SWTalkDataAdapter.OnTalkNormalTo3DTalk(memberList, rpcMsg.sceneid, rpcMsg.talkingTime, rpcMsg.speakerOn > 0, rpcMsg.muteOn > 0);
         }
 
         /// <summary>

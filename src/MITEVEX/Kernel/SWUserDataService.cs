@@ -378,7 +378,7 @@ namespace MITEVEX.Kernel
                 parsedRes = MITEVEX.Common.SWProtoUtil.Deserialize<PRCMessageUserList>(res.data);
             }
 
-            System.Int32 receiveCount = 0;
+            int receiveCount = 0;
             if (null != parsedRes && null != parsedRes.userList)
             {
                 receiveCount = parsedRes.userList.Count;
@@ -415,7 +415,7 @@ namespace MITEVEX.Kernel
             }
             // The logged count comes from uuids, not dataList, so it can differ from what the
             // handlers received.
-            System.Int32 uuidCount = null == uuidList || null == uuidList.uuids ? 0 : uuidList.uuids.Count;
+            int uuidCount = null == uuidList || null == uuidList.uuids ? 0 : uuidList.uuids.Count;
                 SWLogUtil.Debug(string.Format("{0} onN2UUserDataChangedNotify change count:{1}", TAG, uuidCount));
             // With the cache on, every change notice reloads the friend list in the background,
             // using the same thread choice as aysncRefreshFriendList.
