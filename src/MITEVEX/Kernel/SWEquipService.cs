@@ -626,31 +626,31 @@ namespace MITEVEX.Kernel
                                 }
 
                                 //添加一个配置
-                                String tag = getSpecialSuitCoatName(zipName);
+                                String maskKey = getSpecialSuitCoatName(zipName);
                                 // For girl0 zip names whose third segment is NA, the body mask is
                                 // also stored under the shortened "girl0_<second segment>" key. A
                                 // later entry overwrites an earlier one.
                                 if (isSpecialSuit(zipName))
                                 {
-                                    if (equipBodyMaskDic.ContainsKey(tag))
+                                    if (equipBodyMaskDic.ContainsKey(maskKey))
                                     {
-                                        equipBodyMaskDic[tag] = info.bodymask;
+                                        equipBodyMaskDic[maskKey] = info.bodymask;
                                     }
                                     else
                                     {
-                                        equipBodyMaskDic.Add(tag, info.bodymask);
+                                        equipBodyMaskDic.Add(maskKey, info.bodymask);
                                     }
                                 }
                                 // Every registered zip name also gets its own body mask entry,
                                 // which getBodyMaskByName reads.
-                                tag = zipName;
-                                if (equipBodyMaskDic.ContainsKey(tag))
+                                maskKey = zipName;
+                                if (equipBodyMaskDic.ContainsKey(maskKey))
                                 {
-                                    equipBodyMaskDic[tag] = info.bodymask;
+                                    equipBodyMaskDic[maskKey] = info.bodymask;
                                 }
                                 else
                                 {
-                                    equipBodyMaskDic.Add(tag, info.bodymask);
+                                    equipBodyMaskDic.Add(maskKey, info.bodymask);
                                 }
                             }
                         }
