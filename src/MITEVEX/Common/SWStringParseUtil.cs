@@ -37,7 +37,6 @@ namespace MITEVEX.Common
 				return null;
 			}
 
-			char[] byteChars = dataStr.ToCharArray();
 			byte[] byteBuf = new byte[dataStr.Length/2];
 
 			int byteBufLen = 0;  
