@@ -183,7 +183,7 @@ public class FriendProfileSceneController : SWBaseSceneController
 
         if(go!=null)
         {
-            GameObject profileGameObject = Instantiate(go) as GameObject;
+            GameObject profileGameObject = Instantiate(go);
             
             profileGameObject.SetActive(true);
             SWUtility.ChangeLayer(profileGameObject, LayerMask.NameToLayer("ProfileScene"));
@@ -259,7 +259,7 @@ public class FriendProfileSceneController : SWBaseSceneController
                         {
                             // The member under the finger is remembered at touch start so that a
                             // tap only counts when the finger also ends on that same member.
-                            hitMember = SWUtility.FingerOnMember((Vector3)touch.position, "ProfileScene");
+                            hitMember = SWUtility.FingerOnMember(touch.position, "ProfileScene");
                             androidInitPosition = touch.position;
                         }
                         else if (Input.GetTouch(0).phase == TouchPhase.Ended)
@@ -267,7 +267,7 @@ public class FriendProfileSceneController : SWBaseSceneController
                             // Releasing over a different member, or over none, plays no animation;
                             // a two-finger gesture in between clears hitMember, so a pinch never
                             // ends as a tap.
-                            if (hitMember != null && (hitMember == SWUtility.FingerOnMember((Vector3)touch.position, "ProfileScene")))
+                            if (hitMember != null && (hitMember == SWUtility.FingerOnMember(touch.position, "ProfileScene")))
                             {
                                 OnHitTalkMember(hitMember);
                             }

@@ -141,7 +141,7 @@ public class GuideSceneController : SWBaseSceneController
 
             if (bodyGameObject != null)
             {
-                GameObject ucGameObject = Instantiate(bodyGameObject) as GameObject;
+                GameObject ucGameObject = Instantiate(bodyGameObject);
                 ucGameObject.SetActive(true);
                 // The model is parented next to this controller and not under it, so it must be
                 // destroyed explicitly in StopSplash.

@@ -228,7 +228,7 @@ public class ProfileSceneController : SWBaseSceneController
 
         if (go != null)
         {
-            GameObject newGo = UnityEngine.Object.Instantiate(go) as GameObject;
+            GameObject newGo = UnityEngine.Object.Instantiate(go);
             newGo.SetActive(true);
             // The ProfileScene layer is what SWUtility.FingerOnMember raycasts against in Update,
             // so taps only find the figure because of this layer change.
@@ -476,7 +476,7 @@ public class ProfileSceneController : SWBaseSceneController
                                     if (profileObject.transform.position.z > nearClip + 0.1f)
                                     {
                                         Ray ray = profileCam.ScreenPointToRay(
-                                            (Vector3) ((touch0.position + touch1.position)*0.5f));
+                                            (touch0.position + touch1.position)*0.5f);
                                         pos = profileObject.transform.position +
                                               new Vector3(-ray.direction.x, -ray.direction.y,
                                                   -ray.direction.z)*scale;
@@ -922,7 +922,7 @@ public class ProfileSceneController : SWBaseSceneController
 
             for (int i = 0; i < equipmentTypeList.Count; i++)
             {
-                GameObject tg = GameObject.Instantiate(iconTypeSample) as GameObject;
+                GameObject tg = GameObject.Instantiate(iconTypeSample);
                 RectTransform trl = tg.GetComponent<RectTransform>();
                 trl.SetParent(typeToggleGroup);
                 trl.sizeDelta = new Vector2(typeItemWidth, panelHeight);
@@ -1096,7 +1096,7 @@ public class ProfileSceneController : SWBaseSceneController
             for (int i = 0; i < curList.Count; i++)
             {
                 SWCloud3DDressUpType dressType = curList[i];
-                GameObject tg = GameObject.Instantiate(iconTypeSample) as GameObject;
+                GameObject tg = GameObject.Instantiate(iconTypeSample);
                 RectTransform trl = tg.GetComponent<RectTransform>();
                 trl.SetParent(typeToggleGroup);
                 trl.sizeDelta = new Vector2(typeItemWidth, panelHeight);
@@ -1273,7 +1273,7 @@ public class ProfileSceneController : SWBaseSceneController
             
             for (int i = 0; i < count; i++)
             {
-                GameObject tg = GameObject.Instantiate(prefab) as GameObject;
+                GameObject tg = GameObject.Instantiate(prefab);
                 RectTransform trl = tg.GetComponent<RectTransform>();
                 trl.SetParent(colorsToggleGroup);
                 trl.sizeDelta = new Vector2(colorIconW, colorIconH);
@@ -1369,7 +1369,7 @@ public class ProfileSceneController : SWBaseSceneController
                 for (int i = 0; i < list.Count; i++)
                 {
 				    
-                    GameObject tg = GameObject.Instantiate(iconDetailSample) as GameObject;
+                    GameObject tg = GameObject.Instantiate(iconDetailSample);
                     RectTransform trl = tg.GetComponent<RectTransform>();
                     trl.SetParent(detailToggleGroup);
                     trl.sizeDelta = new Vector2(detailSpacing, detailItemSize);
@@ -1468,7 +1468,7 @@ public class ProfileSceneController : SWBaseSceneController
 
                 for (int i = 0; i < curInfoList.Count; i++)
                 {
-                    GameObject tg = GameObject.Instantiate(iconDetailSample) as GameObject;
+                    GameObject tg = GameObject.Instantiate(iconDetailSample);
                     RectTransform trl = tg.GetComponent<RectTransform>();
                     trl.SetParent(detailToggleGroup);
                     trl.sizeDelta = new Vector2(detailSpacing, detailItemSize);
@@ -1872,7 +1872,7 @@ public class ProfileSceneController : SWBaseSceneController
 
             for (int i = 0; i < pageCount; i++)
             {
-                GameObject tg = GameObject.Instantiate(prefab) as GameObject;
+                GameObject tg = GameObject.Instantiate(prefab);
                 RectTransform trl = tg.GetComponent<RectTransform>();
                 Image img = tg.GetComponent<Image>();
                 trl.SetParent(parentTrans);
@@ -2429,7 +2429,7 @@ public class ProfileSceneController : SWBaseSceneController
                 GameObject smallboyObject = AvatarClothesInit.getGirlBody();
                 if (smallboyObject != null)
                 {
-                    pmObj = GameObject.Instantiate(smallboyObject) as GameObject;
+                    pmObj = GameObject.Instantiate(smallboyObject);
                     TalkMember pmTM = pmObj.GetComponent<TalkMember>();
                     pmTM.memberUuid = 16113;
                     pmTM.memberName = "小微";
@@ -2888,7 +2888,7 @@ public class ProfileSceneController : SWBaseSceneController
         }
 
         // paraIntTwo is the unread count that drives the red dot.
-        RPCMessageTwoInt upTotalNumInfo = (RPCMessageTwoInt)SWProtoUtil.Deserialize<RPCMessageTwoInt>(res.data);
+        RPCMessageTwoInt upTotalNumInfo = SWProtoUtil.Deserialize<RPCMessageTwoInt>(res.data);
         int totalNum = upTotalNumInfo.paraIntOne;
         int unreadNum = upTotalNumInfo.paraIntTwo;
         UpdateUpRedPoint(unreadNum);

@@ -38,7 +38,7 @@ public class SWAZBar : MonoBehaviour
 		// Returns null when the prefab is absent under Resources.
 		GameObject azBarPrefab = Resources.Load<GameObject>("UIPrefab/AZBar/AZBar");
 		if (azBarPrefab != null) {
-			GameObject azBarGO = GameObject.Instantiate (azBarPrefab) as GameObject;
+			GameObject azBarGO = GameObject.Instantiate (azBarPrefab);
 
 			SWAZBar azBar = azBarGO.GetComponent<SWAZBar> ();
 
@@ -72,7 +72,7 @@ public class SWAZBar : MonoBehaviour
 
 			GameObject azBarItemPrefab = Resources.Load<GameObject>("UIPrefab/AZBar/AZBarItem");
 			for (int i = 0; i < azBar.count; i++) {
-				GameObject azBarItem = GameObject.Instantiate (azBarItemPrefab) as GameObject;
+				GameObject azBarItem = GameObject.Instantiate (azBarItemPrefab);
 				SWAZBarItem item = azBarItem.GetComponent<SWAZBarItem>();
 				RectTransform rect = azBarItem.GetComponent<RectTransform>();
 

@@ -683,7 +683,7 @@ public class WXCCameraManager : SWBaseMononBehaviour {
         }
         else if (sceneTypeToEnter == SWAppSceneType.Talk)
         {
-            ((IWXCSceneChange)TalkSceneController.GetInstance()).AfterEnterScene();
+            TalkSceneController.GetInstance().AfterEnterScene();
         }
     }
 
