@@ -2466,36 +2466,36 @@ public class ProfileSceneController : SWBaseSceneController
             curSelfProfileV.transform.localRotation = Quaternion.Euler(0, 180, 0);
             // These emotion types have their own fixed position, rotation or capture interval; all
             // others use the common pose below.
-            if (eType == 24)
+            if (eType == (int)ESWMemberEmotionType.E_Nose)
             {
                 curSelfProfileV.transform.localRotation = Quaternion.identity;
                 curSelfProfileV.transform.localPosition = new Vector3 (personDefaultPosition.x, 0.2f, 9);
                 isFix = true;
             }
-            else if (eType == 3)
+            else if (eType == (int)ESWMemberEmotionType.E_Cry)
             {
                 curSelfProfileV.transform.localPosition = new Vector3(-0.2f, 0.32f, 10.5f);
                 isFix = true;
             }
-            else if (eType == 16)
+            else if (eType == (int)ESWMemberEmotionType.E_Kiss)
             {
                 curSelfProfileV.transform.localPosition = new Vector3(profileObject.transform.localPosition.x, 0.06f, 10);
                 captureScreen.interalTime = 250;
                 isFix = true;
             }
-            else if (eType == 17)
+            else if (eType == (int)ESWMemberEmotionType.E_WowAngry)
             {
                 curSelfProfileV.transform.localPosition = new Vector3(personDefaultPosition.x, personDefaultPosition.y+0.1f, 9);
                 curSelfProfileV.transform.localRotation = Quaternion.Euler(0, 210, 0);
                 captureScreen.interalTime = 250;
                 isFix = true;
             }
-            else if (eType == 21)
+            else if (eType == (int)ESWMemberEmotionType.E_Pupu)
             {
                 curSelfProfileV.transform.localPosition = new Vector3(-0.2f, 0.3f, 9f);
                 isFix = true;
             }
-            else if (eType == 23)
+            else if (eType == (int)ESWMemberEmotionType.E_Joke)
             {
                 curSelfProfileV.transform.localPosition = new Vector3(personDefaultPosition.x, 0.66f, 9f);
                 isFix = true;
