@@ -123,10 +123,10 @@ public class ProfileSceneController : SWBaseSceneController
     /// </summary>
     void OnDestroy()
     {
-        SWFaceAvatarConfigMgr asyncdataloader = SWFaceAvatarConfigMgr.getInstance();
-        if (asyncdataloader != null)
+        SWFaceAvatarConfigMgr configMgr = SWFaceAvatarConfigMgr.getInstance();
+        if (configMgr != null)
         {
-            asyncdataloader.mOnRefreshAvatarConfigEvent -= onAvatarConfigChanged;
+            configMgr.mOnRefreshAvatarConfigEvent -= onAvatarConfigChanged;
         }
         instance = null;
     }
@@ -2426,10 +2426,10 @@ public class ProfileSceneController : SWBaseSceneController
         {
             if (pmObj == null)
             {
-                GameObject smallboyObject = AvatarClothesInit.getGirlBody();
-                if (smallboyObject != null)
+                GameObject girlBody = AvatarClothesInit.getGirlBody();
+                if (girlBody != null)
                 {
-                    pmObj = GameObject.Instantiate(smallboyObject);
+                    pmObj = GameObject.Instantiate(girlBody);
                     TalkMember pmTM = pmObj.GetComponent<TalkMember>();
                     pmTM.memberUuid = 16113;
                     pmTM.memberName = "小微";
