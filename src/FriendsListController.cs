@@ -227,7 +227,7 @@ public class FriendsListController : SWBaseMononBehaviour
     private void InitLocateModels()
     {
         N = (null == friendsList ? 0 : friendsList.Count);
-        deltaLen = 1135f / (countInScreen - 1);
+        deltaLen = WXCCameraManager.CANVAS_WIDTH / (countInScreen - 1);
         if (deltaLen > SWGlobalSettings.ScrollSize()) deltaLen = SWGlobalSettings.ScrollSize();
 
         if (null != hallRoot)
@@ -734,7 +734,7 @@ public class FriendsListController : SWBaseMononBehaviour
     {
         if (null != azIndex && e.Index >= 0 && e.Index < azIndex.Count)
         {
-            float x = Mathf.Max((-mScrollDelta * azIndex[e.Index]), (1135 - scrollRect.content.sizeDelta.x));
+            float x = Mathf.Max((-mScrollDelta * azIndex[e.Index]), (WXCCameraManager.CANVAS_WIDTH - scrollRect.content.sizeDelta.x));
 
             if (SWUIEventType.Click == e.Type)
             {
