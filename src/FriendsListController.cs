@@ -663,10 +663,10 @@ public class FriendsListController : SWBaseMononBehaviour
     private string CalculateAZBarLetters()
     {
         string letters = "新ABCDEFGHIJKLMNOPQRSTUVWXYZ#";
-        bool[] favarites = new bool[letters.Length];
-        for (int i = 0; i < favarites.Length; i++)
+        bool[] letterFound = new bool[letters.Length];
+        for (int i = 0; i < letterFound.Length; i++)
         {
-            favarites[i] = false;
+            letterFound[i] = false;
         }
         string letterString = string.Empty;
         if (null != friendsList)
@@ -683,17 +683,17 @@ public class FriendsListController : SWBaseMononBehaviour
                 int index = letters.IndexOf(letter);
                 if (index >= 0 && index < letters.Length)
                 {
-                    if (!favarites[index])
+                    if (!letterFound[index])
                     {
                         azIndex.Add(i);
-                        favarites[index] = true;
+                        letterFound[index] = true;
                     }
                 }
             }
 
-            for (int i = 0; i < favarites.Length; i++)
+            for (int i = 0; i < letterFound.Length; i++)
             {
-                if (favarites[i])
+                if (letterFound[i])
                 {
                     letterString += letters.Substring(i, 1);
                 }
