@@ -16,7 +16,7 @@ public class WXCCameraManager : SWBaseMononBehaviour {
     public RectTransform[] canvasList;
 
     public static SWAppSceneType currentType = SWAppSceneType.UnUsed;
-    static SWAppSceneType prepreType = SWAppSceneType.UnUsed;
+    static SWAppSceneType previousType = SWAppSceneType.UnUsed;
     private static Stack<SWChangeSceneData> navStack ;
     private static WXCCameraManager instance;
     public RectTransform switchRawImageRT;
@@ -197,7 +197,7 @@ public class WXCCameraManager : SWBaseMononBehaviour {
 
     public static SWAppSceneType GetPreSceneType()
     {
-        return prepreType;
+        return previousType;
     }
 
     /// <summary>
@@ -261,15 +261,15 @@ public class WXCCameraManager : SWBaseMononBehaviour {
                 // UpdateSceneSwitchRule is the only other writer.
                 instance.animationType = SWSceneSwitchAnimationType.None;
                 setCurrentCamera(cameraToDisplay);
-                prepreType = currentType;
+                previousType = currentType;
                 currentType = cameraType;
                 SWLogUtil.Debug("setupJobWillEnterScene");
                 setupJobWillEnterScene(cameraType);
 
                 #region 新场景过度动画
-                // prepreType is UnUsed only on the very first switch after load or after
+                // previousType is UnUsed only on the very first switch after load or after
                 // OnDestroy, so the first screen appears with no fade.
-                if (prepreType == SWAppSceneType.UnUsed)
+                if (previousType == SWAppSceneType.UnUsed)
                 {
                     // no animation first time
                     DoChangeCamera(cameraType);
@@ -281,8 +281,8 @@ public class WXCCameraManager : SWBaseMononBehaviour {
                     if (cameraType == SWAppSceneType.ProfileEdit
                         || cameraType == SWAppSceneType.MainScene ||
                         (cameraType == SWAppSceneType.Friends
-                        && (prepreType == SWAppSceneType.MainScene ||
-                        prepreType == SWAppSceneType.ProfileEdit)))
+                        && (previousType == SWAppSceneType.MainScene ||
+                        previousType == SWAppSceneType.ProfileEdit)))
                     {
                         animated = false;
                     }
@@ -330,10 +330,10 @@ public class WXCCameraManager : SWBaseMononBehaviour {
                             fadeRawImage.DOFade(0, 0.35f)
                                 .OnComplete(() =>
                                 {
-                                    // Reads the static prepreType and currentType at completion
+                                    // Reads the static previousType and currentType at completion
                                     // time; a second switch completes the fade before it changes
                                     // them.
-                                    clearJobBeforeExitScene(prepreType);
+                                    clearJobBeforeExitScene(previousType);
                                     setupJobAfterEnterScene(currentType);
                                     fadeRawImage.gameObject.SetActive(false);
                                 });
@@ -367,7 +367,7 @@ public class WXCCameraManager : SWBaseMononBehaviour {
     {
         Camera cameraToDisplay = getCameraByType(cameraType);
         SWLogUtil.Debug("clearJobBeforeExitScene");
-        clearJobBeforeExitScene(prepreType);
+        clearJobBeforeExitScene(previousType);
         RectTransform toRootCanvas = getCanvasRTByType(cameraType);
         for (int i = 0; i < instance.canvasList.Length; i++)
         {
@@ -540,7 +540,7 @@ public class WXCCameraManager : SWBaseMononBehaviour {
         }
 
         // pop animation only when going back to the previous view
-        if (toType != prepreType
+        if (toType != previousType
             && instance.animationType == SWSceneSwitchAnimationType.Pop)
         {
             instance.animationType = SWSceneSwitchAnimationType.None;
