@@ -148,13 +148,13 @@ public class WXCCameraManager : SWBaseMononBehaviour {
     /// </summary>
     public static void PopScene()
     {
-        SWChangeSceneData tmp = SafePopSceneData();
+        SWChangeSceneData newTop = SafePopSceneData();
         // Returning to Friends always resets its list to the normal listing.
-        if (tmp.sceneType == SWAppSceneType.Friends)
+        if (newTop.sceneType == SWAppSceneType.Friends)
         {
             FriendsSceneController.GetInstance().listType = ESWFriendListType.E_Normal;
         }
-        instance.pChangeCamera(tmp.sceneType);
+        instance.pChangeCamera(newTop.sceneType);
     }
     /// <summary>
     /// Returns null when empty; also creates the stack as a side effect.
@@ -207,12 +207,12 @@ public class WXCCameraManager : SWBaseMononBehaviour {
     public static SWAppSceneType GetLastNotOneType()
     {
         SWChangeSceneData[] arrList = navStack.ToArray();
-        string test = string.Empty;
+        string stackTypes = string.Empty;
         foreach (SWChangeSceneData st in arrList)
         {
-            test = test + st.sceneType.ToString() + " ";
+            stackTypes = stackTypes + st.sceneType.ToString() + " ";
         }
-        SWLogUtil.Debug("CloseUnity GetLastNotOneType " + test);
+        SWLogUtil.Debug("CloseUnity GetLastNotOneType " + stackTypes);
         if (arrList.Length > 1)
         {
             return arrList[1].sceneType;
@@ -701,9 +701,9 @@ public class WXCCameraManager : SWBaseMononBehaviour {
         navStack.Push(data);
         if (Application.platform == RuntimePlatform.Android)
         {
-           int stack= GetSceneStackCount();
+           int stackCount= GetSceneStackCount();
            EldeBex.RPCMessageInt rpc = new EldeBex.RPCMessageInt();
-           rpc.paraInt= stack;
+           rpc.paraInt= stackCount;
            MITEVEX.Common.SWNativeCaller.SendMsg(EldeBex.EmRpcCmd.Cmd_Android_U2N_SceneStackCount, rpc);
         }
     }
@@ -756,9 +756,9 @@ public class WXCCameraManager : SWBaseMononBehaviour {
 
         if (Application.platform == RuntimePlatform.Android)
         {
-            int stack = GetSceneStackCount();
+            int stackCount = GetSceneStackCount();
             EldeBex.RPCMessageInt rpc = new EldeBex.RPCMessageInt();
-            rpc.paraInt = stack;
+            rpc.paraInt = stackCount;
             MITEVEX.Common.SWNativeCaller.SendMsg(EldeBex.EmRpcCmd.Cmd_Android_U2N_SceneStackCount, rpc);
             currentType = SWAppSceneType.MainScene;
         }
