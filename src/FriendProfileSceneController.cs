@@ -442,10 +442,10 @@ public class FriendProfileSceneController : SWBaseSceneController
         // this member's model.
         if (profileObject != null)
         {
-            TalkMember v = profileObject.GetComponent<TalkMember>();
-            if (v != null)
+            TalkMember profileMember = profileObject.GetComponent<TalkMember>();
+            if (profileMember != null)
             {
-                v.setInfo(tm);
+                profileMember.setInfo(tm);
             }
         }
         UpdateEquipmentInfo(tm.equipJsonInfo);
@@ -748,14 +748,14 @@ public class FriendProfileSceneController : SWBaseSceneController
         RPCMessageInt param = new RPCMessageInt();
         param.paraInt = uuid;
         PRCMessageResult result = SWNativeCaller.SendMsg(EmRpcCmd.Cmd_UpVote_U2N_JudgeOther, param);
-        bool b = true;
+        bool canUp = true;
         if (result != null)
         {
             RPCMessageBool rst = SWProtoUtil.Deserialize<RPCMessageBool>(result.data);
             // When there is no native result, the like is allowed.
-            b = rst == null ? false : rst.paraBool;
+            canUp = rst == null ? false : rst.paraBool;
         }
-        return b;
+        return canUp;
     }
 
     private void switchHeartOn(bool on)
