@@ -141,12 +141,12 @@ public class GuideSceneController : SWBaseSceneController
 
             if (bodyGameObject != null)
             {
-                GameObject ucGameObject = Instantiate(bodyGameObject);
-                ucGameObject.SetActive(true);
+                GameObject modelObject = Instantiate(bodyGameObject);
+                modelObject.SetActive(true);
                 // The model is parented next to this controller and not under it, so it must be
                 // destroyed explicitly in StopSplash.
-                ucGameObject.transform.SetParent(this.transform.parent);
-                pmController = ucGameObject.AddComponent<PMController>();
+                modelObject.transform.SetParent(this.transform.parent);
+                pmController = modelObject.AddComponent<PMController>();
 
                 if (!hasPMAnimationPlayed)
                 {
@@ -159,14 +159,14 @@ public class GuideSceneController : SWBaseSceneController
 
                 // Layer "GuideScene" applies recursively, so guideCam can render the model by
                 // layer.
-                SWUtility.ChangeLayer(ucGameObject, LayerMask.NameToLayer("GuideScene"), true);
+                SWUtility.ChangeLayer(modelObject, LayerMask.NameToLayer("GuideScene"), true);
                 InitPMPosition();
                 SetPMActive(true);
 
-                var ltm = ucGameObject.GetComponent<TalkMember>();
+                var talkMember = modelObject.GetComponent<TalkMember>();
                 // Root motion is enabled so the animation moves the model from its initial
                 // position.
-                ltm.AnimCtroller.SetApplyRoot(true);
+                talkMember.AnimCtroller.SetApplyRoot(true);
             }
         }
     }
