@@ -95,8 +95,8 @@ public class WXCUpVoteListController:SWBaseMononBehaviour,ITableViewDataSource
 	{
 		if(isVisible)
 		{
-			UpVoteCell visibleCellCounter = (UpVoteCell)m_tableView.GetCellAtRow(row);
-			visibleCellCounter.NotifyBecameVisible();
+			UpVoteCell cell = (UpVoteCell)m_tableView.GetCellAtRow(row);
+			cell.NotifyBecameVisible();
 		}
 	}
 	
