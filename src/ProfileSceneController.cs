@@ -1421,7 +1421,6 @@ public class ProfileSceneController : SWBaseSceneController
 
                 var cs =
                     equitmentDetailScrollView.GetComponent<ScrollRect>();
-                int totalCount = list.Count;
                 cs.content.sizeDelta = new Vector2(maxX, 0);
             }
 
@@ -1802,10 +1801,7 @@ public class ProfileSceneController : SWBaseSceneController
 
     public void onClickDown(RectTransform tm)
     {
-        var tgm = tm.GetComponent<Text>();
-        var btnLaName = tgm.text;
-
-        string name = btnLaName;
+        string name = tm.GetComponent<Text>().text;
         string url = MITEVEX.Kernel.SWServiceManager.getInstance().EquipService.getUrlByName(name);
         SWLogUtil.Info(string.Format("{0} dressdown onClickDown:name={1}, url={2}", TAG, name, url));
 
