@@ -176,8 +176,7 @@ public class GuideSceneController : SWBaseSceneController
         StopSplash();
 		EldeBex.RPCMessageInt rpcModelToNative = new EldeBex.RPCMessageInt();
 		rpcModelToNative.paraInt = 0;
-		EldeBex.EmRpcCmd cmdType = EldeBex.EmRpcCmd.Cmd_U2N_Instruction_2_Scan_Face; 
-		SWNativeCaller.SendMsg(cmdType, rpcModelToNative );
+		SWNativeCaller.SendMsg(EldeBex.EmRpcCmd.Cmd_U2N_Instruction_2_Scan_Face, rpcModelToNative );
 
         WXCCameraManager.ChangeCamera(SWAppSceneType.MainScene, true);
         // The main scene is set first, then the stack is trimmed to the first level, so skipping
