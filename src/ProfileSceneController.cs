@@ -1219,16 +1219,16 @@ public class ProfileSceneController : SWBaseSceneController
         WXCUpVoteListController.GetInstance().show(show);
     }
 
-    public void OnclickLoadAssetBundle(RectTransform tm)
+    public void OnclickLoadAssetBundle(RectTransform label)
     {
         //读取本地资源包
-        if (tm == null)
+        if (label == null)
         {
             SWLogUtil.Info("dress onClickDown null");
             return;
         }
        
-        string btnLaName = tm.GetComponent<Text>().text;
+        string btnLaName = label.GetComponent<Text>().text;
 
         //这里的名字是配置的，必须要测试、myvest、mygown
         string name = btnLaName;
@@ -1799,9 +1799,9 @@ public class ProfileSceneController : SWBaseSceneController
         }
     }
 
-    public void onClickDown(RectTransform tm)
+    public void onClickDown(RectTransform label)
     {
-        string name = tm.GetComponent<Text>().text;
+        string name = label.GetComponent<Text>().text;
         string url = MITEVEX.Kernel.SWServiceManager.getInstance().EquipService.getUrlByName(name);
         SWLogUtil.Info(string.Format("{0} dressdown onClickDown:name={1}, url={2}", TAG, name, url));
 
