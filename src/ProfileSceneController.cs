@@ -1848,11 +1848,11 @@ public class ProfileSceneController : SWBaseSceneController
     /// </summary>
     void initPageNumber(int listCount)
     {
-        int num = listCount/8 ;
-        int temp = listCount%8;
-        int mod = temp == 0 ? 0 : 1;
+        int fullPages = listCount/8 ;
+        int remainder = listCount%8;
+        int partPage = remainder == 0 ? 0 : 1;
 
-        int pageCount = num + mod;
+        int pageCount = fullPages + partPage;
 
         Transform parentTrans = equipmentPanel.FindChild("PageNumbers");
         GameObject prefab = Resources.Load<GameObject>("UIPrefab/Profile/PageNumberItem");
