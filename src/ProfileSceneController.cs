@@ -1690,7 +1690,7 @@ public class ProfileSceneController : SWBaseSceneController
     /// </summary>
     void setCheckMark(string detailName, Toggle tg)
     {
-        bool availsuc =
+        bool isDownloaded =
             SWServiceManager.getInstance().EquipService.hasDownloadByCache(detailName);
         if (nowSelectedType == SWKeyManager.kEquipmentTypeSuitKey)
         {
@@ -1699,18 +1699,18 @@ public class ProfileSceneController : SWBaseSceneController
             bool hasPants = false;
             if (strs.Length > 1)
             {
-                var tmp = strs[0] + "_" + strs[1];
+                var suitCoat = strs[0] + "_" + strs[1];
                 if (nowEquipmentDictionary.ContainsKey(SWKeyManager.kEquipmentTypeCoatsKey)
-                    && nowEquipmentDictionary[SWKeyManager.kEquipmentTypeCoatsKey] == tmp)
+                    && nowEquipmentDictionary[SWKeyManager.kEquipmentTypeCoatsKey] == suitCoat)
                 {
                     hasCoat = true;
                 }
             }
             if (strs.Length > 2)
             {
-                var tmp = strs[0] + "_" + strs[2];
+                var suitPants = strs[0] + "_" + strs[2];
                 if (nowEquipmentDictionary.ContainsKey(SWKeyManager.kEquipmentTypePantsKey)
-                    && tmp == nowEquipmentDictionary[SWKeyManager.kEquipmentTypePantsKey])
+                    && suitPants == nowEquipmentDictionary[SWKeyManager.kEquipmentTypePantsKey])
                 {
                     hasPants = true;
                 }
@@ -1718,7 +1718,7 @@ public class ProfileSceneController : SWBaseSceneController
             SWLogUtil.Debug("setCheckMark " + detailName);
             if (hasPants && hasCoat)
             {//同一套才选中
-                tg.isOn = availsuc;
+                tg.isOn = isDownloaded;
             }
             else
             {
@@ -1741,7 +1741,7 @@ public class ProfileSceneController : SWBaseSceneController
                 string curEquipment = nowEquipmentDictionary[nowSelectedType];
                 if (detailName == curEquipment)
                 {
-                    if (availsuc)
+                    if (isDownloaded)
                     {
                         tg.isOn = true;
                     }
@@ -2364,22 +2364,22 @@ public class ProfileSceneController : SWBaseSceneController
         //隐藏所有的ActionDetailToggleGroup子对象
         for (var i = 0; i < ActionDetailToggleGroup.childCount; i++)
         {
-            Transform tmp = ActionDetailToggleGroup.GetChild(i);
-            tmp.gameObject.SetActive(false);
+            Transform child = ActionDetailToggleGroup.GetChild(i);
+            child.gameObject.SetActive(false);
         }
 
         switch (typeName)
         {
             case "emoji":
                 {
-                    Transform tmp = ActionDetailToggleGroup.GetChild(0);
-                    tmp.gameObject.SetActive(true);
+                    Transform child = ActionDetailToggleGroup.GetChild(0);
+                    child.gameObject.SetActive(true);
                     break;
                 }
             case "animation":
                 {
-                    Transform tmp = ActionDetailToggleGroup.GetChild(1);
-                    tmp.gameObject.SetActive(true);
+                    Transform child = ActionDetailToggleGroup.GetChild(1);
+                    child.gameObject.SetActive(true);
                     break;
                 }
         }
