@@ -333,8 +333,8 @@ public class ProfileManBehaviour : SWBaseMononBehaviour
 		
 		// For a two-material hair, its tint is saved here and restored on the new hair after the
 		// swap.
-		Color tempColor = Color.clear;
-		bool getColorOrNot = false;
+		Color savedTint = Color.clear;
+		bool hasSavedTint = false;
 		if (typeName == "hairs")
 		{
 			Transform oriHairTransform = obj.transform.FindChild("hair");
@@ -343,8 +343,8 @@ public class ProfileManBehaviour : SWBaseMononBehaviour
 				SkinnedMeshRenderer hairSkinMeshRender = oriHairTransform.GetComponent<SkinnedMeshRenderer>();
 				if (hairSkinMeshRender.materials.Length > 1) // 脸部带毛发会有两个材质
 				{
-					tempColor = GetHairColor(oriHairTransform.gameObject);
-					getColorOrNot = true;
+					savedTint = GetHairColor(oriHairTransform.gameObject);
+					hasSavedTint = true;
 				}
 			}
 		}
@@ -352,12 +352,12 @@ public class ProfileManBehaviour : SWBaseMononBehaviour
 
 		if (typeName == "haircolor" && !string.IsNullOrEmpty(detailName))
 		{
-			Transform oriHair2Transform = obj.transform.FindChild("hair");
-			Color color2 = SWColorHelper.ReturnColorFromString(detailName);
-			if (oriHair2Transform != null)
+			Transform hairTransform = obj.transform.FindChild("hair");
+			Color hairColor = SWColorHelper.ReturnColorFromString(detailName);
+			if (hairTransform != null)
 			{
 				// Alpha 0 is given here, but ChangeHairColor raises it to 1 for two-material hair.
-				ChangeHairColor(oriHair2Transform.gameObject, new Color(color2.r, color2.g, color2.b, 0.0f));
+				ChangeHairColor(hairTransform.gameObject, new Color(hairColor.r, hairColor.g, hairColor.b, 0.0f));
 			}
 			return;
 		}
@@ -420,12 +420,12 @@ public class ProfileManBehaviour : SWBaseMononBehaviour
 		
 		if (typeName == "hairs")
 		{
-			if (getColorOrNot)
+			if (hasSavedTint)
 			{
 				Transform newHairTransform = obj.transform.FindChild("hair");
 				if (newHairTransform != null)
 				{
-					ChangeHairColor(newHairTransform.gameObject, tempColor);
+					ChangeHairColor(newHairTransform.gameObject, savedTint);
 				}
 			}
 		}
