@@ -248,7 +248,6 @@ public class FriendsSceneController : SWBaseSceneController
         }
         if (inviteButton != null)
         {
-            string text = string.Empty;
             inviteButton.gameObject.SetActive(listType == ESWFriendListType.E_Normal);
         }
     }
